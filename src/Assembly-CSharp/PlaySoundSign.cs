@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlaySoundSign : MonoBehaviour {
+	public SoundID soundID;
+	public AudioSource thisAudioSorce;
+}

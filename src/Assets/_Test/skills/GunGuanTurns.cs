@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class GunGuanTurns : MonoBehaviour {
+    [HideInInspector]
+    WeaponEmitter weaponEmitter;
+    public int speedRotate = 500;
+    
+    void Update()
+    {
+        if (weaponEmitter && weaponEmitter.currentState == WeaponEmitter.MuzzleState.preheat)
+        {
+            transform.Rotate(new Vector3(0, 0, 1) * speedRotate * Time.deltaTime);
+        }
+    }
+}
