@@ -3,77 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum AITriggerType
-{
-    NormalTrigger,	//当触发范围内有玩家则激活
-}
-
-public enum AIMoveState //机器人的移动状态
-{
-    Stand,
-    Pathing,
-    Elude,
-    AvoidAttack,
-}
-
-public enum AIAttackState //机器人的攻击状态
-{
-    CannotAttack,
-    ReadyAttack,
-    Attacking,
-    WillAttacked,
-    WaitWeaponReLoad,
-    HasAvoid,
-}
-
 public enum AIPhysicalState{
     Grounding,
     Flying,
 }
 
-public enum AIType //AI类型
-{
-    AccordMoveAttackRobot,     //直接移动并攻击玩家
-    AccordMoveAttackAimObject, //直接移动并攻击目标物体
-    AccordDefense, //防守型
-    PassiveDefense, //被动型
-    MoveToAimObject,//移动到目标地点
-}
-
-public enum NPCType{
-    PlayerRobot,
-    AINPC,
-}
-
-public enum AINature{
-    Robot,
-    flyNPC,
-    Soldier,
-    Tank,
-    Artillery,
-    Airplane,
-}
-    
-public enum LevelMode
-{
-    UserGuideLevel, //引导模式
-    NormalLevel,    //闯关: 点位自己跑 玩家读条占点 BOSS
-    Defense,	    //防守模式； NPC不会走  怪物全出来
-    Ambush,		    //埋伏模式； 地图西边出)  NPC跑图(剧本) NPC遇到怪， 小队打架 
-    SnipeLevel,	    //狙击模式
-    BOSS,
-    TwoingDefense, //两个机器人的防守模式
-}
-
-public enum RobotAnimationState
-{
-    Stand,
-    Walk,
-    ChongCi,
-    Death,
-    Jump,
-
-}
 public class AIControl : NPCControl
 {
     public AIStruct m_ai;

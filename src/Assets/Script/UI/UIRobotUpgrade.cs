@@ -149,7 +149,7 @@ public class UIRobotUpgrade : MonoBehaviour
             UISprite moneyTypeSprite = btnUpgrade.transform.FindChild("LabelType").GetComponent<UISprite>();
             UILabel priceLabel = btnUpgrade.gameObject.GetComponentInChildren<UILabel>();
             priceLabel.text = " " + playerTemp.priceNum +"  ";
-            if (playerTemp.moneyType == MoneyType.Gold)
+            if ((MoneyType)playerTemp.moneyType == MoneyType.Gold)
             {
                 moneyTypeSprite.spriteName = "gold_Xiao";                
             }
@@ -191,7 +191,7 @@ public class UIRobotUpgrade : MonoBehaviour
         if (playerTemp != null) {
             
             if (GameData.gradeNum >= playerTemp.unLockGrade) {
-                if (playerTemp.moneyType == MoneyType.Gold) {
+                if ((MoneyType)playerTemp.moneyType == MoneyType.Gold) {
                     if (GameData.goldNum >= playerTemp.priceNum) {
                         //升级
 						GameData.setOverNewPlayerLeadRobotUpgrade();

@@ -78,7 +78,7 @@ public static class FlurryRecordControl {
 		}
 	}
 	
-	public static void FlurryRecord(FlurryTitleID flurryTitleID, int flurryNameID, int flurryValueID) {
+	public static void FlurryRecord(FlurryTitleID flurryTitleID, int flurryNameID, int flurryValueID = 0) {
 		switch(flurryTitleID) {
 			case FlurryTitleID.Level:
 				FlurryLevelRecord((FlurryLevelNameID)flurryNameID, flurryValueID);

@@ -224,7 +224,10 @@ public enum FlurryLevelNameID{
 	Level_FirstPlay,
 	Level_Win,
 	Level_Fail,
-	Level_Pause
+	Level_Pause,
+	Pass = Level_Win,
+	Failure = Level_Fail,
+	Pause = Level_Pause
 }
 
 public enum FlurryStarsNameID{
@@ -261,6 +264,12 @@ public enum FlurryViewNameID{
 	MoreGame_Click,
 	Daily_Bonus,
     Ads_Show,
+}
+
+public enum FlurryViewID{
+	MoreGame = 0,
+	DailyBonus = 1,
+	FullScreenSmall = 2
 }
 
 public enum FlurryGuideNameID{

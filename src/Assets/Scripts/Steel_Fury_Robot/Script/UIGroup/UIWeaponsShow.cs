@@ -569,7 +569,7 @@ public class UIWeaponsShow : MonoBehaviour
 
 		if (weaponNature.weaponNatureID == GameData.currentWeanponNature.weaponNatureID)//已经装备.
 		{
-			if (weaponNature.weaponGrade >= 5)
+			if (weaponNature.weaponGrade >= WeaponGrade.S)
 			{
 				currentEquipmentState = EquipmentState.Highest;
 			}
