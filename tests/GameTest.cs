@@ -1,9 +1,14 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-// The game keeps its state in statics: tests run one at a time, each on a fresh engine and save folder.
+// The game keeps its state in statics: tests run one at a time, each on a fresh engine, fresh game
+// statics and its own save folder, as a first start of the program would have.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public abstract class GameTest : IDisposable
@@ -13,6 +18,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
+        ResetGameStatics();
         Engine.PersistentDataPath = saveFolder;
     }
 
@@ -20,5 +26,47 @@ public abstract class GameTest : IDisposable
     {
         Engine.Reset();
         if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
+    }
+
+    // Starts the program as the start program does, and runs frames.
+    protected static void StartGame(int frames)
+    {
+        Scenes.Start();
+        Engine.RunFrames(frames);
+    }
+
+    // Runs another start of the program on the same save folder.
+    protected void Restart(int frames)
+    {
+        Engine.Reset();
+        ResetGameStatics();
+        Engine.PersistentDataPath = saveFolder;
+        StartGame(frames);
+    }
+
+    static Dictionary<FieldInfo, object> initialStatics;
+
+    // Puts every static field of the game back to the value its class started with.
+    static void ResetGameStatics()
+    {
+        if (initialStatics == null)
+        {
+            initialStatics = new Dictionary<FieldInfo, object>();
+            foreach (Type type in typeof(GameData).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters) continue;
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly) initialStatics[f] = Copy(f.GetValue(null));
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> field in initialStatics) field.Key.SetValue(null, Copy(field.Value));
+    }
+
+    static object Copy(object value)
+    {
+        if (value is Array array) return array.Clone();
+        if (value is ICollection && value.GetType().IsGenericType) return Activator.CreateInstance(value.GetType(), value);
+        return value;
     }
 }

@@ -20,6 +20,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+        static readonly HashSet<(Component, string)> keptNull = new HashSet<(Component, string)>();
         static string pendingScene;
 
         // Where Debug.Log and errors go (nothing by default); the errors are also kept for the tests.
@@ -273,7 +274,8 @@ namespace UnityEngine
         // A plain prefab file: the first line lists the root's components, each other line
         // "child/path: Component, Component" a child the code finds by name, or "[child/path/]Component.field = value"
         // (also "layer = Name", "active = false") for what the editor held: numbers, words, layer masks as layer
-        // names, vectors as "x, y, z", references as child paths, arrays as comma lists.
+        // names, vectors as "x, y, z", references as child paths, arrays and lists as comma lists (";" between vectors
+        // and rects); "null" keeps a reference empty.
         internal static GameObject LoadPrefab(string path, string file)
         {
             if (prefabs.TryGetValue(path, out GameObject cached)) return cached;
@@ -312,12 +314,14 @@ namespace UnityEngine
             finally { buildingAsset = false; }
         }
 
+        // The object at a path below root, made where missing ("." is root itself, ".." its parent).
         static GameObject Child(GameObject root, string path)
         {
             GameObject go = root;
             if (path.Length > 0)
-                foreach (string step in path.Split('/'))
+                foreach (string step in path.Split('/').Where(s => s != "."))
                 {
+                    if (step == "..") { go = go.transform.parent.gameObject; continue; }
                     Transform next = go.transform.Find(step);
                     if (next == null) { next = new GameObject(step).transform; next.SetParent(go.transform, false); }
                     go = next.gameObject;
@@ -338,7 +342,8 @@ namespace UnityEngine
             string[] member = target.Split('.');
             Component c = go.GetComponent(FindType(member[0])) ?? go.AddComponent(FindType(member[0]));
             FieldInfo f = c.GetType().GetField(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null) { f.SetValue(c, Parse(go, f.FieldType, value)); return; }
+            if (value == "null") keptNull.Add((c, member[1]));
+            if (f != null) { f.SetValue(c, value == "null" ? null : Parse(go, f.FieldType, value)); return; }
             PropertyInfo p = c.GetType().GetProperty(member[1]);
             p.SetValue(c, Parse(go, p.PropertyType, value));
         }
@@ -346,14 +351,19 @@ namespace UnityEngine
         static object Parse(GameObject owner, Type type, string value)
         {
             System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
-            if (type.IsArray)
+            bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+            if (type.IsArray || isList)
             {
-                string[] items = value.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
-                Array array = Array.CreateInstance(type.GetElementType(), items.Length);
-                for (int i = 0; i < items.Length; i++) array.SetValue(Parse(owner, type.GetElementType(), items[i]), i);
-                return array;
+                Type element = isList ? type.GetGenericArguments()[0] : type.GetElementType();
+                char separator = element == typeof(Vector2) || element == typeof(Vector3) || element == typeof(Rect) ? ';' : ',';
+                string[] items = value.Split(separator).Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
+                Array array = Array.CreateInstance(element, items.Length);
+                for (int i = 0; i < items.Length; i++) array.SetValue(Parse(owner, element, items[i]), i);
+                return isList ? Activator.CreateInstance(type, array) : array;
             }
             if (type == typeof(LayerMask)) return (LayerMask)value.Split(',').Aggregate(0, (m, n) => m | 1 << LayerMask.NameToLayer(n.Trim()));
+            if (type == typeof(Vector2)) { float[] v = value.Split(',').Select(n => float.Parse(n, inv)).ToArray(); return new Vector2(v[0], v[1]); }
+            if (type == typeof(Rect)) { float[] v = value.Split(',').Select(n => float.Parse(n, inv)).ToArray(); return new Rect(v[0], v[1], v[2], v[3]); }
             if (type == typeof(Vector3)) { float[] v = value.Split(',').Select(n => float.Parse(n, inv)).ToArray(); return new Vector3(v[0], v[1], v[2]); }
             if (type.IsEnum) return Enum.Parse(type, value);
             if (type == typeof(string)) return value;
@@ -366,9 +376,10 @@ namespace UnityEngine
             return Convert.ChangeType(value, type, inv);
         }
 
+        // A component class by name: the game's scripts (Unity's Assembly-CSharp) or the engine's own.
         internal static Type FindType(string name)
         {
-            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly asm in new[] { Assembly.Load("Assembly-CSharp"), typeof(Object).Assembly })
             {
                 Type t = asm.GetType(name) ?? asm.GetType("UnityEngine." + name);
                 if (t != null && typeof(Component).IsAssignableFrom(t)) return t;
@@ -390,7 +401,7 @@ namespace UnityEngine
                         {
                             bool serialized = (f.IsPublic && !f.IsNotSerialized && f.GetCustomAttribute<HideInInspector>() == null)
                                 || f.GetCustomAttribute<SerializeField>() != null;
-                            if (!serialized || !typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(mb)) continue;
+                            if (!serialized || !typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(mb) || keptNull.Contains((mb, f.Name))) continue;
                             f.SetValue(mb, Reference(go, f.Name, f.FieldType, queue));
                         }
             }
@@ -399,7 +410,8 @@ namespace UnityEngine
         static Object Reference(GameObject owner, string name, Type type, Queue<GameObject> queue)
         {
             if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
-                return type.IsAbstract ? null : (Object)Activator.CreateInstance(type, true);
+                return type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) == null
+                    ? null : (Object)Activator.CreateInstance(type, true);
             Transform child = owner.Subtree().Skip(1).Select(g => g.transform).FirstOrDefault(c => c.name == name);
             if (child == null)
             {

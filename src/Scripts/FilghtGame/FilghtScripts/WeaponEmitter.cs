@@ -2,6 +2,7 @@ using UnityEngine;
 public class WeaponEmitter : MonoBehaviour {
 	public WeaponStruct m_weapon;
 	public int weaponID;
+	[HideInInspector]
 	public AIControl thisAICtrl;
 	public WeaponEmitterType m_weaponEmitterType;
 	public float m_bloodBase = 20;
@@ -12,6 +13,10 @@ public class WeaponEmitter : MonoBehaviour {
 	[HideInInspector]
 	public int currentMagazineCount	=	100;	//弹匣内的子弹数量
 	public EmitterPosition weaponEmitterPosition = EmitterPosition.NULLPosition;
+	//枪管的状态(旧的写法，与currentState比较)
+	public static class MuzzleState{
+		public const WeaponState preheat = WeaponState.EMITTING;	//预热，枪管转动
+	}
 	public virtual void init(){}
 	public virtual void reset(){}
 	public virtual void setLayerMask (NPCType npcType) {}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/**************weapon model**************/
+
+public enum WeaponModelID
+{
+	ID1 = 1,
+	ID2 = 2,
+	ID3 = 3,
+	ID4 = 4,
+	ID5 = 5,
+	ID6 = 6,
+	ID7 = 7,
+	ID8 = 8,
+}
