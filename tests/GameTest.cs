@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // The game keeps its state in statics: tests run one at a time, each on a fresh engine, fresh game
 // statics and its own save folder, as a first start of the program would have.
@@ -33,6 +34,28 @@ public abstract class GameTest : IDisposable
     {
         Scenes.Start();
         Engine.RunFrames(frames);
+    }
+
+    // Unity's meaning of null: a destroyed object is null too.
+    protected static void Gone(Object o) { Assert.True(o == null, o + " is still there"); }
+    protected static void Alive(Object o) { Assert.True(o != null, "missing"); }
+
+    // A player who has finished the first-run tutorial: the main menu has every button.
+    protected static void ReturningPlayer() { PlayerPrefs.SetInt("ISOVERNEWPLAYERLEADENTERGAME", 1); }
+
+    // An NGUI click on the newest active object of that name, as the start program's "click", then a frame.
+    protected static void Click(string name)
+    {
+        GameObject target = Scenes.FindActive(name);
+        Assert.True(target != null, "no active object named " + name);
+        Scenes.Click(target);
+        Engine.RunFrames(1);
+    }
+
+    protected static void Key(KeyCode key)
+    {
+        Input.EnginePressKey(key);
+        Engine.RunFrames(2);
     }
 
     // Runs another start of the program on the same save folder.

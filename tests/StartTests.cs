@@ -10,7 +10,7 @@ public class StartTests : GameTest
         StartGame(200);
 
         Assert.Equal("Main", Application.loadedLevelName);
-        Assert.NotNull(UIMain.instance);
+        Alive(UIMain.instance);
         Assert.Equal(60, PlayerData.DataPlayer.Count);
         Assert.Equal(1, GameData.currentPlayerRobot.groupID);
         Assert.Empty(Engine.Errors);
