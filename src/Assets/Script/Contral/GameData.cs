@@ -345,7 +345,7 @@ public static class GameData {
 	}
 	
 	public static void ReduceGrade(int reduceGradeNum){
-		gradeNum+=reduceGradeNum;
+		gradeNum-=reduceGradeNum;
 		PlayerPrefs.SetInt("GRADENUM",gradeNum);
 	}
 
@@ -355,7 +355,7 @@ public static class GameData {
 	}
 	
 	public static void ReduceGold(int reduceGoldNum){
-		goldNum+=reduceGoldNum;
+		goldNum-=reduceGoldNum;
 
 		PlayerPrefs.SetInt("GOLDNUM",goldNum);
 	}
@@ -366,7 +366,7 @@ public static class GameData {
 	}
 	
 	public static void ReduceDiamond(int reduceDiamondNum){
-		diamondNum+=reduceDiamondNum;
+		diamondNum-=reduceDiamondNum;
 		PlayerPrefs.SetInt("DIAMONDNUM",diamondNum);
 	}
 
@@ -385,7 +385,7 @@ public static class GameData {
 	
 	public static void ReduceExperience(int reduceExperienceNum){
 		if(experienceNum>=reduceExperienceNum){
-			experienceNum+=reduceExperienceNum;
+			experienceNum-=reduceExperienceNum;
 			PlayerPrefs.SetInt("EXPERIENCENUM",experienceNum);
 		}
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.IO;
-using System.Text;
 
 // 公共工具：存档文件读写、标签文字补齐、浮点比较
 public static class PublicTools {
@@ -14,13 +13,13 @@ public static class PublicTools {
 
 	public static string getFileData(string fileName)
 	{
-		return File.ReadAllText(getFileDataPathTxt(fileName), Encoding.UTF8);
+		return File.ReadAllText(getFileDataPathTxt(fileName));
 	}
 
 	public static void saveFileData(string fileName, string data)
 	{
 		Directory.CreateDirectory(Application.persistentDataPath);
-		File.WriteAllText(getFileDataPathTxt(fileName), data, Encoding.UTF8);
+		File.WriteAllText(getFileDataPathTxt(fileName), data);
 	}
 
 	//截断或在右边补空格到定长，过长的字符串会超出面板
