@@ -89,14 +89,20 @@ public static class Scenes
         return table.Split('\n').Skip(1).Where(l => l.Contains(',')).Select(l => l.Split(',')[3].Trim()).Distinct();
     }
 
-    // The newest active object of that name (a popup opens over the screen beneath it).
+    // The active object of that name that comes last in the hierarchy's order: a popup opens after, and
+    // over, the screen beneath it.
     public static GameObject FindActive(string name)
     {
         GameObject found = null;
-        foreach (GameObject root in Engine.Roots())
-            foreach (Transform t in root.GetComponentsInChildren<Transform>())
-                if (t.name == name) found = t.gameObject;
+        foreach (GameObject root in Engine.Roots()) FindLast(root.transform, name, ref found);
         return found;
+    }
+
+    static void FindLast(Transform t, string name, ref GameObject found)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        if (t.name == name) found = t.gameObject;
+        foreach (Transform child in t) FindLast(child, name, ref found);
     }
 
     // An NGUI click: press, release and click; a disabled button does not react.
