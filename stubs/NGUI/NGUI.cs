@@ -92,6 +92,9 @@ public class UISlider : MonoBehaviour
 {
     float current = 1f;
     public float value { get { return current; } set { current = Mathf.Clamp01(value); } }
+
+    // Dragging the thumb along the bar (200 pixels long) moves the value with it.
+    void OnDrag(Vector2 delta) { value = current + delta.x / 200f; }
 }
 
 public class UIPanel : MonoBehaviour { }
