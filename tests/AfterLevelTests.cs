@@ -22,6 +22,87 @@ public class AfterLevelTests : GameTest
         Alive(UIPlay.instance);
     }
 
+    static void RunUntil(System.Func<bool> done, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames && !done(); i += 10) Engine.RunFrames(10);
+        Assert.True(done(), "not reached in " + maxFrames + " frames");
+    }
+
+    // Holds the fire button until the level is won.
+    static void WinLevel()
+    {
+        Scenes.FindActive("btFire").SendMessage("OnPress", true);
+        RunUntil(() => UIPlaySuccess.instance != null, 6000);
+        Engine.RunFrames(300);
+    }
+
+    [Fact]
+    public void AWinGivesStarsGoldAndExperienceUnlocksTheNextLevelAndCountsForTheTasks()
+    {
+        PlayLevel(1);
+        int gold = GameData.goldNum;
+        WinLevel();
+
+        PlayerLevelStruct level = PlayerLevelData.getPlayerLevelData(1);
+        Assert.InRange(level.grade, 1, 3);
+        Assert.Equal(1, PlayerLevelData.getPlayerLevelData(2).isUnlock);
+        Assert.Equal(gold + LevelData.getLevelData(1).rewardGoldNum, GameData.goldNum);
+        Assert.Equal(2, GameData.gradeNum);
+        Assert.Equal((1, 1), (TaskControl.overLevelNum, TaskControl.overWipeOutNum));
+
+        Click("btnExit");
+        Click("btnNextLevel");
+        Engine.RunFrames(200);
+        Alive(UIChangeLevel.instance);
+
+        Restart(200);
+        Assert.Equal(level.grade, PlayerLevelData.getPlayerLevelData(1).grade);
+        Assert.Equal(1, PlayerLevelData.getPlayerLevelData(2).isUnlock);
+    }
+
+    [Fact]
+    public void TheRateOfferComesAfterTheFirstWinOfLevelOneOnly()
+    {
+        PlayLevel(1);
+        WinLevel();
+        Alive(UIRate.Instance);
+        Assert.False(UIPlaySuccess.instance.btnReset.isEnabled);
+        Click("btnRate");
+        Click("btnExit");
+        Gone(UIRate.Instance);
+        Assert.True(UIPlaySuccess.instance.btnReset.isEnabled);
+
+        Click("btnReset");
+        Engine.RunFrames(100);
+        Gone(UIPlaySuccess.instance);
+        WinLevel();
+        Gone(UIRate.Instance);
+    }
+
+    [Fact]
+    public void ALossShowsTheObjectivesResetsTheWinStreakAndLeadsBackToTheHangarOrTheSameLevel()
+    {
+        PlayerPrefs.SetInt("VICTORYSUCCESSCOUNT", 3);
+        PlayLevel(2);
+        RunUntil(() => UIPlayFail.instance != null, 20000);
+        Engine.RunFrames(300);
+        Assert.Equal(0, GameData.victorySuccessCount);
+        Assert.StartsWith("2:", UIPlayFail.instance.evaluateInfo_02.text);
+        Assert.Equal(0, PlayerLevelData.getPlayerLevelData(2).grade);
+
+        Click("btnReset");
+        Engine.RunFrames(100);
+        Gone(UIPlayFail.instance);
+        Assert.True(RobotControl.instance.enabled);
+        RunUntil(() => UIPlayFail.instance != null, 20000);
+        Engine.RunFrames(300);
+
+        Click("btnBackRobots");
+        Engine.RunFrames(200);
+        Assert.Equal("Main", Application.loadedLevelName);
+        Alive(UIRobotHouse.instance);
+    }
+
     [Fact]
     public void PauseStopsPlayAndContinueResumesWithTheSensitivityChosen()
     {
