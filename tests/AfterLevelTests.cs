@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -138,5 +139,48 @@ public class AfterLevelTests : GameTest
         Engine.RunFrames(200);
         Assert.Equal("Main", Application.loadedLevelName);
         Alive(UIChangeLevel.instance);
+    }
+
+    [Fact]
+    public void TheFirstRunTutorialGivesItsHintsInOrderAndIsDoneForTheNextStart()
+    {
+        StartGame(200);
+        Click("btnRobotHouse");
+        List<string> hints = new List<string>();
+        void Play(System.Func<bool> until)
+        {
+            for (int i = 0; i < 6000 && !until(); i += 10)
+            {
+                Engine.RunFrames(10);
+                UIHintPanel panel = Object.FindObjectOfType(typeof(UIHintPanel)) as UIHintPanel;
+                if (panel != null && (hints.Count == 0 || hints[hints.Count - 1] != panel.hintInfo.text)) hints.Add(panel.hintInfo.text);
+            }
+            Assert.True(until());
+        }
+
+        Play(() => UIPlay.instance != null && UIPlay.instance.enabled && Scenes.FindActive("hintWalk") != null);
+        GameObject joystick = Scenes.FindActive("directionJoy");
+        Scenes.Drag(joystick, new Vector2(0, 40));
+        Engine.RunFrames(5);
+        joystick.SendMessage("OnPress", false);
+        Play(() => GameData.isOverNewPlayerLeadRotate == 1);
+        Scenes.FindActive("UIBtnWeaponBullet(Clone)").SendMessage("OnPress", true);
+        Play(() => GameData.isOverNewPlayerLeadGun == 1);
+        Scenes.FindActive("UIBtnWeaponBullet(Clone)").SendMessage("OnPress", false);
+        Play(() => { Scenes.Click(Scenes.FindActive("UIBtnWeaponMissile(Clone)")); return GameData.isOverNewPlayerLeadMissile == 1; });
+        Play(() => Scenes.FindActive("hintFire") != null);
+        Scenes.FindActive("btFire").SendMessage("OnPress", true);
+        Play(() => UIPlaySuccess.instance != null);
+
+        string[] expected = { "walk", "turn", "gun", "missile", "fire" };
+        int next = 0;
+        foreach (string hint in hints) if (next < expected.Length && hint.Contains(expected[next])) next++;
+        Assert.True(next == expected.Length, string.Join(" | ", hints));
+
+        Restart(200);
+        Assert.Equal(1, GameData.isOverNewPlayerLeadEnterGame);
+        Gone(Scenes.FindActive("UIHandHint(Clone)"));
+        Click("btnExit");
+        Assert.True(UIMain.instance.btnSet.isEnabled);
     }
 }
