@@ -156,9 +156,7 @@ public class ShopTests : GameTest
         Click("btnChangeLevel");
         Click("btnLevel2");
         Click("btnStart");
-        Engine.RunFrames(300);
-        GameController.instance.setComplete();
-        Engine.RunFrames(2);
+        for (int i = 0; i < 20000 && UIPlayFail.instance == null; i += 10) Engine.RunFrames(10);
         Alive(UIPlayFail.instance);
 
         Click("btnSale");
