@@ -7,7 +7,8 @@ using UnityEngine;
 
 // The start program: does what Unity did for the game. It builds the first scene, runs frames and
 // passes the commands read from standard input, one a line, as input:
-//   frames N | click NAME | press NAME | release NAME | drag NAME DX DY | key KEYCODE | axis H V | show | quit
+//   frames N | click NAME | press NAME | release NAME | drag NAME DX DY | key KEYCODE | axis H V
+//   | touch PHASE X Y [DX DY] | show | quit
 // Each input command is followed by one frame. Progress is kept under --data DIR (default: the user's
 // local application data folder).
 public static class Program
@@ -48,6 +49,14 @@ public static class Program
             case "quit": return false;
             case "key": Input.EnginePressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
             case "axis": Input.EngineSetAxis(Number(words[1]), Number(words[2])); break;
+            case "touch":
+                Input.EngineSetTouches(new Touch
+                {
+                    phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), words[1]),
+                    position = new Vector2(Number(words[2]), Number(words[3])),
+                    deltaPosition = words.Length > 5 ? new Vector2(Number(words[4]), Number(words[5])) : Vector2.zero
+                });
+                break;
             case "click":
             case "press":
             case "release":

@@ -49,6 +49,7 @@ namespace UnityEngine
             pendingScene = null;
             QuitRequested = false;
             Time.frame = 0;
+            Random.Seed(0);
             Input.Clear();
             Application.loadedLevelName = "";
             PlayerPrefs.Reload();

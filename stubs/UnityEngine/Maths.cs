@@ -361,7 +361,10 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random rng = new System.Random();
+        private static System.Random rng = new System.Random();
+
+        // The host's fresh start (Engine.Reset) draws the same numbers again, so a test repeats.
+        internal static void Seed(int seed) { rng = new System.Random(seed); }
 
         // Integer range: min inclusive, max exclusive; min when max <= min.
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
