@@ -5,24 +5,6 @@ using Xunit;
 // After a level: the pause, success and failure screens, the rate offer and the first-run tutorial.
 public class AfterLevelTests : GameTest
 {
-    // A player past every tutorial, who starts a level from the level select.
-    static void PlayLevel(int level)
-    {
-        ReturningPlayer();
-        foreach (string lead in new[] { "ENTERLEVELTWO", "ENTERLEVELTHREE", "WEAPONBUY", "ROBOTBUY", "WALK", "FIRE", "ROTATE", "GUN", "LASER", "MISSILE" })
-            PlayerPrefs.SetInt("ISOVERNEWPLAYERLEAD" + lead, 1);
-        PlayerLevelData.init();
-        PlayerLevelData.unLockLevel(PlayerLevelData.getPlayerLevelData(level), 1);
-        StartGame(200);
-        Click("btnExit");
-        Click("btnRobotHouse");
-        Click("btnChangeLevel");
-        Click("btnLevel" + ((level - 1) % 5 + 1));
-        Click("btnStart");
-        Engine.RunFrames(400);
-        Alive(UIPlay.instance);
-    }
-
     static void RunUntil(System.Func<bool> done, int maxFrames)
     {
         for (int i = 0; i < maxFrames && !done(); i += 10) Engine.RunFrames(10);

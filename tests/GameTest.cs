@@ -58,6 +58,27 @@ public abstract class GameTest : IDisposable
         Engine.RunFrames(2);
     }
 
+    // A returning player past the tutorials starts a level from the level select, as UILevelStart does;
+    // playerState runs on the main menu, through the game's own save APIs.
+    protected static void PlayLevel(int level, Action playerState = null)
+    {
+        ReturningPlayer();
+        foreach (string lead in new[] { "WALK", "ROTATE", "FIRE", "GUN", "MISSILE", "LASER", "WEAPONBUY", "ROBOTBUY", "ENTERLEVELTWO", "ENTERLEVELTHREE" })
+            PlayerPrefs.SetInt("ISOVERNEWPLAYERLEAD" + lead, 1);
+        StartGame(200);
+        PlayerLevelData.unLockLevel(PlayerLevelData.getPlayerLevelData(level));
+        if (playerState != null) playerState();
+        Click("btnExit");
+        Click("btnRobotHouse");
+        Engine.RunFrames(50);
+        Click("btnChangeLevel");
+        for (int chapter = 1; chapter <= (level - 1) / 5; chapter++) Click("btnNext");
+        Click("btnLevel" + ((level - 1) % 5 + 1));
+        Click("btnStart");
+        Engine.RunFrames(300);
+        Assert.Equal(LevelData.getLevelData(level).mapStr, Application.loadedLevelName);
+    }
+
     // Runs another start of the program on the same save folder.
     protected void Restart(int frames)
     {
