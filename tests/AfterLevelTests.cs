@@ -11,12 +11,18 @@ public class AfterLevelTests : GameTest
         Assert.True(done(), "not reached in " + maxFrames + " frames");
     }
 
-    // Holds the fire button until the level is won.
-    static void WinLevel()
+    // Holds the fire button until the level is won; gives the titles the success screen showed.
+    static string WinLevel()
     {
         Scenes.FindActive("btFire").SendMessage("OnPress", true);
         RunUntil(() => UIPlaySuccess.instance != null, 6000);
-        Engine.RunFrames(300);
+        string titles = "";
+        for (int i = 0; i < 300; i++)
+        {
+            Engine.RunFrames(1);
+            if (!titles.EndsWith(UIPlaySuccess.instance.winTitleLabel.text)) titles += UIPlaySuccess.instance.winTitleLabel.text + "|";
+        }
+        return titles;
     }
 
     [Fact]
@@ -24,7 +30,7 @@ public class AfterLevelTests : GameTest
     {
         PlayLevel(1);
         int gold = GameData.goldNum;
-        WinLevel();
+        Assert.Contains("LEVEL UP", WinLevel());
 
         PlayerLevelStruct level = PlayerLevelData.getPlayerLevelData(1);
         Assert.InRange(level.grade, 1, 3);
@@ -123,36 +129,44 @@ public class AfterLevelTests : GameTest
         Alive(UIChangeLevel.instance);
     }
 
-    [Fact]
-    public void TheFirstRunTutorialGivesItsHintsInOrderAndIsDoneForTheNextStart()
+    // Plays frames until done, noting each new hint the panel shows.
+    static void Play(List<string> hints, System.Func<bool> until)
+    {
+        for (int i = 0; i < 6000 && !until(); i += 10)
+        {
+            Engine.RunFrames(10);
+            UIHintPanel panel = Object.FindObjectOfType(typeof(UIHintPanel)) as UIHintPanel;
+            if (panel != null && (hints.Count == 0 || hints[hints.Count - 1] != panel.hintInfo.text)) hints.Add(panel.hintInfo.text);
+        }
+        Assert.True(until());
+    }
+
+    // A first run's level 1, played through the walk, turn, gun and missile hints up to the fire hint.
+    static List<string> TutorialUpToFire()
     {
         StartGame(200);
         Click("btnRobotHouse");
         List<string> hints = new List<string>();
-        void Play(System.Func<bool> until)
-        {
-            for (int i = 0; i < 6000 && !until(); i += 10)
-            {
-                Engine.RunFrames(10);
-                UIHintPanel panel = Object.FindObjectOfType(typeof(UIHintPanel)) as UIHintPanel;
-                if (panel != null && (hints.Count == 0 || hints[hints.Count - 1] != panel.hintInfo.text)) hints.Add(panel.hintInfo.text);
-            }
-            Assert.True(until());
-        }
-
-        Play(() => UIPlay.instance != null && UIPlay.instance.enabled && Scenes.FindActive("hintWalk") != null);
+        Play(hints, () => UIPlay.instance != null && UIPlay.instance.enabled && Scenes.FindActive("hintWalk") != null);
         GameObject joystick = Scenes.FindActive("directionJoy");
         Scenes.Drag(joystick, new Vector2(0, 40));
         Engine.RunFrames(5);
         joystick.SendMessage("OnPress", false);
-        Play(() => GameData.isOverNewPlayerLeadRotate == 1);
+        Play(hints, () => GameData.isOverNewPlayerLeadRotate == 1);
         Scenes.FindActive("UIBtnWeaponBullet(Clone)").SendMessage("OnPress", true);
-        Play(() => GameData.isOverNewPlayerLeadGun == 1);
+        Play(hints, () => GameData.isOverNewPlayerLeadGun == 1);
         Scenes.FindActive("UIBtnWeaponBullet(Clone)").SendMessage("OnPress", false);
-        Play(() => { Scenes.Click(Scenes.FindActive("UIBtnWeaponMissile(Clone)")); return GameData.isOverNewPlayerLeadMissile == 1; });
-        Play(() => Scenes.FindActive("hintFire") != null);
+        Play(hints, () => { Scenes.Click(Scenes.FindActive("UIBtnWeaponMissile(Clone)")); return GameData.isOverNewPlayerLeadMissile == 1; });
+        Play(hints, () => Scenes.FindActive("hintFire") != null);
+        return hints;
+    }
+
+    [Fact]
+    public void TheFirstRunTutorialGivesItsHintsInOrderAndIsDoneForTheNextStart()
+    {
+        List<string> hints = TutorialUpToFire();
         Scenes.FindActive("btFire").SendMessage("OnPress", true);
-        Play(() => UIPlaySuccess.instance != null);
+        Play(hints, () => UIPlaySuccess.instance != null);
 
         string[] expected = { "walk", "turn", "gun", "missile", "fire" };
         int next = 0;

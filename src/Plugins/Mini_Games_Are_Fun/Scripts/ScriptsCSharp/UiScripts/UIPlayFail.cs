@@ -195,8 +195,6 @@ public class UIPlayFail : MonoBehaviour
 		handHint.transform.localEulerAngles=Vector3.zero;
 		
 		btnBackRobots.isEnabled=false;
-		
-		btnReset.isEnabled=false;
 	}
 	
 	#endregion

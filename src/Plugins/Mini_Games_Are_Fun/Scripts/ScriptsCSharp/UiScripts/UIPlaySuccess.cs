@@ -285,6 +285,7 @@ public class UIPlaySuccess : MonoBehaviour
 		goldLabel.text=string.Empty+goldNum;
 		
 		int experienceNum=(int)(currentLevelStruct.baseExperienceNum*(1.0f+addLevelExperienceRatioNum*0.01f));
+		currentGradeNum=GameData.gradeNum;
 		GameData.AddExperience(experienceNum);
 		expLabel.text=string.Empty+experienceNum;
 		
@@ -313,8 +314,6 @@ public class UIPlaySuccess : MonoBehaviour
 				starGrade[count].spriteName="Star_Xiao_DiaBan";
 			}
 		}
-		
-		currentGradeNum=GameData.gradeNum;
 		
 		PlayerLevelStruct nextPlayerLevel=PlayerLevelData.getPlayerLevelData(GameData.currentPlayerLevel.levelID+1);
 		if(nextPlayerLevel!=null)
