@@ -2,7 +2,6 @@ using UnityEngine;
 public class WeaponEmitter : MonoBehaviour {
 	public WeaponStruct m_weapon;
 	public int weaponID;
-	[HideInInspector]
 	public AIControl thisAICtrl;
 	public WeaponEmitterType m_weaponEmitterType;
 	public float m_bloodBase = 20;
