@@ -20,7 +20,6 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-        static readonly HashSet<(Component, string)> keptNull = new HashSet<(Component, string)>();
         static string pendingScene;
 
         // Where Debug.Log and errors go (nothing by default); the errors are also kept for the tests.
@@ -299,6 +298,7 @@ namespace UnityEngine
                 string[] lines = allLines.Where(l => l.Trim().Length > 0).ToArray();
                 GameObject root = new GameObject(name);
                 List<string> assignments = new List<string>();
+                HashSet<(Component, string)> keptNull = new HashSet<(Component, string)>();
                 for (int i = 0; i < lines.Length; i++)
                 {
                     if (lines[i].Contains(" = ")) { assignments.Add(lines[i]); continue; }
@@ -308,8 +308,8 @@ namespace UnityEngine
                         foreach (string typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
                             if (go.GetComponent(FindType(typeName)) == null) go.AddComponent(FindType(typeName));
                 }
-                foreach (string line in assignments) Assign(root, line);
-                Wire(root);
+                foreach (string line in assignments) Assign(root, line, keptNull);
+                Wire(root, keptNull);
                 return root;
             }
             finally { buildingAsset = false; }
@@ -330,7 +330,7 @@ namespace UnityEngine
             return go;
         }
 
-        static void Assign(GameObject root, string line)
+        static void Assign(GameObject root, string line, HashSet<(Component, string)> keptNull)
         {
             int eq = line.IndexOf(" = ");
             string target = line.Substring(0, eq).Trim(), value = line.Substring(eq + 3).Trim();
@@ -363,9 +363,13 @@ namespace UnityEngine
                 return isList ? Activator.CreateInstance(type, array) : array;
             }
             if (type == typeof(LayerMask)) return (LayerMask)value.Split(',').Aggregate(0, (m, n) => m | 1 << LayerMask.NameToLayer(n.Trim()));
-            if (type == typeof(Vector2)) { float[] v = value.Split(',').Select(n => float.Parse(n, inv)).ToArray(); return new Vector2(v[0], v[1]); }
-            if (type == typeof(Rect)) { float[] v = value.Split(',').Select(n => float.Parse(n, inv)).ToArray(); return new Rect(v[0], v[1], v[2], v[3]); }
-            if (type == typeof(Vector3)) { float[] v = value.Split(',').Select(n => float.Parse(n, inv)).ToArray(); return new Vector3(v[0], v[1], v[2]); }
+            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Rect))
+            {
+                float[] v = value.Split(',').Select(n => float.Parse(n, inv)).ToArray();
+                if (type == typeof(Vector2)) return new Vector2(v[0], v[1]);
+                if (type == typeof(Vector3)) return new Vector3(v[0], v[1], v[2]);
+                return new Rect(v[0], v[1], v[2], v[3]);
+            }
             if (type.IsEnum) return Enum.Parse(type, value);
             if (type == typeof(string)) return value;
             if (typeof(Object).IsAssignableFrom(type))
@@ -390,7 +394,7 @@ namespace UnityEngine
 
         // As the editor's references would: each null field of a Unity object type points at the child named
         // like the field, a blank child carrying the field's type where the file lists none.
-        static void Wire(GameObject root)
+        static void Wire(GameObject root, HashSet<(Component, string)> keptNull)
         {
             Queue<GameObject> queue = new Queue<GameObject>(root.Subtree());
             while (queue.Count > 0)

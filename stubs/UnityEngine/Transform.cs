@@ -96,8 +96,6 @@ namespace UnityEngine
             if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir);
         }
 
-        public void Translate(Vector3 translation) { position = position + rotation * translation; }
-
         // A direct child by name.
         public Transform FindChild(string name) { return Find(name); }
 
