@@ -7,7 +7,7 @@ using UnityEngine;
 
 // The start program: does what Unity did for the game. It builds the first scene, runs frames and
 // passes the commands read from standard input, one a line, as input:
-//   frames N | click NAME | press NAME | release NAME | drag NAME DX DY | key KEYCODE | axis H V
+//   frames N | click NAME | press NAME | release NAME | drag NAME DX DY | key KEYCODE
 //   | touch PHASE X Y [DX DY] | show | quit
 // Each input command is followed by one frame. Progress is kept under --data DIR (default: the user's
 // local application data folder).
@@ -48,7 +48,6 @@ public static class Program
             case "show": Console.Write(Show()); return true;
             case "quit": return false;
             case "key": Input.EnginePressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
-            case "axis": Input.EngineSetAxis(Number(words[1]), Number(words[2])); break;
             case "touch":
                 Input.EngineSetTouches(new Touch
                 {

@@ -64,7 +64,8 @@ public static class Scenes
         Engine.CreateSceneObject("UIMainControl", "UIMainControl");
     }
 
-    // A level map: flat ground, the level's camera, SenceControl with its path points, GameController.
+    // A level map: flat ground, the level's camera, SenceControl with its path points, GameController
+    // (level 1's map also the tutorial's NewPlayerLeadAIMove).
     static void LevelMap(string map)
     {
         Engine.CreateSceneObject("Ground", "BoxCollider", "layer = Ground", "BoxCollider.size = 400, 1, 400",
@@ -76,6 +77,10 @@ public static class Scenes
             "SenceControl.bossShipPoints = " + Children("bossShipPoint", 4),
             "bossShipPoint1/Transform.localPosition = 20, 0, 30", "bossShipPoint2/Transform.localPosition = -20, 0, 30",
             "bossShipPoint3/Transform.localPosition = -20, 0, 50", "bossShipPoint4/Transform.localPosition = 20, 0, 50");
+        if (map == "chengShi_JianMie_01") // level 1's map: the tutorial's missile lead flies between two points
+            Engine.CreateSceneObject("NewPlayerLeadAIMove", "NewPlayerLeadAIMove",
+                "newPlayerFlyNPCMovePoint1/Transform.localPosition = -10, 0, 30",
+                "newPlayerFlyNPCMovePoint2/Transform.localPosition = 10, 0, 30");
         Engine.CreateSceneObject("GameController", "GameController",
             "GameController.mapWidth = 200", "GameController.mapLength = 200",
             "GameController.npcDefense = null", "GameController.bossControl = null", "GameController.snipeControl = null",

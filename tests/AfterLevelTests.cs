@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -69,11 +70,17 @@ public class AfterLevelTests : GameTest
     }
 
     [Fact]
-    public void ALossShowsTheObjectivesResetsTheWinStreakAndLeadsBackToTheHangarOrTheSameLevel()
+    public void TheEnemiesShootThePlayerDownAndTheLossShowsTheObjectivesResetsTheWinStreakAndLeadsBackToTheHangarOrTheSameLevel()
     {
         PlayerPrefs.SetInt("VICTORYSUCCESSCOUNT", 3);
         PlayLevel(2);
+        RobotControl robot = RobotControl.instance;
+        Assert.Equal(LeveLControl.m_level.aiID, GameController.instance.aiCtrl.Select(a => a.aiIdInData));
+        for (int f = 0; f < 500 && robot.currentBloodNum == robot.maxBloodNum; f++) Engine.RunFrames(1);
+        Assert.True(robot.currentShieldNum < robot.maxShieldNum * 0.1f, "shield " + robot.currentShieldNum);
         RunUntil(() => UIPlayFail.instance != null, 20000);
+        Assert.True(robot.hasDeath);
+        Assert.False(GameController.instance.isSuccess);
         Engine.RunFrames(300);
         Assert.Equal(0, GameData.victorySuccessCount);
         Assert.StartsWith("2:", UIPlayFail.instance.evaluateInfo_02.text);
@@ -99,6 +106,10 @@ public class AfterLevelTests : GameTest
         Click("btnPause");
         Alive(UIPlayPause.instanse);
         Assert.False(RobotControl.instance.enabled);
+        Transform enemy = GameController.instance.aiCtrl[0].transform;
+        Vector3 pausedAt = enemy.position;
+        Engine.RunFrames(1500);
+        Assert.InRange(Vector3.Distance(pausedAt, enemy.position), 0f, 5f);
 
         Click("btnMusic");
         Assert.False(GameData.isMusicOpen);
@@ -156,6 +167,10 @@ public class AfterLevelTests : GameTest
         Scenes.FindActive("UIBtnWeaponBullet(Clone)").SendMessage("OnPress", true);
         Play(hints, () => GameData.isOverNewPlayerLeadGun == 1);
         Scenes.FindActive("UIBtnWeaponBullet(Clone)").SendMessage("OnPress", false);
+        Play(hints, () => GameController.instance.aiMissileLead != null);
+        Vector3 lead = GameController.instance.aiMissileLead.transform.position;
+        Engine.RunFrames(20);
+        Assert.True(lead.y > 10 && GameController.instance.aiMissileLead.transform.position != lead, "the missile lead flies");
         Play(hints, () => { Scenes.Click(Scenes.FindActive("UIBtnWeaponMissile(Clone)")); return GameData.isOverNewPlayerLeadMissile == 1; });
         Play(hints, () => Scenes.FindActive("hintFire") != null);
         return hints;

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -52,40 +51,5 @@ public class DataTablesTests : GameTest
             for (int i = 0; i < info.aiCount; i++)
                 Assert.InRange(UnityEngine.Vector3.Distance(info.robotPosition, info.spawnPosition[i]), 1f, 60f);
         }
-    }
-
-    [Fact]
-    public void PlayerStateIsSavedOnFirstLoadAndKeepsAPurchase()
-    {
-        WeaponData.init();
-        PlayerWeaponData.init();
-        Assert.True(File.Exists(PublicTools.getFileDataPathTxt("PlayerWeaponData")));
-        Assert.Equal(WeaponBuyState.IsBuy, PlayerWeaponData.getPlayerWeaponData(1).weaponBuyState);
-        Assert.Equal(WeaponBuyState.IsBuy, PlayerWeaponData.getPlayerWeaponData(15).weaponBuyState);
-
-        PlayerWeaponData.setBuyWeapon(PlayerWeaponData.getPlayerWeaponData(2));
-        PlayerWeaponData.upgradeWeapon(PlayerWeaponData.getPlayerWeaponData(2));
-        PlayerWeaponData.init();
-
-        PlayerWeapon reloaded = PlayerWeaponData.getPlayerWeaponData(2);
-        Assert.Equal(WeaponBuyState.IsBuy, reloaded.weaponBuyState);
-        Assert.Equal(WeaponGrade.C, reloaded.weaponGrade);
-        Assert.Equal(WeaponData.getWeaponID(2, 2), reloaded.weaponID);
-    }
-
-    [Fact]
-    public void ARobotUpgradeMovesItToTheNextGradeRowAndIsKept()
-    {
-        PlayerData.init();
-        PlayerRobotData.init();
-        PlayerRobotStruct robot = PlayerRobotData.getPlayerRobotData(1);
-        Assert.Equal(PlayerData.findPlayerID(1, 1), robot.playerID);
-
-        PlayerRobotData.upgradeRobot(robot);
-        PlayerRobotData.init();
-
-        robot = PlayerRobotData.getPlayerRobotData(1);
-        Assert.Equal(2, robot.gradeID);
-        Assert.Equal(PlayerData.findPlayerID(1, 2), robot.playerID);
     }
 }

@@ -123,6 +123,7 @@ public class HangarTests : GameTest
         int gold = GameData.goldNum;
         Click("btnSpecialEquip");
         Click("btnDefense_02");
+        Assert.Equal("gold_Xiao", UISpecialEquipsShow.instance.btnDefenseState.transform.FindChild("LabelType").GetComponent<UISprite>().spriteName);
         Click("btnDefenseState");
         Assert.Equal(gold - SpecialEquipData.getSpecialEquipData(SpecialEquipData.findSpecialEquipID(2, 1)).upgradePirce, GameData.goldNum);
         Click("btnDefenseState");
@@ -155,5 +156,6 @@ public class HangarTests : GameTest
 
         Click("btnShop");
         Alive(UIShop.instance);
+        Assert.True(UIShop.instance.btnGoldControl.activeInHierarchy);
     }
 }

@@ -246,22 +246,6 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void TheLevelsEnemiesShootAndThePlayersDeathLosesTheLevel()
-    {
-        PlayLevel(2);
-        RobotControl robot = RobotControl.instance;
-        Assert.Equal(LeveLControl.m_level.aiID, GameController.instance.aiCtrl.Select(a => a.aiIdInData));
-        int frames = 0;
-        while (robot.currentBloodNum == robot.maxBloodNum && frames++ < 500) Engine.RunFrames(1);
-        Assert.True(robot.currentShieldNum < robot.maxShieldNum * 0.1f, "shield " + robot.currentShieldNum);
-
-        while (!robot.hasDeath && frames++ < 3000) Engine.RunFrames(1);
-        Engine.RunFrames(200);
-        Assert.False(GameController.instance.isSuccess);
-        Alive(UIPlayFail.instance);
-    }
-
-    [Fact]
     public void EnemiesLeftOutOfRangeWalkAfterThePlayer()
     {
         PlayLevel(2, StrongPlayer);

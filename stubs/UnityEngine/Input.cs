@@ -22,25 +22,21 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Touch[] pendingTouches = new Touch[0], touches = new Touch[0];
-        static bool mouseHeld, mouseWasHeld, pendingMouse;
-        static Vector3 mouse;
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static Vector3 mousePosition { get { return mouse; } }
-        public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && mouseHeld && !mouseWasHeld; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !mouseHeld && mouseWasHeld; }
+        // A phone has no axes and no mouse: the game walks by its joystick and turns by touches.
+        public static float GetAxis(string axisName) { return 0f; }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return false; }
         public static int touchCount { get { return touches.Length; } }
         public static Touch GetTouch(int index) { return touches[index]; }
 
         // Host side: what the next frame sees.
         public static void EnginePressKey(KeyCode key) { pendingKeys.Add(key); }
-        public static void EngineSetAxis(float horizontal, float vertical) { axes["Horizontal"] = horizontal; axes["Vertical"] = vertical; }
         public static void EngineSetTouches(params Touch[] next) { pendingTouches = next; }
-        public static void EngineSetMouse(Vector3 position, bool held) { mouse = position; pendingMouse = held; }
 
         internal static void BeginFrame()
         {
@@ -49,17 +45,13 @@ namespace UnityEngine
             pendingKeys.Clear();
             touches = pendingTouches;
             pendingTouches = new Touch[0];
-            mouseWasHeld = mouseHeld;
-            mouseHeld = pendingMouse;
         }
 
         internal static void Clear()
         {
             pendingKeys.Clear();
             keysDown.Clear();
-            axes.Clear();
             pendingTouches = touches = new Touch[0];
-            mouseHeld = mouseWasHeld = pendingMouse = false;
         }
     }
 

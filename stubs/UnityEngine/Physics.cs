@@ -1,9 +1,10 @@
 // Unity engine stand-in: physics (colliders, rigidbodies, raycasts, trigger and collision messages) and
 // the NavMeshAgent, the plainest that lets hits happen (see DESIGN.md). A collider is a sphere or an
 // axis-aligned box around the rotated collider; Physics.Simulate runs once per frame right after
-// FixedUpdate: it moves rigidbodies, stops solid bodies on Ground colliders, walks agents straight to their
-// destinations, then sends OnTriggerEnter / OnCollisionEnter / OnCollisionExit for the pairs whose
-// contact began or ended. Trigger pairs are tested along the path moved in the step (bullets are fast).
+// FixedUpdate: it moves rigidbodies, stops solid bodies on Ground colliders (friction slows them there),
+// walks agents straight to their destinations, then sends OnTriggerEnter / OnCollisionEnter /
+// OnCollisionExit for the pairs whose contact began or ended. Trigger pairs are tested along the path
+// moved in the step (bullets are fast).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -135,8 +136,7 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
-        public float distance;
+        public Vector3 point;
         public Collider collider;
 
         public Transform transform { get { return collider == null ? null : collider.transform; } }
@@ -146,7 +146,7 @@ namespace UnityEngine
     public static class Physics
     {
         const int DefaultRaycastLayers = ~(1 << 2);
-        const float Skin = 0.01f, MaxSweep = 50f;
+        const float Skin = 0.01f, MaxSweep = 50f, Friction = 0.6f;
         static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         static Dictionary<Collider, Vector3> lastCenters = new Dictionary<Collider, Vector3>();
         // Pairs in contact, by collider ids (a destroyed Object equals null, so ids keep pairs apart).
@@ -171,13 +171,10 @@ namespace UnityEngine
                 if (!c.Usable || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 Shape s = c.WorldShape();
                 if (Inside(origin, s)) continue;
-                Vector3 normal = Vector3.zero;
-                float t = s.radius > 0f ? SegmentSphere(origin, path, s.center, s.radius) : SegmentBox(origin, path, s.center, s.extents, out normal);
+                float t = s.radius > 0f ? SegmentSphere(origin, path, s.center, s.radius) : SegmentBox(origin, path, s.center, s.extents);
                 if (t < 0f || t * length >= best) continue;
                 best = t * length;
-                Vector3 point = origin + path * t;
-                if (s.radius > 0f) normal = (point - s.center).normalized;
-                hitInfo = new RaycastHit { point = point, normal = normal, distance = best, collider = c };
+                hitInfo = new RaycastHit { point = origin + path * t, collider = c };
             }
             return hitInfo.collider != null;
         }
@@ -265,7 +262,7 @@ namespace UnityEngine
             foreach (Collider c in colliders) if (c.Usable) lastCenters[c] = c.WorldShape().center;
         }
 
-        // A solid body that came down into a Ground collider stands on its top.
+        // A solid body that came down into a Ground collider stands on its top, and friction slows it.
         static void Land(Rigidbody rb, Collider self, List<Collider> grounds, float fall)
         {
             Shape s = self.WorldShape();
@@ -281,6 +278,10 @@ namespace UnityEngine
             if (float.IsNegativeInfinity(top)) return;
             rb.transform.position = rb.transform.position + new Vector3(0f, top - bottom, 0f);
             if (rb.velocity.y < 0f) rb.velocity.y = 0f;
+            // Friction: the ground slows the body's sliding by Friction * g each second, down to a stop.
+            Vector3 slide = new Vector3(rb.velocity.x, 0f, rb.velocity.z);
+            float speed = slide.magnitude;
+            if (speed > 0f) rb.velocity = rb.velocity - slide * (Math.Min(speed, -Friction * gravity.y * Engine.FrameTime) / speed);
         }
 
         // To every script on the collider's object, enabled or not, while the object is live.
@@ -294,10 +295,10 @@ namespace UnityEngine
         // Where along its path d (0..1) shape a, having ended at its center, first touched b; -1 if never.
         static float Touch(Shape a, Vector3 d, Shape b, float skin)
         {
-            Vector3 start = a.center - d, normal;
+            Vector3 start = a.center - d;
             if (a.radius > 0f && b.radius > 0f) return SegmentSphere(start, d, b.center, a.radius + b.radius + skin);
             Vector3 e = a.extents + b.extents + new Vector3(skin, skin, skin);
-            return SegmentBox(start, d, b.center, e, out normal);
+            return SegmentBox(start, d, b.center, e);
         }
 
         static bool Inside(Vector3 p, Shape s)
@@ -319,10 +320,9 @@ namespace UnityEngine
             return t <= 1f ? t : -1f;
         }
 
-        // The same for a box of half sizes e (the slab test); normal is the face entered.
-        static float SegmentBox(Vector3 p, Vector3 d, Vector3 c, Vector3 e, out Vector3 normal)
+        // The same for a box of half sizes e (the slab test).
+        static float SegmentBox(Vector3 p, Vector3 d, Vector3 c, Vector3 e)
         {
-            normal = Vector3.zero;
             float tMin = 0f, tMax = 1f;
             for (int axis = 0; axis < 3; axis++)
             {
@@ -332,9 +332,9 @@ namespace UnityEngine
                     if (Math.Abs(pi) > ei) return -1f;
                     continue;
                 }
-                float t1 = (-ei - pi) / di, t2 = (ei - pi) / di, side = -1f;
-                if (t1 > t2) { float swap = t1; t1 = t2; t2 = swap; side = 1f; }
-                if (t1 > tMin) { tMin = t1; normal = Axis(axis) * side; }
+                float t1 = (-ei - pi) / di, t2 = (ei - pi) / di;
+                if (t1 > t2) { float swap = t1; t1 = t2; t2 = swap; }
+                tMin = Math.Max(tMin, t1);
                 tMax = Math.Min(tMax, t2);
                 if (tMin > tMax) return -1f;
             }
@@ -342,7 +342,6 @@ namespace UnityEngine
         }
 
         static float Get(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
-        static Vector3 Axis(int axis) { return axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward; }
     }
 
     public enum ObstacleAvoidanceType { LowQualityObstacleAvoidance = 1, HighQualityObstacleAvoidance = 4 }
@@ -355,7 +354,7 @@ namespace UnityEngine
     // Walks straight to its destination over the XZ plane at its speed, once per frame; no mesh, no links.
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, acceleration = 8f, angularSpeed = 120f, stoppingDistance;
+        public float speed = 3.5f, acceleration = 8f, angularSpeed = 120f;
         public bool updateRotation = true;
         public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         Vector3 destination;
@@ -379,7 +378,7 @@ namespace UnityEngine
             if (!hasDestination || stopped) return;
             Vector3 to = destination - transform.position;
             to.y = 0f;
-            float left = to.magnitude - stoppingDistance;
+            float left = to.magnitude;
             if (left <= 0.01f) { hasDestination = false; return; }
             Vector3 move = to.normalized * Math.Min(speed * dt, left);
             transform.position = transform.position + move;

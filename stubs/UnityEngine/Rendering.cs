@@ -3,8 +3,6 @@
 // (WorldToScreenPoint, ScreenPointToRay...) and Animation plays a clip for its length (1 s unless set).
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -12,7 +10,6 @@ namespace UnityEngine
     public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0 }
     public enum RenderTextureFormat { ARGB32 = 0, ARGB1555 = 6 }
     public enum TextureFormat { RGB24 = 3 }
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum AnimationBlendMode { Blend = 0 }
 
     public class Camera : Behaviour
@@ -88,17 +85,13 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        Material[] mats = new Material[0];
+        Material mat;
 
         public Material material
         {
-            get { if (mats.Length == 0) mats = new[] { new Material(Shader.Find("Diffuse")) }; return mats[0]; }
-            set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
+            get { if (mat == null) mat = new Material(Shader.Find("Diffuse")); return mat; }
+            set { mat = value; }
         }
-
-        public Material sharedMaterial { get { return material; } set { material = value; } }
-        public Material[] materials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 
         // No mesh: a unit box at the transform, scaled with it.
         public Bounds bounds
@@ -180,20 +173,10 @@ namespace UnityEngine
             name = shader.name;
         }
 
-        public Material(Material source) { shader = source.shader; name = source.name; properties = new Dictionary<string, object>(source.properties); }
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return Get("_MainTex_Offset", Vector2.zero); } set { properties["_MainTex_Offset"] = value; } }
-        public Vector2 mainTextureScale { get { return Get("_MainTex_Scale", new Vector2(1f, 1f)); } set { properties["_MainTex_Scale"] = value; } }
 
         T Get<T>(string key, T fallback) { return properties.TryGetValue(key, out object v) ? (T)v : fallback; }
 
-        public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
-        public void SetColor(string propertyName, Color color) { properties[propertyName] = color; }
-        public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-        public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
-        public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
         public void SetTexture(string propertyName, Texture texture) { properties[propertyName] = texture; }
     }
 
@@ -211,47 +194,8 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
 
-        // Nothing is drawn: a black PNG of the texture's size.
-        public byte[] EncodeToPNG()
-        {
-            MemoryStream png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            byte[] header = new byte[13];
-            Put(header, 0, width);
-            Put(header, 4, height);
-            header[8] = 8;  // 8 bits per channel, RGB
-            header[9] = 2;
-            Chunk(png, "IHDR", header);
-            MemoryStream pixels = new MemoryStream();
-            using (ZLibStream z = new ZLibStream(pixels, CompressionLevel.Fastest, true))
-            {
-                byte[] row = new byte[1 + width * 3];
-                for (int y = 0; y < height; y++) z.Write(row, 0, row.Length);
-            }
-            Chunk(png, "IDAT", pixels.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        static void Put(byte[] b, int at, int v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
-
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            byte[] head = new byte[8];
-            Put(head, 0, data.Length);
-            for (int i = 0; i < 4; i++) head[4 + i] = (byte)type[i];
-            uint crc = 0xFFFFFFFF;
-            for (int i = 4; i < 8 + data.Length; i++)
-            {
-                crc ^= i < 8 ? head[i] : data[i - 8];
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-            }
-            byte[] tail = new byte[4];
-            Put(tail, 0, (int)~crc);
-            s.Write(head, 0, 8);
-            s.Write(data, 0, data.Length);
-            s.Write(tail, 0, 4);
-        }
+        // Nothing is drawn and the renderer is not rebuilt: there is no image to encode.
+        public byte[] EncodeToPNG() { return new byte[0]; }
     }
 
     public class RenderTexture : Texture
@@ -292,39 +236,23 @@ namespace UnityEngine
         public static bool SupportsRenderTextureFormat(RenderTextureFormat format) { return false; }
     }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
-
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
-        public bool mute;
         bool playing;
-        float startTime;
 
-        // From Play until Stop, or until the clip's length has passed when the clip and its length are known.
-        public bool isPlaying
-        {
-            get { return playing && (loop || !clip || clip.length <= 0f || (Time.time - startTime) * Math.Abs(pitch) < clip.length); }
-        }
+        // No clip is held: playing from Play until Stop.
+        public bool isPlaying { get { return playing; } }
 
-        public void Play() { playing = true; startTime = Time.time; }
+        public void Play() { playing = true; }
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public class AnimationState
     {
         public string name;
         public float length = 1f;
-        public WrapMode wrapMode;
         public AnimationBlendMode blendMode;
         internal bool playing;
         float speedValue = 1f, startTime, startOffset;
@@ -345,7 +273,7 @@ namespace UnityEngine
 
         internal bool IsPlaying
         {
-            get { return playing && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || time < length); }
+            get { return playing && time < length; }
         }
 
         internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
@@ -367,7 +295,6 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.IsPlaying) return true; return false; } }
-        public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && s.IsPlaying; }
 
         public bool Play(string name)
         {
@@ -378,7 +305,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string name) { Play(name); }
         public void CrossFade(string name, float fadeLength) { Play(name); }
         public void Stop() { foreach (AnimationState s in states.Values) s.playing = false; }
 
@@ -397,7 +323,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return default(T); }
-        public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
         public T GetStatic<T>(string fieldName) { return default(T); }
     }

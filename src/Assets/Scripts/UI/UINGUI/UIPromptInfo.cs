@@ -73,6 +73,7 @@ public class UIPromptInfo : MonoBehaviour {
 		}
 		instance = null;
 		Destroy(gameObject);
+		UIShop.currentType = GameData.shopMoneyType;
 		UIControlLevel.instance.createShop();
 	}
 }
