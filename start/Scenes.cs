@@ -77,7 +77,7 @@ public static class Scenes
             "SenceControl.bossShipPoints = " + Children("bossShipPoint", 4),
             "bossShipPoint1/Transform.localPosition = 20, 0, 30", "bossShipPoint2/Transform.localPosition = -20, 0, 30",
             "bossShipPoint3/Transform.localPosition = -20, 0, 50", "bossShipPoint4/Transform.localPosition = 20, 0, 50");
-        if (map == "chengShi_JianMie_01") // level 1's map: the tutorial's missile lead flies between two points
+        if (map == LevelData.getLevelData(1).mapStr) // the tutorial's missile lead flies between two points
             Engine.CreateSceneObject("NewPlayerLeadAIMove", "NewPlayerLeadAIMove",
                 "newPlayerFlyNPCMovePoint1/Transform.localPosition = -10, 0, 30",
                 "newPlayerFlyNPCMovePoint2/Transform.localPosition = 10, 0, 30");
