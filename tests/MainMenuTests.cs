@@ -77,6 +77,10 @@ public class MainMenuTests : GameTest
         Key(KeyCode.Escape);
         Gone(UIExit.instance);
         Assert.False(Engine.QuitRequested);
+        Click("btnSet");
+        Platform.Instance.HideFullScreenSmallFromAndroid(); // a full-screen ad closing later leaves the menu as it is
+        Assert.False(UIMain.instance.btnRobotHouse.isEnabled);
+        Click("btnExit");
 
         Key(KeyCode.Escape);
         Click("btnExit");

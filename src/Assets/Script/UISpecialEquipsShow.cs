@@ -58,7 +58,7 @@ public class UISpecialEquipsShow : MonoBehaviour
 
         currentPlayerSpecialEquip = GameData.currentPlayerSpecialEquip;
 
-        oldBtnDefense = btnDefenses[0];
+        oldBtnDefense = btnDefenses[currentPlayerSpecialEquip.groupID - 1];
         oldPlayerSpecialEquip = currentPlayerSpecialEquip;
 
         listplayerSpecialEquips = PlayerSpecialEquipData.getPlayerSpecialEquip();
@@ -77,7 +77,7 @@ public class UISpecialEquipsShow : MonoBehaviour
         init();
     }
 
-    void Destroy() { instance = null; }
+    void OnDestroy() { instance = null; }
 
     void OnClickBack(GameObject button)
     {
@@ -223,6 +223,7 @@ public class UISpecialEquipsShow : MonoBehaviour
                         UIControlLevel.instance.createPromptInfo();
 
                         disableUI();
+                        return;
                     }
                 }
                 else
@@ -245,7 +246,7 @@ public class UISpecialEquipsShow : MonoBehaviour
 
                 UIControlLevel.instance.createSpecialEquipUpgrade();
                 disableUI();
-                break;
+                return;
 
             case EquipmentState.Highest://已是最高等级
                 break;

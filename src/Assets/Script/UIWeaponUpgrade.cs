@@ -131,7 +131,7 @@ public class UIWeaponUpgrade : MonoBehaviour
         UIWeaponsShow.instance.uiPlayerInfo.init();
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         Destroy(weaponEquipment);
         Destroy(gameObject);

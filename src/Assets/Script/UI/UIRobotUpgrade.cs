@@ -84,7 +84,7 @@ public class UIRobotUpgrade : MonoBehaviour
         }
     }
 
-    void Destroy() {
+    void OnDestroy() {
         instance = null;
     }
 
@@ -221,7 +221,7 @@ public class UIRobotUpgrade : MonoBehaviour
             }
         }
 
-        if (isNewPlayerLeadRobotChange)
+        if (isNewPlayerLeadRobotChange && GameData.isOverNewPlayerLeadRobotUpgrade == 1)
         {
             overNewPlayerLeadRobotChange();                
         }

@@ -216,7 +216,7 @@ public class WeaponDataShow : MonoBehaviour
 		
 		num = weapon.reloadTime;
 		num = Mathf.Clamp(num, 0, maxMissileCDTime);
-		weaponDataRatio = num / maxMissileCDTime;
+		weaponDataRatio = 1 - num / maxMissileCDTime;
 		weaponData_02.width = (int)(baseWeaponSpriteLength + weaponDataRatio * maxWeaponSpriteLength);
 		
 		num = weapon.magazineSize;
@@ -235,7 +235,7 @@ public class WeaponDataShow : MonoBehaviour
 			
 			num = weapon.reloadTime;
 			num = Mathf.Clamp(num, 0, maxMissileCDTime);
-			weaponDataRatio = num / maxMissileCDTime;
+			weaponDataRatio = 1 - num / maxMissileCDTime;
 			weaponData_up_02.width = (int)(baseWeaponSpriteLength + weaponDataRatio*maxWeaponSpriteLength) + (int)(maxWeaponSpriteLength*0.05f);
 			
 			num = weapon.magazineSize;
@@ -243,6 +243,6 @@ public class WeaponDataShow : MonoBehaviour
 			weaponDataRatio = num / maxMissileMagazine;
 			weaponData_up_03.width = (int)(baseWeaponSpriteLength + weaponDataRatio*maxWeaponSpriteLength) + (int)(maxWeaponSpriteLength*0.05f);
 		}		
-		return false;
+		return true;
 	}
 }

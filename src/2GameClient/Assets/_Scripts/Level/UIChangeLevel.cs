@@ -97,7 +97,7 @@ public class UIChangeLevel : MonoBehaviour
         }
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         instance = null;
     }

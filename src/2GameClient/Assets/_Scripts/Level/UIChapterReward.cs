@@ -49,7 +49,7 @@ public class UIChapterReward : MonoBehaviour
         }
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         instance = null;
     }

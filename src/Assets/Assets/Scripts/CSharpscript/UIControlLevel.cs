@@ -16,7 +16,7 @@ public class UIControlLevel : MonoBehaviour {
 		
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		instance = null;
 	}

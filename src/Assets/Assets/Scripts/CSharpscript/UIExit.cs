@@ -38,6 +38,7 @@ public class UIExit : MonoBehaviour {
 	{
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
+			Platform.Instance.UnRegisterFullScreenExitClosedListener(action);
 			Platform.HideFullScreenSmall();
 			
 			instance = null;
@@ -46,7 +47,7 @@ public class UIExit : MonoBehaviour {
 		}
 	}
 	
-	void Destroy()
+	void OnDestroy()
 	{
 		instance = null;
 	}

@@ -49,7 +49,7 @@ public class UILoading : MonoBehaviour
 		time = 0.0f;
 	}
 
-	void Destroy(){
+	void OnDestroy(){
 		instance = null;
 		strSenceName = System.String.Empty;
 	}

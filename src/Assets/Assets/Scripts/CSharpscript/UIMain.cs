@@ -175,7 +175,7 @@ public class UIMain : MonoBehaviour {
 		isFristEnter = false;
 	}
 	
-	void Destroy()
+	void OnDestroy()
 	{
 		instance = null;
 	}

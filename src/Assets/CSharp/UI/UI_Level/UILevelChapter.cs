@@ -74,7 +74,7 @@ public class UILevelChapter : MonoBehaviour {
 
         init();
     }
-    void Destroy()
+    void OnDestroy()
     {
         instance = null;
     }

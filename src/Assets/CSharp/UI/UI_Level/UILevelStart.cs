@@ -58,7 +58,7 @@ public class UILevelStart : MonoBehaviour {
         newPlayerLead();
 
     }
-    void Destroy()
+    void OnDestroy()
     {
         instance = null;
     }

@@ -24,7 +24,7 @@ public class UISetting : MonoBehaviour {
         SingletonDontDestroy<OnGUICameraControl>.Instance.OpenHideUpboxSmall();
         init();
 	}
-    void Destroy()
+    void OnDestroy()
     {
         SingletonDontDestroy<OnGUICameraControl>.Instance.HideHideUpboxSmall();
         instance = null;

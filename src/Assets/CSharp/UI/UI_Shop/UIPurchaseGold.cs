@@ -18,7 +18,7 @@ public class UIPurchaseGold : MonoBehaviour  {
         UIEventListener.Get(btnSure.gameObject).onClick += OnClickSure;
         diamondNumInfo.text = string.Empty + (int)UIShop.instance.currentPriceGold.price;
     }
-    void Destroy()
+    void OnDestroy()
     {
         if(null!=instance)
         {

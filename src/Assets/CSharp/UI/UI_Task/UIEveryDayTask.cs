@@ -77,7 +77,7 @@ public class UIEveryDayTask : MonoBehaviour {
            
         }
     }
-    void Destroy()
+    void OnDestroy()
     {
         instance = null;
     }

@@ -37,9 +37,9 @@ public class UIPlayerInfo : MonoBehaviour {
 		init();
 	}
 	
-	void Destroy()
+	void OnDestroy()
 	{
-		if(null != instance)
+		if(this == instance)
 		{
 			instance = null;
 		}

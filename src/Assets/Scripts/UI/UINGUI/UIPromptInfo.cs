@@ -46,7 +46,7 @@ public class UIPromptInfo : MonoBehaviour {
 		}
 	}
 	
-	void Destroy()
+	void OnDestroy()
 	{
 		instance = null;
 	}

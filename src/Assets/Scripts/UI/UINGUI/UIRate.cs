@@ -32,7 +32,7 @@ public class UIRate : MonoBehaviour {
 		instance = this;
 	}
 	
-	void Destroy()
+	void OnDestroy()
 	{
 		instance = null;
 	}

@@ -307,7 +307,7 @@ public class UISalesPromotion : MonoBehaviour {
 		}
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		if(null != instance)
 		{

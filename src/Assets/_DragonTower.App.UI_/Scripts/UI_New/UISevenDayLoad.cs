@@ -86,7 +86,7 @@ public class UISevenDayLoad : MonoBehaviour
 		}
 	}
 
-	private void Destroy()
+	private void OnDestroy()
 	{
 		instance = null;
 	}

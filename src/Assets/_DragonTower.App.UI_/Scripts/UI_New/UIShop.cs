@@ -87,7 +87,7 @@ public class UIShop :  MonoBehaviour
 	}
 	
 	
-	private void Destroy()
+	private void OnDestroy()
 	{
 		instance = null;
 		SingletonDontDestroy<OnGUICameraControl>.Instance.HideHideUpboxBig();

@@ -140,7 +140,7 @@ public class UIWeaponsShow : MonoBehaviour
 		init();
 	}
 
-	void Destroy()
+	void OnDestroy()
 	{
 		instance = null;
 	}

@@ -54,7 +54,7 @@ public class UIRobotHouse : MonoBehaviour
 		setWeaponNature ();
 	}
 
-	void Destroy(){
+	void OnDestroy(){
 
 		instance = null;
 	}
