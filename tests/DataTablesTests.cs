@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -18,6 +19,17 @@ public class DataTablesTests : GameTest
                 Assert.Equal(group <= 8 ? 1 : group <= 14 ? 2 : 3, weapon.weaponType);
             }
         Assert.Equal(-1, WeaponData.getWeaponID(21, 1));
+    }
+
+    [Fact]
+    public void DecimalsReadTheSameOnAPhoneSetToACommaDecimalLanguage()
+    {
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { WeaponData.init(); BossWeaponData.init(); }
+        finally { CultureInfo.CurrentCulture = before; }
+        Assert.Equal(2.82f, WeaponData.getWeaponData(2).reloadTime);
+        Assert.Equal(0.5f, BossWeaponData.getBossWeaponData(1).attackInterval);
     }
 
     [Fact]

@@ -179,6 +179,48 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void AShuntMissileWhoseTargetIsGoneFliesOnToWhereTheTargetWas()
+    {
+        PlayLevel(2, () =>
+        {
+            PlayerWeapon shunt = PlayerWeaponData.getPlayerMissileData()[2];
+            PlayerWeaponData.setBuyWeapon(shunt);
+            GameData.setCurrentEmitterPosition(EmitterPosition.Right);
+            GameData.setCurrentWeanponNature(shunt);
+        });
+        TrackMissileEmitter emitter = (TrackMissileEmitter)RobotControl.instance.rightWeaponEmitter;
+        AIControl enemy = NearestEnemy();
+        TurnTowards(enemy.transform.position);
+        Engine.RunFrames(30);
+        Click("UIBtnWeaponMissile(Clone)");
+        for (int f = 0; f < 100 && emitter.missileCtrl.usingList.Count == 0; f++) Engine.RunFrames(1);
+        Vector3 targetWas = enemy.transform.position;
+        UnityEngine.Object.Destroy(enemy.gameObject);   // as the next wave does with the old enemies
+        float nearest = float.MaxValue;
+        for (int f = 0; f < 100; f++, Engine.RunFrames(1))
+            foreach (Missile missile in emitter.missileCtrl.usingList) nearest = Math.Min(nearest, Vector3.Distance(missile.transform.position, targetWas));
+        Assert.True(nearest < 5, "nearest " + nearest);
+    }
+
+    [Fact]
+    public void AMissileButtonPressedJustAsTheLockIsLostFiresNothing()
+    {
+        PlayLevel(1);
+        RobotControl robot = RobotControl.instance;
+        UIButton button = Scenes.FindActive("UIBtnWeaponMissile(Clone)").GetComponent<UIButton>();
+        TurnTowards(NearestEnemy().transform.position);
+        Engine.RunFrames(30);
+        Assert.True(button.isEnabled);
+        Touch(TouchPhase.Began, 0);
+        int frames = 0;
+        while ((LockAimDetect.Instance.currentLockedAI != null || !button.isEnabled) && frames++ < 100) Touch(TouchPhase.Moved, 300);
+        Assert.True(button.isEnabled, "the lock went with the button");
+        Click("UIBtnWeaponMissile(Clone)");
+        Assert.Empty(Engine.Errors);
+        Assert.Equal(WeaponState.READY, robot.rightWeaponEmitter.currentState);
+    }
+
+    [Fact]
     public void TheLaserSpendsItsEnergyAndFiresAgainOnlyWhenRecharged()
     {
         PlayLevel(1, () =>
@@ -206,6 +248,31 @@ public class PlayTests : GameTest
         Assert.Equal(WeaponState.READY, emitter.currentState);
         Engine.RunFrames(150);
         Assert.Equal(WeaponState.EMITTING, emitter.currentState);
+    }
+
+    [Fact]
+    public void TheLaserFiresAgainAfterTheLevelIsRestartedFromThePauseWhileItFired()
+    {
+        PlayLevel(1, () =>
+        {
+            PlayerWeapon laser = PlayerWeaponData.getPlayerLaserData()[0];
+            PlayerWeaponData.setBuyWeapon(laser);
+            GameData.setCurrentEmitterPosition(EmitterPosition.Right);
+            GameData.setCurrentWeanponNature(laser);
+        });
+        LightLaserEmitter emitter = (LightLaserEmitter)RobotControl.instance.rightWeaponEmitter;
+        Press("UIBtnWeaponLaser(Clone)");
+        Engine.RunFrames(10);
+        Click("btnPause");
+        Release("UIBtnWeaponLaser(Clone)");
+        Click("btnReset");
+        Engine.RunFrames(100);
+        Assert.Empty(emitter.laserCtrl.usingList);
+
+        Press("UIBtnWeaponLaser(Clone)");
+        Engine.RunFrames(10);
+        Assert.Equal(WeaponState.EMITTING, emitter.currentState);
+        Assert.NotEmpty(emitter.laserCtrl.usingList);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class BossWeaponStruct 
@@ -48,13 +49,13 @@ public class BossWeaponData : MonoBehaviour
 
             iDataBossWeapon.bossWeaponID = i + 1;
             iDataBossWeapon.attackType = int.Parse(DataStr[1]);
-            iDataBossWeapon.attackReadyTime = float.Parse(DataStr[2]);
-            iDataBossWeapon.attackInterval = float.Parse(DataStr[3]);
-            iDataBossWeapon.speed = float.Parse(DataStr[4]);
+            iDataBossWeapon.attackReadyTime = float.Parse(DataStr[2], CultureInfo.InvariantCulture);
+            iDataBossWeapon.attackInterval = float.Parse(DataStr[3], CultureInfo.InvariantCulture);
+            iDataBossWeapon.speed = float.Parse(DataStr[4], CultureInfo.InvariantCulture);
             iDataBossWeapon.magazineSize = int.Parse(DataStr[5]);
-            iDataBossWeapon.cdTime = float.Parse(DataStr[6]);
-            iDataBossWeapon.attackDistance = float.Parse(DataStr[7]);
-            iDataBossWeapon.damageRadius = float.Parse(DataStr[8]);
+            iDataBossWeapon.cdTime = float.Parse(DataStr[6], CultureInfo.InvariantCulture);
+            iDataBossWeapon.attackDistance = float.Parse(DataStr[7], CultureInfo.InvariantCulture);
+            iDataBossWeapon.damageRadius = float.Parse(DataStr[8], CultureInfo.InvariantCulture);
             iDataBossWeapon.damageNum = int.Parse(DataStr[9]);
             iDataBossWeapon.spareNum = int.Parse(DataStr[10]);
             DataBossWeapon.Add(iDataBossWeapon);

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -113,11 +114,11 @@ public class LevelData : MonoBehaviour {
 		
 		string DataStr = levelInfoOriginData.Split('\n')[0];
 		string[] position = DataStr.Split(',');
-		DataLevel[levelID - 1].robotPosition = new Vector3(float.Parse(position[0]), float.Parse(position[1]), float.Parse(position[2]));
+		DataLevel[levelID - 1].robotPosition = new Vector3(float.Parse(position[0], CultureInfo.InvariantCulture), float.Parse(position[1], CultureInfo.InvariantCulture), float.Parse(position[2], CultureInfo.InvariantCulture));
 		
 		DataStr = levelInfoOriginData.Split('\n')[1];
 		string[] rotation = DataStr.Split(',');
-		DataLevel[levelID - 1].robotRotation = new Vector3(float.Parse(rotation[0]), float.Parse(rotation[1]), float.Parse(rotation[2]));
+		DataLevel[levelID - 1].robotRotation = new Vector3(float.Parse(rotation[0], CultureInfo.InvariantCulture), float.Parse(rotation[1], CultureInfo.InvariantCulture), float.Parse(rotation[2], CultureInfo.InvariantCulture));
 
 		DataStr = levelInfoOriginData.Split('\n')[2];
 		int withW = int.Parse(DataStr);
@@ -142,10 +143,10 @@ public class LevelData : MonoBehaviour {
 			DataLevel[levelID - 1].waitSeaGroup[i] = int.Parse(DataStr);
 			DataStr = levelInfoOriginData.Split('\n')[i * 7 + 7];
 			string[] AiPosition = DataStr.Split(',');
-			DataLevel[levelID - 1].spawnPosition[i] = new Vector3(float.Parse(AiPosition[0]), float.Parse(AiPosition[1]), float.Parse(AiPosition[2]));
+			DataLevel[levelID - 1].spawnPosition[i] = new Vector3(float.Parse(AiPosition[0], CultureInfo.InvariantCulture), float.Parse(AiPosition[1], CultureInfo.InvariantCulture), float.Parse(AiPosition[2], CultureInfo.InvariantCulture));
 			DataStr = levelInfoOriginData.Split('\n')[i * 7 + 8];
 			string[] AiRotation = DataStr.Split(',');
-			DataLevel[levelID - 1].spawnRotation[i] = new Vector3(float.Parse(AiRotation[0]), float.Parse(AiRotation[1]), float.Parse(AiRotation[2]));
+			DataLevel[levelID - 1].spawnRotation[i] = new Vector3(float.Parse(AiRotation[0], CultureInfo.InvariantCulture), float.Parse(AiRotation[1], CultureInfo.InvariantCulture), float.Parse(AiRotation[2], CultureInfo.InvariantCulture));
 			DataStr = levelInfoOriginData.Split('\n')[i * 7 + 9];
 			DataLevel[levelID - 1].triggerTime[i] = int.Parse(DataStr);
 		}
@@ -173,7 +174,7 @@ public class LevelData : MonoBehaviour {
 		{				
 			DataStr = levelInfoOriginData.Split('\n')[i + 1];
 			string[] AiPosition = DataStr.Split(',');
-			tempVs[i] = new Vector3(float.Parse(AiPosition[0]), float.Parse(AiPosition[1]), float.Parse(AiPosition[2]));
+			tempVs[i] = new Vector3(float.Parse(AiPosition[0], CultureInfo.InvariantCulture), float.Parse(AiPosition[1], CultureInfo.InvariantCulture), float.Parse(AiPosition[2], CultureInfo.InvariantCulture));
 		}
 		return tempVs;
 	}

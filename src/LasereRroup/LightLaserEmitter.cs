@@ -104,6 +104,8 @@ public class LightLaserEmitter : WeaponEmitter {
 	public override void reset(){
 		currentMagazineCount = m_weapon.magazineSize;
 		currentState = WeaponState.READY;
+		isEmitting = false;
+		SingletonDontDestroy<PlaySoundControl>.Instance.StopPlaySound(SoundID.LaserFire, transform);
 		laserCtrl.recycleAll();
 		laserBack.Stop();
 	}
@@ -174,7 +176,7 @@ public class LightLaserEmitter : WeaponEmitter {
 							if(LayerMask.NameToLayer("PlayerRobot") == hitInfo.transform.gameObject.layer){
 								aimPos = thisTransform.position + thisTransform.forward*(float)m_weapon.distanceAlive;	//得到的y是机器人的高看指向的位置
 							}else{
-								if(Vector3.Dot(RobotControl.instance.head.forward,aimPos)<0f){
+								if(Vector3.Dot(RobotControl.instance.head.forward,aimPos-RobotControl.instance.head.position)<0f){
 									aimPos = thisTransform.position + thisTransform.forward*(float)m_weapon.distanceAlive;
 								}
 							}

@@ -145,12 +145,14 @@ public class Missile : MonoBehaviour {
 	void setShuntEmit(){
 		if(isStartShoot){
 			if(t<=0.4f){
-				
-				Vector3 center = (lockedGameObject.position+thisTransform.position)*0.5f;
+				if(lockedGameObject != null && lockedGameObject.gameObject.active){
+					aimPos = lockedGameObject.position;
+				}
+				Vector3 center = (aimPos+thisTransform.position)*0.5f;
 	            center -= new Vector3(0.0f, 1.0f, 0.0f) * centerHeight;
 	
 	            Vector3 start = thisTransform.position - center;
-	            Vector3 end   = lockedGameObject.position - center;
+	            Vector3 end   = aimPos - center;
 	
 	            this.transform.position = Vector3.Slerp(start, end, Time.deltaTime * lerpSpeed);	//插值运动
 	            t += Time.deltaTime*lerpSpeed;
@@ -160,15 +162,15 @@ public class Missile : MonoBehaviour {
 					startPos = this.transform.position;
 					tSecond = 0;
 					
-					float dis = Vector3.Distance(lockedGameObject.position,this.transform.position);
+					float dis = Vector3.Distance(aimPos,this.transform.position);
 					float dur = dis/speed;
 					lerpSpeed = 1f/dur;
 				}
 			}else{
 				if(lockedGameObject != null && lockedGameObject.gameObject.active){
 					aimPos = lockedGameObject.position;
+					aimPos.y += 5;
 				}
-				aimPos.y += 5;
 				
 				Vector3 posA0 = BezierCurve.getSecondCurveMiddlePos(aimPos,startPos,0.5f,1f,deviationAngle);
 				
@@ -198,8 +200,8 @@ public class Missile : MonoBehaviour {
 			}else{
 				if(lockedGameObject != null && lockedGameObject.gameObject.active){
 					aimPos = lockedGameObject.position;
+					aimPos.y += 5;
 				}
-				aimPos.y += 5;
 
 				Vector3 posA0 = BezierCurve.getSecondCurveMiddlePos(aimPos,middlePos,0.1f,1f,deviationAngle);
 

@@ -64,7 +64,7 @@ public class Bullet : MonoBehaviour {
             else
                 Destroy(gameObject);
         }
-        if (!thisControl.isAI && GlobalData.qualityLevel >= QualityLevel.high)
+        if (null != thisControl && !thisControl.isAI && GlobalData.qualityLevel >= QualityLevel.high)
         {
 			thisTransform.localScale = Vector3.Lerp(originScale,2*originScale,(distanceFlag - 50f)*0.01f);
         }

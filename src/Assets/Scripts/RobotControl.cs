@@ -349,7 +349,7 @@ public class RobotControl : MonoBehaviour {
             if (WeaponState.EMITTING == currentWeaponStates[_i])
             {
                 currentWeaponStates[_i] = WeaponState.EMITTING;
-                weaponEmitters[_i].currentState = WeaponState.READY;
+                weaponEmitters[_i].currentState = WeaponState.EMITTING;
             }
         }
 
@@ -992,7 +992,8 @@ public class RobotControl : MonoBehaviour {
 
     public void emitWeapon(WeaponEmitter weaponEmitter)
     {
-       
+        if (WeaponEmitterType.MissileEmitter == weaponEmitter.m_weaponEmitterType && null == SingletonDontDestroy<LockAimDetect>.Instance.currentLockedAI)
+            return;
 
 		if (weaponEmitter.currentState == WeaponState.READY) {
             weaponEmitter.changeState(WeaponState.EMITTING);

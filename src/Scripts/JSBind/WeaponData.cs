@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 
 // 武器属性
@@ -67,7 +68,7 @@ public class WeaponData : MonoBehaviour
             tempData.speed              = int.Parse(line.Split(',')[9]);
             tempData.shootSpeed         = int.Parse(line.Split(',')[10]);
             tempData.magazineSize       = int.Parse(line.Split(',')[11]);
-            tempData.reloadTime         = float.Parse(line.Split(',')[13]);
+            tempData.reloadTime         = float.Parse(line.Split(',')[13], CultureInfo.InvariantCulture);
             tempData.distanceAlive      = int.Parse(line.Split(',')[14]);
             tempData.energyConsume      = int.Parse(line.Split(',')[15]);
             tempData.unlockGrade        = int.Parse(line.Split(',')[16]);

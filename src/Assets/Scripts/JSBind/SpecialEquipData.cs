@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 
 public class SpecialEquipStruct
@@ -49,7 +50,7 @@ public class SpecialEquipData : MonoBehaviour
             pses.equipDescribe = line.Split(',')[2];
             pses.gradeID = int.Parse(line.Split(',')[3]);
             pses.groupID = int.Parse(line.Split(',')[4]);
-            pses.effectTypeNum = float.Parse(line.Split(',')[5]);
+            pses.effectTypeNum = float.Parse(line.Split(',')[5], CultureInfo.InvariantCulture);
             pses.unlockGrade = int.Parse(line.Split(',')[6]);
             pses.upgradePirce = int.Parse(line.Split(',')[7]);
 

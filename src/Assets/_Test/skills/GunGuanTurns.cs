@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class GunGuanTurns : MonoBehaviour {
-    [HideInInspector]
+    [SerializeField]
     WeaponEmitter weaponEmitter;
     public int speedRotate = 500;
     

@@ -22,18 +22,21 @@ public class MissileShunt : MonoBehaviour {
 	void Update () {
 		if (isStartShoot) {
 			if (t <= 0.4f) {	//先向上生成
+				if (lockedGameObject != null && lockedGameObject.gameObject.active) {
+					aimPos = lockedGameObject.position;
+				}
 				//计算朝向
-				Vector3 newCenterPos = (lockedGameObject.position + transform.position) * 0.5f;
+				Vector3 newCenterPos = (aimPos + transform.position) * 0.5f;
 				newCenterPos -= new Vector3 (0, 1, 0) * centerHeight;
 				Vector3 from = transform.position - newCenterPos;
-				Vector3 to = lockedGameObject.position - newCenterPos;
+				Vector3 to = aimPos - newCenterPos;
 				transform.position = Vector3.Slerp(from, to, Time.deltaTime * lerpSpeed);
 				t += Time.deltaTime * lerpSpeed;
 				transform.position += newCenterPos;
 				if (t >= 0.35f) {
 					startPos = transform.position;
 					tShunt = 0;
-					float dist = Vector3.Distance (lockedGameObject.position, transform.position);
+					float dist = Vector3.Distance (aimPos, transform.position);
 					float traveltime = dist / speed;
 					lerpSpeed = 1/ traveltime;
 				}
@@ -41,9 +44,9 @@ public class MissileShunt : MonoBehaviour {
 				if (lockedGameObject == null || !lockedGameObject.gameObject.active) {
 				}else{
 					aimPos = lockedGameObject.position;
+					aimPos.y += 5;
 				}
 
-				aimPos.y += 5;
 				Vector3 midPos =	BezierCurve.getSecondCurveMiddlePos(aimPos , startPos,0.5f,1 , deViationAngle);
 				
 				tShunt += Time.deltaTime * lerpSpeed;
@@ -60,6 +63,8 @@ public class MissileShunt : MonoBehaviour {
 		t = 0;
 		isStartShoot = true;
 		lockedGameObject = _lockedGameObject;
+		aimPos = _lockedGameObject.position;
+		deViationAngle = _deviationAngle;
 		TanDeviationAngle = Mathf.Tan(_deviationAngle * 0.017453292f);
 
 		float dist = Vector3.Distance (_lockedGameObject.position, transform.position);
