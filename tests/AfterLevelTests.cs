@@ -129,6 +129,7 @@ public class AfterLevelTests : GameTest
         Click("btnPause");
         Click("btnReset");
         Gone(UIPlayPause.instanse);
+        Assert.InRange(GameController.instance.gameTime, 0f, 1f);
         Assert.True(RobotControl.instance.enabled);
         Assert.Equal(firstGroup, GameController.instance.aiCtrl.Count);
         Assert.Equal(0, GameController.instance.seaCount);

@@ -328,6 +328,33 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void AResetEnemyWalksAtFullSpeedAndEnemiesAttackOnlyFacingTheirTarget()
+    {
+        PlayLevel(2);
+        // Slowed by a laser and killed before the slowdown ends, then reset.
+        AIControl slowed = NearestEnemy();
+        slowed.SendMessage("setRecudeAISpeedFromLaser", 50f);
+        slowed.setDeath();
+        Engine.RunFrames(150);
+        slowed.gameObject.SetActiveRecursively(true);
+        slowed.enabled = true;
+        slowed.reset();
+        Engine.RunFrames(20);
+        Assert.Equal(slowed.m_ai.walkSpeed, slowed.agent.speed);
+
+        for (int f = 0; f < 500; f++)
+        {
+            Engine.RunFrames(1);
+            foreach (AIControl enemy in GameController.instance.aiCtrl.Where(a => !a.hasDeath && a.currentAttackState == AIAttackState.Attacking))
+            {
+                Vector3 target = enemy.attackPosition - enemy.head.position;
+                target.y = 0;
+                Assert.InRange(Vector3.Angle(enemy.head.forward, target), 0f, 10f);
+            }
+        }
+    }
+
+    [Fact]
     public void EnemiesParkedForATimeTriggerJoinWhenTheirTimeComes()
     {
         PlayLevel(19, StrongPlayer);
@@ -392,5 +419,24 @@ public class PlayTests : GameTest
         PlayLevel(5);
         Assert.True(FightUntilTheEnd(4000) < RobotControl.instance.maxShieldNum);
         Won();
+    }
+
+    [Fact]
+    public void AReusedLockMissileLeavesItsEmitterAndADeadBossStaysDownUnderMoreHits()
+    {
+        PlayLevel(5);
+        BossControl boss = GameController.instance.bossControl;
+        BossMissileControl missiles = boss.weaponEmitterLock.bossWeaponControl;
+        for (int i = missiles.useableList.Count; i > 0; i--) missiles.shoot(RobotControl.instance.leg);
+        boss.weaponEmitterLock.reset();
+        missiles.shoot(RobotControl.instance.leg);
+        Assert.True(Vector3.Distance(missiles.transform.position, missiles.usingList[0].transform.position) < 0.01f);
+
+        boss.countDamage(1e9f, 1);
+        Engine.RunFrames(30);
+        boss.countDamage(1e9f, 1);
+        Engine.RunFrames(30);
+        Assert.Single(SingletonDontDestroy<SenceEffectControl>.Instance.bossDeathEffectControl.usingList);
+        Assert.Equal(AIAttackState.CannotAttack, boss.currentAttackState);
     }
 }

@@ -236,8 +236,13 @@ public class BossControl: NPCControl
         {
             rigidbody.useGravity = true;
         }
+        walkSpeed = m_aiBoss.walkSpeed;
+        isOverRecudeSpeed = true;
         if (agent)
+        {
             agent.enabled = true;
+            agent.speed = walkSpeed;
+        }
         currentBloodNum = maxBloodNum;
         currentShieldNum = maxShieldNum;
         weaponEmitterOne.enabled = true;
@@ -310,6 +315,9 @@ public class BossControl: NPCControl
 	
 	void setDeath()
 	{
+		if (hasDeath)
+			return;
+
 		hasDeath= true;
 		isVisible = false;
 		
@@ -360,6 +368,9 @@ public class BossControl: NPCControl
 	
 	void Update()
 	{
+		if (hasDeath)
+			return;
+
         if (GameController.instance.isSetComplete || (RobotControl.instance && RobotControl.instance.hasDeath))
         {
             currentAttackState = AIAttackState.CannotAttack;
@@ -382,6 +393,8 @@ public class BossControl: NPCControl
             case AIAttackState.CannotAttack:
                 if (weaponEmitterOne.currentWeaponState != WeaponState.RELOAD)
                     weaponEmitterOne.changeWeaponState(WeaponState.READY);
+                if (weaponEmitterTwo.currentWeaponState != WeaponState.RELOAD)
+                    weaponEmitterTwo.changeWeaponState(WeaponState.READY);
                 break;
             case AIAttackState.ReadyAttack:
                 rotateToAttackAim();
@@ -574,7 +587,7 @@ public class BossControl: NPCControl
 			{
 				Vector3 dirPoint= agent.velocity.normalized;
 				float angle= Vector3.Angle(transform.forward, dirPoint);
-				float wayValue= Vector3.Cross(transform.forward, transform.position + dirPoint).y;
+				float wayValue= Vector3.Cross(transform.forward, dirPoint).y;
 				
 				if (wayValue < 0)
 					angle = -angle;

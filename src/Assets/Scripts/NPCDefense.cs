@@ -151,6 +151,11 @@ public class NPCDefense : MonoBehaviour {
 
 	private void setDeath()
 	{
+		if(hasDeath)
+		{
+			return;
+		}
+
 		hasDeath=true;
 		StartCoroutine(disableThisComponent());
 	}

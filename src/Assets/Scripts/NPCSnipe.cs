@@ -191,6 +191,7 @@ public class NPCSnipe : NPCControl {
 		{
 			agent.enabled=false;
 			enabled=false;
+			return;
 		}
 
 		setSnipeHealthy();
@@ -237,7 +238,7 @@ public class NPCSnipe : NPCControl {
 	}
 	
 	void FixedUpdate() {
-		targetVelocity=Vector3.up*(transform.position.y-originHeight);
+		targetVelocity=Vector3.up*(originHeight-transform.position.y);
 		deltaVelocity =targetVelocity - GetComponent<Rigidbody>().velocity;
 		GetComponent<Rigidbody>().AddForce(deltaVelocity * robotMass,ForceMode.Acceleration);
 	}

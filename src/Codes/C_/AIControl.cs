@@ -382,6 +382,8 @@ public class AIControl : NPCControl
         this.isVisible = false;
         currentShieldNum = m_ai.shieldNum; //护盾与生命值
         currentBloodNum = m_ai.bloodNum;
+        walkSpeed = m_ai.walkSpeed;
+        isOverRecudeSpeed = true;
         this.hasDeath = false;
         groundCollisionCount = 0;
         randomTimeCount = randomAgentTime;
@@ -498,7 +500,7 @@ public class AIControl : NPCControl
                 {
                     rotateToAttackAim();
 
-                    if (Vector2.Angle(head.forward, wantedDirection) < 2.0f)
+                    if (Vector3.Angle(head.forward, wantedDirection) < 2.0f)
                     {
                         changeAttackState(AIAttackState.Attacking);
                     }
@@ -508,7 +510,7 @@ public class AIControl : NPCControl
                 {
                     rotateToAttackAim();
 
-					if(Vector2.Angle(head.forward, wantedDirection) > 5.0f  && this.m_AiType != AIType.MoveToAimObject && !this.isPlayerRobotHited){
+					if(Vector3.Angle(head.forward, wantedDirection) > 5.0f  && this.m_AiType != AIType.MoveToAimObject && !this.isPlayerRobotHited){
 						changeAttackState(AIAttackState.CannotAttack);
 					}else{
 						for (int i = 0; i < this.weaponEmitters.Count; i++)
@@ -570,6 +572,7 @@ public class AIControl : NPCControl
                         Vector3 localRotate = linkEnd - linkStart;
                         localRotate.y = 0;
                         localRotate.Normalize();
+                        linkRotate = Quaternion.LookRotation(localRotate);
 
                         StartCoroutine(robotJump());
                     }
@@ -922,8 +925,8 @@ public class AIControl : NPCControl
                     {
                         float xDistance = UnityEngine.Random.Range(-GameController.instance.mapWidth * 0.5f, GameController.instance.mapWidth * 0.5f);
                         float zDistance = UnityEngine.Random.Range(-GameController.instance.mapLength * 0.5f, GameController.instance.mapLength * 0.5f);
-                        float currentDistance = Vector3.Distance(this.aimPosition, this.transform.position);
                         this.aimPosition = new Vector3(xDistance, 0, zDistance);
+                        float currentDistance = Vector3.Distance(this.aimPosition, this.transform.position);
 
                         while (currentDistance < 50.0f)
                         {

@@ -301,6 +301,7 @@ public class GameController : MonoBehaviour
 		
 		//初始化游戏时间
 		startTime = Time.realtimeSinceStartup;
+		pauseTime = 0f;
 		UIPlayPause.pauseTime = 0f;
 	}
 	
@@ -648,7 +649,7 @@ public class GameController : MonoBehaviour
 				break;
 		}
 
-		if (targetNum > maxLimitNum)
+		if (targetNum >= maxLimitNum)
 			return;
 		
 		AIStruct ai = AIData.getAIData(aiID);

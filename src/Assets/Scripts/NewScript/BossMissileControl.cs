@@ -72,6 +72,7 @@ public class BossMissileControl : MonoBehaviour
 	{
 		for(int i=0;i<usingList.Count;i++)
 		{
+			usingList[i].transform.parent=transform;
 			usingList[i].gameObject.SetActiveRecursively(false);
 			useableList.Add(usingList[i]);
 		}
