@@ -170,6 +170,7 @@ public class PlayTests : GameTest
         TurnTowards(NearestEnemy().transform.position);
         Engine.RunFrames(30);
         Assert.NotNull(LockAimDetect.Instance.currentLockedAI);
+        Assert.True(UIPlay.instance.rocketLockSprite.width < UIPlay.instance.maxRadius / 2, "the rocket lock shrinks onto its target");
         Click("UIBtnWeaponMissile(Clone)");
         Assert.Equal(WeaponState.EMITTING, missile.currentState);
         Assert.Equal(WeaponState.READY, gun.currentState);
@@ -419,6 +420,9 @@ public class PlayTests : GameTest
         PlayLevel(5);
         Assert.True(FightUntilTheEnd(4000) < RobotControl.instance.maxShieldNum);
         Won();
+        // its experience takes a first-grade player up two grades, each at its own need
+        int left = LevelData.getLevelData(5).baseExperienceNum - LevelExperience.getLevelExperienceData(2).experienceNum - LevelExperience.getLevelExperienceData(3).experienceNum;
+        Assert.Equal((3, left), (GameData.gradeNum, GameData.experienceNum));
     }
 
     [Fact]

@@ -905,7 +905,7 @@ public class UIPlay : MonoBehaviour
 				}
 				
 				currentHealthRatio = npcDefense.currentShieldNum / npcDefense.maxShieldNum;			
-				defenseShield.width = (int)baseBloodWidth + (int)((currentHealthRatio * defenseBloodMaxWidth) - baseBloodWidth);
+				defenseShield.width = (int)baseBloodWidth + (int)((currentHealthRatio * defenseShieldMaxWidth) - baseBloodWidth);
 			}
 			
 			//检测血量
@@ -1817,7 +1817,7 @@ public class UIPlay : MonoBehaviour
 		if(SingletonDontDestroy<LockAimDetect>.Instance.currentLockedAI == null)
 		{
 			rocketLockSprite.gameObject.SetActiveRecursively(false);
-			startRocketLock = false;
+			startRocketLock = true;
 			for(int i=0;i<weaponSpriteList.Count;i++)
 			{
 				weaponSpriteList[i].isEnabelMissileEmitter(false);
@@ -1826,7 +1826,7 @@ public class UIPlay : MonoBehaviour
 		else
 		{
 			rocketLockSprite.gameObject.SetActiveRecursively(true);
-			startRocketLock = true;
+			startRocketLock = false;
 			for(int i=0;i<weaponSpriteList.Count;i++)
 			{
 				weaponSpriteList[i].isEnabelMissileEmitter(true);

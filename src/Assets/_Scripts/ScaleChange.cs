@@ -7,7 +7,7 @@ public class ScaleChange : MonoBehaviour {
 	public float randomData = 0.1f;
 	
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 		scale = transform.localScale;
 	}
 

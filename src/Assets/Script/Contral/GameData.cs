@@ -376,8 +376,8 @@ public static class GameData {
 			int temp=LevelExperience.getLevelExperienceData(gradeNum+1).experienceNum;
 			while(experienceNum>=temp){
 			 	experienceNum-=temp;
-				temp=LevelExperience.getLevelExperienceData(gradeNum+1).experienceNum;
 				AddGrade(1);
+				temp=LevelExperience.getLevelExperienceData(gradeNum+1).experienceNum;
 			}
 			PlayerPrefs.SetInt("EXPERIENCENUM",experienceNum);
 		}
@@ -544,16 +544,16 @@ public class GameEventListening:SingletonDontDestroy<GameEventListening>{
 		isPause=false;
 	}
 
-	private void OnApplicationPause(){
+	private void OnApplicationPause(bool pauseStatus){
 		Debug.Log("OnApplicationPause  "+isPause);
-		isPause=true;
+		isPause=pauseStatus;
 	}
 
-	private void OnApplicationFocus(){//游戏暂停状态恢复游戏
+	private void OnApplicationFocus(bool focusStatus){//游戏暂停状态恢复游戏
 
 		Debug.Log("OnApplicationFocus  "+isPause);
 
-		if(isPause){
+		if(isPause || !focusStatus){
 			closeProcess();
 			isPause=false;
 		}else{

@@ -26,6 +26,11 @@ public class LoopSoundControl : MonoBehaviour {
 		{
 			usenableList[i].thisAudioSource.pitch=pitchNum;
 		}
+		len=usingList.Count;
+		for(int i=0;i<len;i++)
+		{
+			usingList[i].thisAudioSource.pitch=pitchNum;
+		}
 	}
 	public void playSound(Transform _soundOrigin)
 	{

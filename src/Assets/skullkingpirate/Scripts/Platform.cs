@@ -382,6 +382,7 @@ public class Platform : MonoBehaviour
 		tex.ReadPixels(new Rect(.0f, .0f, width, height), 0, 0);
 		tex.Apply();
 		byte[] screenshot = tex.EncodeToPNG();
+		Destroy(tex);
 		
 		string imagePath = Application.persistentDataPath + "/" + DateTime.Now.ToFileTime() + ".png";
 		File.WriteAllBytes(imagePath, screenshot);

@@ -47,7 +47,7 @@ public class UIPlayFail : MonoBehaviour
 		SingletonDontDestroy<PlaySoundControl>.Instance.PlaySound(SoundID.UI_Lose, true);
 	}
 	
-	private void Destroy()
+	private void OnDestroy()
 	{
 		instance = null;
 	}

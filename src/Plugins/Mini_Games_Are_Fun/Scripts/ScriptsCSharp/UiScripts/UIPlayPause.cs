@@ -61,7 +61,7 @@ public class UIPlayPause : MonoBehaviour
 		}
 	}
 	
-	private void Destroy()
+	private void OnDestroy()
 	{
 		instanse=null;
 	}
