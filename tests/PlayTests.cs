@@ -20,6 +20,18 @@ public class PlayTests : GameTest
     static void Press(string name) { Scenes.FindActive(name).SendMessage("OnPress", true); Engine.RunFrames(1); }
     static void Release(string name) { Scenes.FindActive(name).SendMessage("OnPress", false); Engine.RunFrames(1); }
 
+    // On the main menu: buys a weapon and mounts it on the right, as the hangar does.
+    static Action RightWeapon(Func<PlayerWeapon> weapon)
+    {
+        return () =>
+        {
+            PlayerWeapon bought = weapon();
+            PlayerWeaponData.setBuyWeapon(bought);
+            GameData.setCurrentEmitterPosition(EmitterPosition.Right);
+            GameData.setCurrentWeanponNature(bought);
+        };
+    }
+
     // One finger on the free screen for a frame (the start program's "touch").
     static void Touch(TouchPhase phase, float dx)
     {
@@ -182,13 +194,7 @@ public class PlayTests : GameTest
     [Fact]
     public void AShuntMissileWhoseTargetIsGoneFliesOnToWhereTheTargetWas()
     {
-        PlayLevel(2, () =>
-        {
-            PlayerWeapon shunt = PlayerWeaponData.getPlayerMissileData()[2];
-            PlayerWeaponData.setBuyWeapon(shunt);
-            GameData.setCurrentEmitterPosition(EmitterPosition.Right);
-            GameData.setCurrentWeanponNature(shunt);
-        });
+        PlayLevel(2, RightWeapon(() => PlayerWeaponData.getPlayerMissileData()[2]));
         TrackMissileEmitter emitter = (TrackMissileEmitter)RobotControl.instance.rightWeaponEmitter;
         AIControl enemy = NearestEnemy();
         TurnTowards(enemy.transform.position);
@@ -224,13 +230,7 @@ public class PlayTests : GameTest
     [Fact]
     public void TheLaserSpendsItsEnergyAndFiresAgainOnlyWhenRecharged()
     {
-        PlayLevel(1, () =>
-        {
-            PlayerWeapon laser = PlayerWeaponData.getPlayerLaserData()[0];
-            PlayerWeaponData.setBuyWeapon(laser);
-            GameData.setCurrentEmitterPosition(EmitterPosition.Right);
-            GameData.setCurrentWeanponNature(laser);
-        });
+        PlayLevel(1, RightWeapon(() => PlayerWeaponData.getPlayerLaserData()[0]));
         LightLaserEmitter emitter = (LightLaserEmitter)RobotControl.instance.rightWeaponEmitter;
         TurnTowards(NearestEnemy().transform.position);
 
@@ -254,13 +254,7 @@ public class PlayTests : GameTest
     [Fact]
     public void TheLaserFiresAgainAfterTheLevelIsRestartedFromThePauseWhileItFired()
     {
-        PlayLevel(1, () =>
-        {
-            PlayerWeapon laser = PlayerWeaponData.getPlayerLaserData()[0];
-            PlayerWeaponData.setBuyWeapon(laser);
-            GameData.setCurrentEmitterPosition(EmitterPosition.Right);
-            GameData.setCurrentWeanponNature(laser);
-        });
+        PlayLevel(1, RightWeapon(() => PlayerWeaponData.getPlayerLaserData()[0]));
         LightLaserEmitter emitter = (LightLaserEmitter)RobotControl.instance.rightWeaponEmitter;
         Press("UIBtnWeaponLaser(Clone)");
         Engine.RunFrames(10);
