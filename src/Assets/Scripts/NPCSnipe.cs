@@ -133,7 +133,7 @@ public class NPCSnipe : NPCControl {
 		animation["Zou"].speed=walkSpeed*0.05f+1f;
 		animation.Play("Zou");
 
-		if(GlobalData.qualityLevel==GlobalData.QualityLevel.Low)
+		if(GlobalData.qualityLevel==Quality.Low)
 		{
 			agent.obstacleAvoidanceType=ObstacleAvoidanceType.LowQualityObstacleAvoidance;
 		}

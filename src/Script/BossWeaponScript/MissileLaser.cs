@@ -8,7 +8,7 @@ public class MissileLaser : BossMissile
     {
         trailRenderer = gameObject.GetComponent<TrailRenderer>();//the trail to give string effect
         trailRenderer.time = 1.0f;
-        if (GlobalData.qualityLevel == QualityLevel.low)
+        if (GlobalData.qualityLevel == Quality.Low)
         {
             trailRenderer.startWidth = 2.0f;
             trailRenderer.endWidth = 2.0f;

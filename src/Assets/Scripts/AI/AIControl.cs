@@ -282,7 +282,7 @@ public class AIControl : NPCControl
         this.changeAttackState(AIAttackState.CannotAttack);
         this.changeMoveState(AIMoveState.Pathing);
         
-        if(GlobalData.qualityLevel == QualityLevel.Level_0){
+        if(GlobalData.qualityLevel == Quality.Worst){
             agent.obstacleAvoidanceType = ObstacleAvoidanceType.LowQualityObstacleAvoidance;
         }
     }
@@ -1080,7 +1080,7 @@ public class AIControl : NPCControl
         this.thisRigidbody.useGravity = false;
         if (m_AiNature == AINature.Robot)
         {
-            if(GlobalData.qualityLevel >= QualityLevel.Level_2){
+            if(GlobalData.qualityLevel >= Quality.Medium){
                 thrusterUp.gameObject.SetActiveRecursively(true);
                 thrusterDown_01.gameObject.SetActiveRecursively(true);
                 thrusterDown_02.gameObject.SetActiveRecursively(true);
@@ -1339,7 +1339,7 @@ public class AIControl : NPCControl
             {
                 if (currentAnimationState != RobotAnimationState.Jump)
                 {
-                    if(GlobalData.qualityLevel >= QualityLevel.Level_2){
+                    if(GlobalData.qualityLevel >= Quality.Medium){
                         this.animation.CrossFade(animationName[4], 0.2f);
                     }
                     currentAnimationState = RobotAnimationState.Jump;
@@ -1370,7 +1370,7 @@ public class AIControl : NPCControl
         {
             if (currentAnimationState != RobotAnimationState.ChongCi)
             {
-                if(GlobalData.qualityLevel >= QualityLevel.Level_2){
+                if(GlobalData.qualityLevel >= Quality.Medium){
                     this.animation.CrossFade(animationName[2], 0.2f);
                 }
                 currentAnimationState = RobotAnimationState.ChongCi;

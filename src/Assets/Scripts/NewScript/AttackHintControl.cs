@@ -44,7 +44,7 @@ public class AttackHintControl : MonoBehaviour {
 	
 	public void play(Vector3 attackPos)
 	{
-		if(GlobalData.qualityLevel== QualityLevel.LOW)
+		if(GlobalData.qualityLevel== Quality.Low)
 			return;
 		if(useableList.Count<=0)
 		{
