@@ -3,11 +3,6 @@ using UnityEngine;
 public class GlobalData : MonoBehaviour {
 	public static Quality qualityLevel=Quality.High;
 
-	//旧的画质写法
-	public static class QualityLevel{
-		public const Quality Low=Quality.Low;
-	}
-
 	public static LevelMode currentLevelMode=LevelMode.WipeOut;
 
 	public const int STANDARD_SCREEN_WIDTH = 800;
