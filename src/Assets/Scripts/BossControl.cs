@@ -237,7 +237,7 @@ public class BossControl: NPCControl
             rigidbody.useGravity = true;
         }
         walkSpeed = m_aiBoss.walkSpeed;
-        isOverRecudeSpeed = true;
+        isOverReduceSpeed = true;
         if (agent)
         {
             agent.enabled = true;
@@ -285,22 +285,22 @@ public class BossControl: NPCControl
 			agent.Resume();
 	}
 	
-	bool isOverRecudeSpeed = true;
-	float recudeSpeedTime = 2f;
+	bool isOverReduceSpeed = true;
+	float reduceSpeedTime = 2f;
 	public void setRecudeAISpeedFromLaser(float recudeAISpeedFromLaserRatioNum)
 	{
-		if (!isOverRecudeSpeed) return;
-		isOverRecudeSpeed = false;
+		if (!isOverReduceSpeed) return;
+		isOverReduceSpeed = false;
 		walkSpeed = walkSpeed * (1 - (recudeAISpeedFromLaserRatioNum * 0.01f));
 		agent.speed = walkSpeed;
-		StartCoroutine(backOriginSpeed(recudeSpeedTime));
+		StartCoroutine(backOriginSpeed(reduceSpeedTime));
 	}
 	IEnumerator backOriginSpeed(float waitSeconds= 0)
 	{
 		yield return new WaitForSeconds(waitSeconds);
 		walkSpeed = m_aiBoss.walkSpeed;
 		agent.speed = walkSpeed;
-		isOverRecudeSpeed = true;
+		isOverReduceSpeed = true;
 	}
 	
 	void setHealth()

@@ -46,8 +46,8 @@ public class NPCSnipe : NPCControl {
 	[HideInInspector]
 	public float distanceToPlayer;
 
-	private bool isOverRecudeSpeed=true;
-	private float recudeSpeedTime=2f;
+	private bool isOverReduceSpeed=true;
+	private float reduceSpeedTime=2f;
 
 	private int currentAimIndex;
 
@@ -146,16 +146,16 @@ public class NPCSnipe : NPCControl {
 
 	public void setRecudeAISpeedFromLaser(float recudeAISpeedFromLaserRatioNum)
 	{
-		if(!isOverRecudeSpeed)
+		if(!isOverReduceSpeed)
 		{
 			return;
 		}
 
-		isOverRecudeSpeed=false;
+		isOverReduceSpeed=false;
 		walkSpeed=walkSpeed*(1f-recudeAISpeedFromLaserRatioNum*0.01f);
 		agent.speed=walkSpeed;
 
-		StartCoroutine(backOriginSpeed(recudeSpeedTime));
+		StartCoroutine(backOriginSpeed(reduceSpeedTime));
 	}
 	
 	private IEnumerator backOriginSpeed(float waitSeconds=0)
@@ -164,7 +164,7 @@ public class NPCSnipe : NPCControl {
 		
 		walkSpeed=m_aiSnipe.walkSpeed;
 		agent.speed=walkSpeed;
-		isOverRecudeSpeed=true;
+		isOverReduceSpeed=true;
 	}
 
 	public void setPause(){

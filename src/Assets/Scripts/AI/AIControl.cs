@@ -155,8 +155,8 @@ public class AIControl : NPCControl
     
     [HideInInspector] public float distanceToPlayer; //机器人离玩家的距离
     
-    float recudeSpeedTime = 10f;//受激光减速时间
-    bool isOverRecudeSpeed = true;
+    float reduceSpeedTime = 10f;//受激光减速时间
+    bool isOverReduceSpeed = true;
     float k;
     float distance;
     float halfHeight;
@@ -383,7 +383,7 @@ public class AIControl : NPCControl
         currentShieldNum = m_ai.shieldNum; //护盾与生命值
         currentBloodNum = m_ai.bloodNum;
         walkSpeed = m_ai.walkSpeed;
-        isOverRecudeSpeed = true;
+        isOverReduceSpeed = true;
         this.hasDeath = false;
         groundCollisionCount = 0;
         randomTimeCount = randomAgentTime;
@@ -451,17 +451,17 @@ public class AIControl : NPCControl
     
     public void setRecudeAISpeedFromLaser(float recudeAISpeedFromLaserRatioNum)
     {
-        if(isOverRecudeSpeed){
-            isOverRecudeSpeed = false;
+        if(isOverReduceSpeed){
+            isOverReduceSpeed = false;
             walkSpeed = walkSpeed * (1f-recudeAISpeedFromLaserRatioNum * 0.01f);
-            StartCoroutine(backOriginSpeed(recudeSpeedTime));
+            StartCoroutine(backOriginSpeed(reduceSpeedTime));
         }
     }
     IEnumerator backOriginSpeed(float waitSeconds = 0)
     {
         yield return new WaitForSeconds(waitSeconds);
         walkSpeed = m_ai.walkSpeed;
-        isOverRecudeSpeed = true;
+        isOverReduceSpeed = true;
     }
     
     private void Update()
