@@ -302,10 +302,10 @@ public class AIControl : NPCControl
             case AIType.AccordDefense:
                 this.currentMoveState = AIMoveState.Pathing;
 
-                float radomX = UnityEngine.Random.Range(-GameController.instance.mapWidth * 0.5f, GameController.instance.mapWidth * 0.5f);
-                float radomZ = UnityEngine.Random.Range(-GameController.instance.mapLength * 0.5f, GameController.instance.mapLength * 0.5f);
+                float randomX = UnityEngine.Random.Range(-GameController.instance.mapWidth * 0.5f, GameController.instance.mapWidth * 0.5f);
+                float randomZ = UnityEngine.Random.Range(-GameController.instance.mapLength * 0.5f, GameController.instance.mapLength * 0.5f);
 
-                this.aimPosition = new Vector3(radomX, 0.0f, radomZ);
+                this.aimPosition = new Vector3(randomX, 0.0f, randomZ);
                 this.attackPosition = RobotControl.instance.damagePoint.transform.position;
                 break;
             case AIType.PassiveDefense:
