@@ -168,7 +168,7 @@ public class AIControl : NPCControl
 
     bool isGroundLava;//是否接触地面熔岩
     float frictionLava = 0.5f;//熔岩摩擦系数
-    float laveDamageRatio = 0.0001f;//每帧受到的伤害
+    float lavaDamageRatio = 0.0001f;//每帧受到的伤害
 
     int randIntMoveDir;
 
@@ -861,7 +861,7 @@ public class AIControl : NPCControl
     private void setAiHealth()
     {
         if(isGroundLava){
-            countDamage(maxBloodNum * laveDamageRatio,1);
+            countDamage(maxBloodNum * lavaDamageRatio,1);
         }
         
         if (currentShieldNum == 0f)
