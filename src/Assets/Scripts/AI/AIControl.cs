@@ -315,8 +315,7 @@ public class AIControl : NPCControl
             case AIType.MoveToAimObject:
                 this.currentMoveState = AIMoveState.Pathing;
                 this.randomAgentTime = 1;
-                Vector3 temp = GameController.instance.snipeControl.transform.position - GameController.instance.snipeControl.transform.forward * 10.0f;
-                this.aimPosition = temp;
+                this.aimPosition = GameController.instance.snipeControl.transform.position - GameController.instance.snipeControl.transform.forward * 10.0f;
                 this.agent.speed = this.walkSpeed;
                 this.agent.acceleration = this.walkSpeed;
                 this.agent.updateRotation = false;
