@@ -1611,9 +1611,9 @@ public class AIControl : NPCControl
         }
         else if (LayerMask.NameToLayer("PlayerLaser") == other.gameObject.layer)
         {
-            Laser tempBullet = other.transform.GetComponent<Laser>();
+            Laser tempLaser = other.transform.GetComponent<Laser>();
 
-            countDamage(tempBullet.weaponDamage*0.05f,tempBullet.weaponDamageType);
+            countDamage(tempLaser.weaponDamage*0.05f,tempLaser.weaponDamageType);
         }
         else if (other.gameObject.layer == LayerMask.NameToLayer("PlayerMissile"))
         {
