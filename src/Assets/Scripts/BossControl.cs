@@ -41,7 +41,7 @@ public class BossControl: NPCControl
 	
 	string[] animationNameEngineer= new string[]{ "ZhanLi", "Zou", "SiWang_01" };
 	
-	Vector3 attactPosition= new Vector3(0, 0, 0);
+	Vector3 attackPosition= new Vector3(0, 0, 0);
 	Vector3 aimPosition= new Vector3(0, 0, 0); // agent 寻路点
 	Vector3 wantedDirection= Vector3.zero;
 	Quaternion wantedRotation= Quaternion.identity;
@@ -386,7 +386,7 @@ public class BossControl: NPCControl
 
 		attackAndMoveStateTransformation();
 
-        attactPosition = RobotControl.instance.damagePoint.transform.position;
+        attackPosition = RobotControl.instance.damagePoint.transform.position;
 
         switch (currentAttackState)
         {
@@ -663,7 +663,7 @@ public class BossControl: NPCControl
 	
 	void rotateToAttackAim()
 	{
-		wantedDirection = (attactPosition - head.position).normalized;
+		wantedDirection = (attackPosition - head.position).normalized;
 		wantedDirection.y = 0;
 		if (wantedDirection != Vector3.zero)
 			wantedRotation = Quaternion.LookRotation(wantedDirection);
