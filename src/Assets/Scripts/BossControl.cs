@@ -118,7 +118,7 @@ public class BossControl: NPCControl
 	Vector3 rayDirection;
 	RaycastHit hitInfo;
 
-	int currentTrunIndex;
+	int currentTurnIndex;
 
 	public Transform[] explosionPoints;
 	int indexExplosion;
@@ -620,13 +620,13 @@ public class BossControl: NPCControl
 				
 				if (Vector3.Distance(aimPosition, transform.position) < 5)
 				{
-					currentTrunIndex++;
-					if (currentTrunIndex >= SenceControl.Instance.bossShipPoints.Length)
+					currentTurnIndex++;
+					if (currentTurnIndex >= SenceControl.Instance.bossShipPoints.Length)
 					{
-						currentTrunIndex = 0;
+						currentTurnIndex = 0;
 					}
 				}
-				aimPosition = SenceControl.Instance.bossShipPoints[currentTrunIndex].transform.position;
+				aimPosition = SenceControl.Instance.bossShipPoints[currentTurnIndex].transform.position;
 				wantedMoveDirection = (aimPosition - transform.position).normalized;
 				wantedMoveDirection.y = 0;
 				break;
@@ -642,13 +642,13 @@ public class BossControl: NPCControl
 				
 				if (Vector3.Distance(aimPosition, transform.position) < 5)
 				{
-					currentTrunIndex++;
-					if (currentTrunIndex >= SenceControl.Instance.bossShipPoints.Length)
+					currentTurnIndex++;
+					if (currentTurnIndex >= SenceControl.Instance.bossShipPoints.Length)
 					{
-						currentTrunIndex = 0;
+						currentTurnIndex = 0;
 					}
 				}
-				aimPosition = SenceControl.Instance.bossShipPoints[currentTrunIndex].transform.position;
+				aimPosition = SenceControl.Instance.bossShipPoints[currentTurnIndex].transform.position;
 				aimPosition.y = originPosition.y;
 				wantedMoveDirection = (aimPosition - transform.position).normalized;
 				wantedMoveDirection.y = 0;
@@ -724,8 +724,8 @@ public class BossControl: NPCControl
 			{
 				case BossType.Tank:
 				case BossType.Engineer:
-                    currentTrunIndex = Random.Range(0, SenceControl.Instance.bossShipPoints.Length);
-					aimPosition = SenceControl.Instance.bossShipPoints[currentTrunIndex].transform.position;
+                    currentTurnIndex = Random.Range(0, SenceControl.Instance.bossShipPoints.Length);
+					aimPosition = SenceControl.Instance.bossShipPoints[currentTurnIndex].transform.position;
 					wantedMoveDirection = aimPosition - transform.position;
 					agent.enabled = true;
 					break;
@@ -734,8 +734,8 @@ public class BossControl: NPCControl
 					agent.enabled = true;
 					break;
 				case BossType.Ship:
-					currentTrunIndex = Random.Range(0, SenceControl.Instance.bossShipPoints.Length);
-					aimPosition = SenceControl.Instance.bossShipPoints[currentTrunIndex].transform.position;
+					currentTurnIndex = Random.Range(0, SenceControl.Instance.bossShipPoints.Length);
+					aimPosition = SenceControl.Instance.bossShipPoints[currentTurnIndex].transform.position;
 					wantedMoveDirection = aimPosition - transform.position;
 					break;
 			}
