@@ -376,7 +376,7 @@ public class BossControl: NPCControl
             currentAttackState = AIAttackState.CannotAttack;
         }
 
-		setBossfoType();
+		setBossType();
 		
 		getDistanceToPlayer();
 		
@@ -597,7 +597,7 @@ public class BossControl: NPCControl
 		}
 	}
 	
-	void setBossfoType()
+	void setBossType()
 	{
 		switch (bossType)
 		{
