@@ -1002,8 +1002,8 @@ public class BossControl: NPCControl
 		float widthValue = body.bounds.size.x;
 		float heightValue = body.bounds.size.y;
 		float widthShow = Screen.width / viewSize.x * widthValue;
-		float heigthShow = Screen.height / viewSize.y * heightValue;
-		return new Vector2(widthShow, heigthShow);
+		float heightShow = Screen.height / viewSize.y * heightValue;
+		return new Vector2(widthShow, heightShow);
 		
     }
 
