@@ -1090,7 +1090,7 @@ public class BossControl: NPCControl
 		else if (LayerMask.NameToLayer("PlayerLaser") == other.gameObject.layer)
 		{
 			Laser laser = other.transform.GetComponent<Laser>();
-            countDamage((float)laser.weaponDamage * 0.05f, laser.weaponDamageType);
+            countDamage(laser.weaponDamage * 0.05f, laser.weaponDamageType);
 		}
 		else if (other.gameObject.layer == LayerMask.NameToLayer("PlayerMissile"))
 		{
