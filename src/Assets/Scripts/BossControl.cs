@@ -1043,7 +1043,7 @@ public class BossControl: NPCControl
 		else
 		{
 			dealShield = weaponDamage;
-			dealBlood =  weaponDamage * 0.99f * 0.8f;;
+			dealBlood =  weaponDamage * 0.99f * 0.8f;
 		}
 
         if (currentShieldNum >= dealShield)//! 盾牌充足
@@ -1058,7 +1058,7 @@ public class BossControl: NPCControl
             }
 			else
 			{
-				dealBlood = (dealShield - currentShieldNum)  * (1 - bloodBase * 0.01f) * 0.8f;;
+				dealBlood = (dealShield - currentShieldNum)  * (1 - bloodBase * 0.01f) * 0.8f;
 			}
 			
             currentShieldNum = 0;
