@@ -41,7 +41,7 @@ public class BossWeaponEmitter : MonoBehaviour {
 	float randomInt_02;
 	
 	Vector2 randDir;
-	Vector3 attackPositon;
+	Vector3 attackPosition;
 	
 	void Start()
 	{
@@ -160,10 +160,10 @@ public class BossWeaponEmitter : MonoBehaviour {
 			{
 				randomInt_01 = UnityEngine.Random.Range (-20, 20);
 				randomInt_02 = UnityEngine.Random.Range (-20, 20);
-				attackPositon = RobotControl.instance.transform.position + new Vector3 (randomInt_01, 0.2f, randomInt_02);
-				attackPositon.y = RobotControl.instance.originHeight+1f;
-				barrageV2[shootInt]=new Vector2(attackPositon.x,attackPositon.z);
-				SingletonDontDestroy<SenceEffectControl>.Instance.barrageMissileHint.play(attackPositon);
+				attackPosition = RobotControl.instance.transform.position + new Vector3 (randomInt_01, 0.2f, randomInt_02);
+				attackPosition.y = RobotControl.instance.originHeight+1f;
+				barrageV2[shootInt]=new Vector2(attackPosition.x,attackPosition.z);
+				SingletonDontDestroy<SenceEffectControl>.Instance.barrageMissileHint.play(attackPosition);
 			}
 			if(shootInt>=magazineSize)
 				return;
@@ -200,8 +200,8 @@ public class BossWeaponEmitter : MonoBehaviour {
 		switch(attackType) {
 		case BossAttackType.NormalMissile:
 
-			attackPositon=RobotControl.instance.damagePoint.position;
-			bossWeaponControl.shoot(gameObject.transform.position, attackPositon);
+			attackPosition=RobotControl.instance.damagePoint.position;
+			bossWeaponControl.shoot(gameObject.transform.position, attackPosition);
 			break;
 		case BossAttackType.BarrageMissile:
 
@@ -210,16 +210,16 @@ public class BossWeaponEmitter : MonoBehaviour {
 				shootInt=0;
 			
 			randDir = Random.insideUnitCircle;
-			attackPositon = new Vector3(barrageV2[shootInt].x,0,barrageV2[shootInt].y);
-			bossWeaponControl.shoot(gameObject.transform.position,attackPositon );
+			attackPosition = new Vector3(barrageV2[shootInt].x,0,barrageV2[shootInt].y);
+			bossWeaponControl.shoot(gameObject.transform.position,attackPosition );
 			shootInt++;
 			break;
 		case BossAttackType.CarpetMissile:
 			randomInt_01 = UnityEngine.Random.Range (-8, 8);
 			randomInt_02 = UnityEngine.Random.Range (-8, 8);
-			attackPositon = RobotControl.instance.thisPosition + new Vector3(randomInt_01, 0f, randomInt_02);
-			attackPositon.y=0;
-			bossWeaponControl.shoot(gameObject.transform.position, attackPositon);
+			attackPosition = RobotControl.instance.thisPosition + new Vector3(randomInt_01, 0f, randomInt_02);
+			attackPosition.y=0;
+			bossWeaponControl.shoot(gameObject.transform.position, attackPosition);
 			shootInt++;
 			break;
 		case BossAttackType.MineMissile:
@@ -230,22 +230,22 @@ public class BossWeaponEmitter : MonoBehaviour {
 				randomInt_02 = UnityEngine.Random.Range(-80,80);
 			} while (randomInt_02<20 && randomInt_02>-20);
 
-			attackPositon = transform.position + new Vector3(randomInt_01, 0f, randomInt_02);
-			attackPositon.y=0;
-			bossWeaponControl.shoot(gameObject.transform.position, attackPositon);
+			attackPosition = transform.position + new Vector3(randomInt_01, 0f, randomInt_02);
+			attackPosition.y=0;
+			bossWeaponControl.shoot(gameObject.transform.position, attackPosition);
 			break;
 		case BossAttackType.FireMissile:
 			randDir = UnityEngine.Random.insideUnitCircle;
-			attackPositon = RobotControl.instance.damagePoint.transform.position + new Vector3(randDir.x*20, 0f, randDir.y*20);
-			attackPositon.y=0;
-			bossWeaponControl.shoot(gameObject.transform.position, attackPositon);
+			attackPosition = RobotControl.instance.damagePoint.transform.position + new Vector3(randDir.x*20, 0f, randDir.y*20);
+			attackPosition.y=0;
+			bossWeaponControl.shoot(gameObject.transform.position, attackPosition);
 			break;
 		case BossAttackType.AirMissile:
 			bossWeaponControl.shoot(gameObject.transform.position, Vector3.zero);
 			break;
 		case BossAttackType.LaserMissile:
-			attackPositon=RobotControl.instance.damagePoint.position;
-			bossWeaponControl.shoot(gameObject.transform.position, attackPositon);
+			attackPosition=RobotControl.instance.damagePoint.position;
+			bossWeaponControl.shoot(gameObject.transform.position, attackPosition);
 
 			break;
 		case BossAttackType.CallRobot:
