@@ -121,17 +121,17 @@ public class LevelData : MonoBehaviour {
 		DataLevel[levelID - 1].robotRotation = new Vector3(float.Parse(rotation[0], CultureInfo.InvariantCulture), float.Parse(rotation[1], CultureInfo.InvariantCulture), float.Parse(rotation[2], CultureInfo.InvariantCulture));
 
 		DataStr = levelInfoOriginData.Split('\n')[2];
-		int withW = int.Parse(DataStr);
-		DataLevel[levelID-1].aiCount = withW;
-		DataLevel[levelID - 1].aiID = new int[withW];
-		DataLevel[levelID - 1].levelAiID = new int[withW];
-		DataLevel[levelID - 1].selfGroup = new int[withW];
-		DataLevel[levelID - 1].waitSeaGroup = new int[withW];
-		DataLevel[levelID - 1].spawnPosition = new Vector3[withW];
-		DataLevel[levelID - 1].spawnRotation = new Vector3[withW];
-		DataLevel[levelID - 1].triggerTime = new int[withW];
+		int aiCount = int.Parse(DataStr);
+		DataLevel[levelID-1].aiCount = aiCount;
+		DataLevel[levelID - 1].aiID = new int[aiCount];
+		DataLevel[levelID - 1].levelAiID = new int[aiCount];
+		DataLevel[levelID - 1].selfGroup = new int[aiCount];
+		DataLevel[levelID - 1].waitSeaGroup = new int[aiCount];
+		DataLevel[levelID - 1].spawnPosition = new Vector3[aiCount];
+		DataLevel[levelID - 1].spawnRotation = new Vector3[aiCount];
+		DataLevel[levelID - 1].triggerTime = new int[aiCount];
 		
-		for (int i = 0; i < withW; i++)
+		for (int i = 0; i < aiCount; i++)
 		{			
 			DataStr = levelInfoOriginData.Split('\n')[i * 7 + 3];
 			DataLevel[levelID-1].levelAiID[i] = i + 1;
@@ -167,10 +167,10 @@ public class LevelData : MonoBehaviour {
 		
 		DataStr = levelInfoOriginData.Split('\n')[0];
 		
-		int withW = int.Parse(DataStr);	
+		int aimCount = int.Parse(DataStr);	
 		
-		Vector3[] tempVs=new Vector3[withW];
-		for (int i = 0; i < withW; i++)
+		Vector3[] tempVs=new Vector3[aimCount];
+		for (int i = 0; i < aimCount; i++)
 		{				
 			DataStr = levelInfoOriginData.Split('\n')[i + 1];
 			string[] AiPosition = DataStr.Split(',');
