@@ -91,13 +91,13 @@ public class LevelData : MonoBehaviour {
         }
     }
 	
-	public static LevelStruct getLevelData(int levelD)
+	public static LevelStruct getLevelData(int levelID)
 	{
-		if (levelD < 1 || levelD > DataLevel.Count)
+		if (levelID < 1 || levelID > DataLevel.Count)
 		{
 			return null;
 		}
-		return DataLevel[levelD - 1];
+		return DataLevel[levelID - 1];
 	}
 	
 	public static void loadLevelInfoFile(int levelID)
