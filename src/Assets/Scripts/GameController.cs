@@ -487,21 +487,21 @@ public class GameController : MonoBehaviour
 	//实例化AI类
 	public void createNewAI()
 	{
-		int nOldAiCount = 0;
+		int i = 0;
 		int aiGroup = 0;
 		
-		nOldAiCount = 0;
-		for (; nOldAiCount < aiCtrl.Count; nOldAiCount++)
+		i = 0;
+		for (; i < aiCtrl.Count; i++)
 		{
-			Destroy(aiCtrl[nOldAiCount].gameObject);
+			Destroy(aiCtrl[i].gameObject);
 		}
 		
 		aiCtrl.Clear();
 
-		nOldAiCount = 0;
-		for (; nOldAiCount < AILevelData.m_appearGroup.Count; nOldAiCount++)
+		i = 0;
+		for (; i < AILevelData.m_appearGroup.Count; i++)
 		{
-			aiGroup = AILevelData.m_appearGroup[nOldAiCount] - 1;
+			aiGroup = AILevelData.m_appearGroup[i] - 1;
 			
 			AIStruct ai = AIData.getAIData(LeveLControl.m_level.aiID[aiGroup]);
 
@@ -581,29 +581,29 @@ public class GameController : MonoBehaviour
 		if (GameData.isOverNewPlayerLeadGun == 0 || GameData.isOverNewPlayerLeadMissile == 0
 			|| GameData.isOverNewPlayerLeadFire == 0)
 		{
-			nOldAiCount = 0;
-			for (; nOldAiCount < aiCtrl.Count; nOldAiCount++)
+			i = 0;
+			for (; i < aiCtrl.Count; i++)
 			{
-				Vector3 pos = aiCtrl[nOldAiCount].transform.position;
+				Vector3 pos = aiCtrl[i].transform.position;
 				pos.y = 1;
-				aiCtrl[nOldAiCount].transform.position = pos;
-				aiCtrl[nOldAiCount].enabled = false;
+				aiCtrl[i].transform.position = pos;
+				aiCtrl[i].enabled = false;
 				if (GameData.isOverNewPlayerLeadGun == 0)
 				{
-					aiGunLead = aiCtrl[nOldAiCount];
+					aiGunLead = aiCtrl[i];
 					aiGunLead.currentBloodNum = 0.4f * aiGunLead.maxBloodNum;
 					aiGunLead.currentShieldNum = 0f;
 				}
 				else if (GameData.isOverNewPlayerLeadMissile == 0)
 				{
-					aiMissileLead = aiCtrl[nOldAiCount];
+					aiMissileLead = aiCtrl[i];
 					if(Singleton<NewPlayerLeadAIMove>.Instance)
 						Singleton<NewPlayerLeadAIMove>.Instance.StartMove(aiMissileLead);
 				}
 				else
 				{
-					aiCtrl[nOldAiCount].enabled = true;
-					aiFireLead = aiCtrl[nOldAiCount];	
+					aiCtrl[i].enabled = true;
+					aiFireLead = aiCtrl[i];	
 				}
 			}
 		}
