@@ -488,7 +488,7 @@ public class GameController : MonoBehaviour
 	public void createNewAI()
 	{
 		int i = 0;
-		int aiGroup = 0;
+		int aiIndex = 0;
 		
 		i = 0;
 		for (; i < aiCtrl.Count; i++)
@@ -501,9 +501,9 @@ public class GameController : MonoBehaviour
 		i = 0;
 		for (; i < AILevelData.m_appearGroup.Count; i++)
 		{
-			aiGroup = AILevelData.m_appearGroup[i] - 1;
+			aiIndex = AILevelData.m_appearGroup[i] - 1;
 			
-			AIStruct ai = AIData.getAIData(LeveLControl.m_level.aiID[aiGroup]);
+			AIStruct ai = AIData.getAIData(LeveLControl.m_level.aiID[aiIndex]);
 
 			AINature AiNature = (AINature)ai.aiModelID;
 			
@@ -521,26 +521,26 @@ public class GameController : MonoBehaviour
 				case AINature.DefenceNPC:
 					go = SingletonDontDestroy<NewGameObject>.Instance.createNPCDefense(int.Parse(ai.aiModelPath));
 					npcDefense = go.transform.GetComponent<NPCDefense>();
-					npcDefense.m_aiID = LeveLControl.m_level.aiID[aiGroup];
-					npcDefense.originPosition = LeveLControl.m_level.spawnPosition[aiGroup];
-					npcDefense.originEulerAngles = LeveLControl.m_level.spawnRotation[aiGroup];
+					npcDefense.m_aiID = LeveLControl.m_level.aiID[aiIndex];
+					npcDefense.originPosition = LeveLControl.m_level.spawnPosition[aiIndex];
+					npcDefense.originEulerAngles = LeveLControl.m_level.spawnRotation[aiIndex];
 					npcDefense.init();
 					break;
 				case AINature.BossNPC:
 					Debug.Log(int.Parse(ai.aiModelPath));
 					go = SingletonDontDestroy<NewGameObject>.Instance.createNPCBoss(int.Parse(ai.aiModelPath));
 					bossControl = go.transform.GetComponent<BossControl>();
-					bossControl.m_aiID = LeveLControl.m_level.aiID[aiGroup];
-					bossControl.originPosition = LeveLControl.m_level.spawnPosition[aiGroup];
-					bossControl.originEulerAngles = LeveLControl.m_level.spawnRotation[aiGroup];
+					bossControl.m_aiID = LeveLControl.m_level.aiID[aiIndex];
+					bossControl.originPosition = LeveLControl.m_level.spawnPosition[aiIndex];
+					bossControl.originEulerAngles = LeveLControl.m_level.spawnRotation[aiIndex];
 					bossControl.init();
 					break;
 				case AINature.SnipeNPC:
 					go = SingletonDontDestroy<NewGameObject>.Instance.createNpcSnipe(int.Parse(ai.aiModelPath));
 					snipeControl = go.transform.GetComponent<NPCSnipe>();
-					snipeControl.m_aiID = LeveLControl.m_level.aiID[aiGroup];
-					snipeControl.originPosition = LeveLControl.m_level.spawnPosition[aiGroup];
-					snipeControl.originEulerAngles = LeveLControl.m_level.spawnRotation[aiGroup];
+					snipeControl.m_aiID = LeveLControl.m_level.aiID[aiIndex];
+					snipeControl.originPosition = LeveLControl.m_level.spawnPosition[aiIndex];
+					snipeControl.originEulerAngles = LeveLControl.m_level.spawnRotation[aiIndex];
 					snipeControl.init();
 					break;
 			}
@@ -551,17 +551,17 @@ public class GameController : MonoBehaviour
 				if (null != go)
 				{
 					var AI = go.transform.GetComponent<AIControl>();
-					AI.aiIdInData = LeveLControl.m_level.aiID[aiGroup];
-					AI.originPosition = LeveLControl.m_level.spawnPosition[aiGroup];
-					AI.originEluerAngles = LeveLControl.m_level.spawnRotation[aiGroup];
-					AI.m_levelAiID = LeveLControl.m_level.levelAiID[aiGroup];
+					AI.aiIdInData = LeveLControl.m_level.aiID[aiIndex];
+					AI.originPosition = LeveLControl.m_level.spawnPosition[aiIndex];
+					AI.originEluerAngles = LeveLControl.m_level.spawnRotation[aiIndex];
+					AI.m_levelAiID = LeveLControl.m_level.levelAiID[aiIndex];
 
 					// 游戏开始就出现的AI
-					if (LeveLControl.m_level.selfGroup[aiGroup] == 0)
+					if (LeveLControl.m_level.selfGroup[aiIndex] == 0)
 					{
 						// 等待出现的AI
-						AI.currentTriggerType = (AITriggerType)LeveLControl.m_level.waitSeaGroup[aiGroup];
-						AI.triggerTime = LeveLControl.m_level.triggerTime[aiGroup];
+						AI.currentTriggerType = (AITriggerType)LeveLControl.m_level.waitSeaGroup[aiIndex];
+						AI.triggerTime = LeveLControl.m_level.triggerTime[aiIndex];
 						AI.enabled = false;
 						AI.gameObject.SetActiveRecursively(false);
 						waitTriggerAiCtrl.Add(AI);
