@@ -114,19 +114,19 @@ public class NPCSnipe : NPCControl {
 		agent.acceleration=walkSpeed;
 
 		snipePathLength=0f;
-		int tempLength=SenceControl.Instance.currentSnipePathPoints.Length;
+		int pointCount=SenceControl.Instance.currentSnipePathPoints.Length;
 		float lengthNum=0f;
-		Vector2 temp0;
-		Vector2 temp01;
-		Vector3 temp1=SenceControl.Instance.currentSnipePathPoints[0].transform.position;
-		temp0=new Vector2(temp1.x,temp1.z);
-		for(int i=1;i<tempLength;i++)
+		Vector2 fromPoint;
+		Vector2 toPoint;
+		Vector3 position=SenceControl.Instance.currentSnipePathPoints[0].transform.position;
+		fromPoint=new Vector2(position.x,position.z);
+		for(int i=1;i<pointCount;i++)
 		{
-			temp1=SenceControl.Instance.currentSnipePathPoints[i].transform.position;
-			temp01=new Vector2(temp1.x,temp1.z);
-			lengthNum=Vector3.Distance(temp0,temp01);
+			position=SenceControl.Instance.currentSnipePathPoints[i].transform.position;
+			toPoint=new Vector2(position.x,position.z);
+			lengthNum=Vector3.Distance(fromPoint,toPoint);
 			snipePathLength+=lengthNum;
-			temp0=temp01;
+			fromPoint=toPoint;
 		}
 
 
@@ -245,9 +245,9 @@ public class NPCSnipe : NPCControl {
 
 	private void moveToAimObject()
 	{
-		Vector2 temp1=new Vector2(SenceControl.Instance.currentSnipePathPoints[currentAimIndex].transform.position.x,SenceControl.Instance.currentSnipePathPoints[currentAimIndex].transform.position.z);
-		Vector2 temp2=new Vector2(transform.position.x,transform.position.z);
-		float distance=Vector2.Distance(temp1,temp2);
+		Vector2 aimPoint=new Vector2(SenceControl.Instance.currentSnipePathPoints[currentAimIndex].transform.position.x,SenceControl.Instance.currentSnipePathPoints[currentAimIndex].transform.position.z);
+		Vector2 thisPoint=new Vector2(transform.position.x,transform.position.z);
+		float distance=Vector2.Distance(aimPoint,thisPoint);
 		if(distance<5f)
 		{
 			if(currentAimIndex==0)
@@ -258,13 +258,13 @@ public class NPCSnipe : NPCControl {
 			{
 				
 				float lengthNum=0f;
-				Vector2 temp0;
-				Vector2 temp01;
-				Vector3 temp11=SenceControl.Instance.currentSnipePathPoints[currentAimIndex-1].transform.position;
-				temp0=new Vector2(temp11.x,temp11.z);
-				temp11=SenceControl.Instance.currentSnipePathPoints[currentAimIndex].transform.position;
-				temp01=new Vector2(temp11.x,temp11.z);
-				lengthNum=Vector3.Distance(temp0,temp01);
+				Vector2 fromPoint;
+				Vector2 toPoint;
+				Vector3 position=SenceControl.Instance.currentSnipePathPoints[currentAimIndex-1].transform.position;
+				fromPoint=new Vector2(position.x,position.z);
+				position=SenceControl.Instance.currentSnipePathPoints[currentAimIndex].transform.position;
+				toPoint=new Vector2(position.x,position.z);
+				lengthNum=Vector3.Distance(fromPoint,toPoint);
 				currentSnipePathLength+=lengthNum;
 			}
 
@@ -381,13 +381,13 @@ public class NPCSnipe : NPCControl {
 		{
 			
 			float lengthNum=0f;
-			Vector2 temp0;
-			Vector2 temp01;
-			Vector3 temp11=SenceControl.Instance.currentSnipePathPoints[currentAimIndex-1].transform.position;
-			temp0=new Vector2(temp11.x,temp11.z);
-			temp11=transform.position;
-			temp01=new Vector2(temp11.x,temp11.z);
-			lengthNum=Vector2.Distance(temp0,temp01);
+			Vector2 fromPoint;
+			Vector2 toPoint;
+			Vector3 position=SenceControl.Instance.currentSnipePathPoints[currentAimIndex-1].transform.position;
+			fromPoint=new Vector2(position.x,position.z);
+			position=transform.position;
+			toPoint=new Vector2(position.x,position.z);
+			lengthNum=Vector2.Distance(fromPoint,toPoint);
 
 			currentWalkPathLength=currentSnipePathLength+lengthNum;
 		}
