@@ -207,10 +207,10 @@ public class NPCSnipe : NPCControl {
 		{
 			UnityEngine.OffMeshLinkData data=agent.currentOffMeshLinkData;
 			
-			float dis1=(transform.position-data.startPos).magnitude;
-			float dis2=(transform.position-data.endPos).magnitude;
+			float distanceToStart=(transform.position-data.startPos).magnitude;
+			float distanceToEnd=(transform.position-data.endPos).magnitude;
 			
-			if(dis1<dis2)
+			if(distanceToStart<distanceToEnd)
 			{
 				linkStart=data.startPos;
 				linkEnd=data.endPos;
