@@ -143,10 +143,10 @@ public class NPCDefense : MonoBehaviour {
 			height+=leg.bounds.size.y;
 		}
 
-		float temp1=Screen.width/viewSize.x*width;
-		float temp2=Screen.height/viewSize.y*height;
+		float widthShow=Screen.width/viewSize.x*width;
+		float heightShow=Screen.height/viewSize.y*height;
 
-		return new Vector2(temp1,temp2);
+		return new Vector2(widthShow,heightShow);
 	}
 
 	private void setDeath()

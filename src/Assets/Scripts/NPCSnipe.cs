@@ -403,10 +403,10 @@ public class NPCSnipe : NPCControl {
 		float width=body.bounds.size.x;
 		float height=body.bounds.size.y;
 
-		float temp1=Screen.width/viewSize.x*width;
-		float temp2=Screen.height/viewSize.y*height;
+		float widthShow=Screen.width/viewSize.x*width;
+		float heightShow=Screen.height/viewSize.y*height;
 
-		return new Vector2(temp1,temp2);
+		return new Vector2(widthShow,heightShow);
 	}
 
 	public void enterGroundLava()
