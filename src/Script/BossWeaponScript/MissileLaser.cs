@@ -52,8 +52,8 @@ public class MissileLaser : BossMissile
     void countDamage()
     {
         Vector2 PlayerPosition = new Vector2(RobotControl.instance.damagePoint.transform.position.x, RobotControl.instance.damagePoint.transform.position.z);
-        Vector2 monsterPosition = new Vector2(transform.position.x, transform.position.z);
-        float distance = Vector2.Distance(PlayerPosition, monsterPosition);
+        Vector2 missilePosition = new Vector2(transform.position.x, transform.position.z);
+        float distance = Vector2.Distance(PlayerPosition, missilePosition);
         if (distance < 4.0f)
         {
             float realdamage = (4f - distance) / weaponDamageRadius * 0.5f; //calculate the damage
