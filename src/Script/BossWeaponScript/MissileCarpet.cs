@@ -86,8 +86,8 @@ public class MissileCarpet : BossMissile {
         float distance = Vector2.Distance(PlayerPosition, missilePosition);
         if (distance < weaponDamageRadius)
         {
-            float realdamage = (weaponDamageRadius - distance) / weaponDamageRadius * 0.5f;
-            RobotControl.instance.countDamage(realdamage * weaponDamage + weaponDamage * 0.5f, 1);
+            float ratio = (weaponDamageRadius - distance) / weaponDamageRadius * 0.5f;
+            RobotControl.instance.countDamage(ratio * weaponDamage + weaponDamage * 0.5f, 1);
 
 
         }

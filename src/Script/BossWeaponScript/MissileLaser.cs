@@ -56,8 +56,8 @@ public class MissileLaser : BossMissile
         float distance = Vector2.Distance(PlayerPosition, missilePosition);
         if (distance < 4.0f)
         {
-            float realdamage = (4f - distance) / weaponDamageRadius * 0.5f; //calculate the damage
-            RobotControl.instance.countDamage(realdamage * weaponDamage + weaponDamage * 0.5f, 1);
+            float ratio = (4f - distance) / weaponDamageRadius * 0.5f; //calculate the damage
+            RobotControl.instance.countDamage(ratio * weaponDamage + weaponDamage * 0.5f, 1);
         }
     }
     
