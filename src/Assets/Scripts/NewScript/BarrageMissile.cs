@@ -73,13 +73,13 @@ public class BarrageMissile : BossMissile
 	void countDamage()
 	{
 		Vector2 playerPos=new Vector2(RobotControl.instance.damagePoint.transform.position.x,RobotControl.instance.damagePoint.transform.position.z);		//player位置
-		Vector2 bossPos=new Vector2(transform.position.x,transform.position.z);
+		Vector2 missilePos=new Vector2(transform.position.x,transform.position.z);
 		
-		float relation=Vector2.Distance(playerPos,bossPos);
+		float distance=Vector2.Distance(playerPos,missilePos);
 		
-		if(relation<weaponDamageRadius)
+		if(distance<weaponDamageRadius)
 		{
-			float ratio=(weaponDamageRadius-relation)/weaponDamageRadius*0.5f;
+			float ratio=(weaponDamageRadius-distance)/weaponDamageRadius*0.5f;
 			RobotControl.instance.countDamage(ratio*weaponDamage+weaponDamage*0.5f,1);
 			
 		}
