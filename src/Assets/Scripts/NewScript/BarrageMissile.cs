@@ -38,9 +38,9 @@ public class BarrageMissile : BossMissile
 			
 			center-=Vector3.up*centerHeight;
 			
-			Vector3 riseRalation=startPos-center;
-			Vector3 setRelation=endPos-center;
-			transform.position=Vector3.Slerp(riseRalation,setRelation,t);
+			Vector3 startRelCenter=startPos-center;
+			Vector3 endRelCenter=endPos-center;
+			transform.position=Vector3.Slerp(startRelCenter,endRelCenter,t);
 			t+=Time.deltaTime*lerpSpeed;
 			
 			transform.position+=center;
