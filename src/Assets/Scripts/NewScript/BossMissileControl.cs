@@ -35,8 +35,8 @@ public class BossMissileControl : MonoBehaviour
 				newMissile.transform.parent=transform;
 				newMissile.transform.localPosition=Vector3.zero;
 				newMissile.SetActiveRecursively(false);
-				BossMissile newMissileMissile=newMissile.transform.GetComponent<BossMissile>();
-				useableList.Add(newMissileMissile);
+				BossMissile newBossMissile=newMissile.transform.GetComponent<BossMissile>();
+				useableList.Add(newBossMissile);
 			}
 		}
 	}
