@@ -169,14 +169,14 @@ public class LevelData : MonoBehaviour {
 		
 		int aimCount = int.Parse(DataStr);	
 		
-		Vector3[] tempVs=new Vector3[aimCount];
+		Vector3[] aimPositions=new Vector3[aimCount];
 		for (int i = 0; i < aimCount; i++)
 		{				
 			DataStr = levelInfoOriginData.Split('\n')[i + 1];
 			string[] AiPosition = DataStr.Split(',');
-			tempVs[i] = new Vector3(float.Parse(AiPosition[0], CultureInfo.InvariantCulture), float.Parse(AiPosition[1], CultureInfo.InvariantCulture), float.Parse(AiPosition[2], CultureInfo.InvariantCulture));
+			aimPositions[i] = new Vector3(float.Parse(AiPosition[0], CultureInfo.InvariantCulture), float.Parse(AiPosition[1], CultureInfo.InvariantCulture), float.Parse(AiPosition[2], CultureInfo.InvariantCulture));
 		}
-		return tempVs;
+		return aimPositions;
 	}
 	
 	
