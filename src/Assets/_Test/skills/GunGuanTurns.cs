@@ -7,7 +7,7 @@ public class GunGuanTurns : MonoBehaviour {
     
     void Update()
     {
-        if (weaponEmitter && weaponEmitter.currentState == WeaponEmitter.MuzzleState.preheat)
+        if (weaponEmitter && weaponEmitter.currentState == WeaponState.EMITTING)
         {
             transform.Rotate(new Vector3(0, 0, 1) * speedRotate * Time.deltaTime);
         }

@@ -12,10 +12,6 @@ public class WeaponEmitter : MonoBehaviour {
 	[HideInInspector]
 	public int currentMagazineCount	=	100;	//弹匣内的子弹数量
 	public EmitterPosition weaponEmitterPosition = EmitterPosition.NULLPosition;
-	//枪管的状态(旧的写法，与currentState比较)
-	public static class MuzzleState{
-		public const WeaponState preheat = WeaponState.EMITTING;	//预热，枪管转动
-	}
 	public virtual void init(){}
 	public virtual void reset(){}
 	public virtual void setLayerMask (NPCType npcType) {}
