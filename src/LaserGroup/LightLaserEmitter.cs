@@ -93,8 +93,8 @@ public class LightLaserEmitter : WeaponEmitter {
 		return false;
 	}
 
-	public override void recudeAISpeedFromLaser(float recudeAISpeedFromLaserRatioNum){
-		laserCtrl.setRecudeAISpeedFromLaser(recudeAISpeedFromLaserRatioNum);
+	public override void reduceAISpeedFromLaser(float reduceAISpeedFromLaserRatioNum){
+		laserCtrl.setRecudeAISpeedFromLaser(reduceAISpeedFromLaserRatioNum);
 	}
 
 	public override void setLayerMask(NPCType npcType){

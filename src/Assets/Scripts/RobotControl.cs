@@ -510,7 +510,7 @@ public class RobotControl : MonoBehaviour {
         {
             if (weaponEmitters[_i].m_weaponEmitterType == WeaponEmitterType.LaserEmitter)
             {
-                weaponEmitters[_i].recudeAISpeedFromLaser(recudeAISpeedFromLaserRatioNum);
+                weaponEmitters[_i].reduceAISpeedFromLaser(recudeAISpeedFromLaserRatioNum);
             }
         }
     }

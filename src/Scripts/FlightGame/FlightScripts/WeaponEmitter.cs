@@ -18,7 +18,7 @@ public class WeaponEmitter : MonoBehaviour {
 	public virtual void changeState (WeaponState newState) {}	
 	public virtual void addDamage(float _addDamageRatio){}
 	public virtual void gunDoubleDamage(float gunDoubleDamageRatioNum){}
-	public virtual void recudeAISpeedFromLaser(float recudeAISpeedFromLaserRatioNum){}
+	public virtual void reduceAISpeedFromLaser(float reduceAISpeedFromLaserRatioNum){}
 	public virtual float getCurrentMagazineCountRatio(){return 0;}
 	public virtual float getCurrentReloadRatio(){return 0;}
 	public virtual bool isLaserFullRecovery(){return false;}
