@@ -655,7 +655,7 @@ public class UIPlay : MonoBehaviour
 		if(press)
 		{
 			RobotControl.instance.isFireEmitter = true;
-			RobotControl.instance.firEmitter();
+			RobotControl.instance.fireEmitter();
 		}
 		else
 		{

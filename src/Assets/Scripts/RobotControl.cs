@@ -662,7 +662,7 @@ public class RobotControl : MonoBehaviour {
         facingDirection = head.transform.forward;
         if (isFireEmitter)
         {
-            firEmitter();
+            fireEmitter();
         }
     }
 
@@ -936,7 +936,7 @@ public class RobotControl : MonoBehaviour {
 
     }
 
-    public void firEmitter()
+    public void fireEmitter()
     {
 
         for (int _i = 0; _i < weaponEmitters.Count; _i++)
