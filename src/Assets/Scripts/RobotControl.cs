@@ -34,8 +34,8 @@ public class RobotControl : MonoBehaviour {
 	public float robotMass = 50.0f;
 	public float legRotateSpeed = 1.0f;
 	private float bodyRotateSpeed = 10.0f;
-    private float minBobyRotateSpeed = 10;
-    private float maxBobyRotateSpeed = 50;
+    private float minBodyRotateSpeed = 10;
+    private float maxBodyRotateSpeed = 50;
     public float maxRotateSpeed = 10.0f;
 	
 	private Vector3 wantedMovementDirection;
@@ -292,7 +292,7 @@ public class RobotControl : MonoBehaviour {
 
         timeFlyReload = 99;
 
-        bodyRotateSpeed = minBobyRotateSpeed + (maxBobyRotateSpeed - minBobyRotateSpeed) * GameData.screenSensitivityRatio;
+        bodyRotateSpeed = minBodyRotateSpeed + (maxBodyRotateSpeed - minBodyRotateSpeed) * GameData.screenSensitivityRatio;
 
         switch (GlobalData.qualityLevel)
         {
@@ -361,7 +361,7 @@ public class RobotControl : MonoBehaviour {
         myRigidbody.velocity = currentVelocity;
 
 
-        bodyRotateSpeed = minBobyRotateSpeed + (maxBobyRotateSpeed - minBobyRotateSpeed) * GameData.screenSensitivityRatio;
+        bodyRotateSpeed = minBodyRotateSpeed + (maxBodyRotateSpeed - minBodyRotateSpeed) * GameData.screenSensitivityRatio;
     }
 	
 	
