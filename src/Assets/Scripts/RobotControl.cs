@@ -170,7 +170,7 @@ public class RobotControl : MonoBehaviour {
     private float beginTime;// 飞机起飞起始时间
     private float endTime;// 飞机起飞结束时间
     private bool isJump;//飞机起飞跳跃还是低空位移
-    private bool isOprating = false;
+    private bool isOperating = false;
     private bool isFastMove = false;
     [HideInInspector]
     public bool isFireEmitter = false; //持续发射武器的标志
@@ -396,7 +396,7 @@ public class RobotControl : MonoBehaviour {
         animation.enabled = true;
         animation.Play(animationName[1]);
         currentRobotAnimationState = RobotAnimationState.Stand;
-		isOprating = false;
+		isOperating = false;
 		thisCollider.enabled = true;
         myRigidbody.useGravity = true;
 
@@ -829,28 +829,28 @@ public class RobotControl : MonoBehaviour {
         {
             if (UIPlay.instance.joyDirection.sqrMagnitude > 0.01f)
             {
-                isOprating = true;
+                isOperating = true;
             }
             else
             {
-                isOprating = false;
+                isOperating = false;
             }
         }
         else
         {
             if (Mathf.Abs(Input.GetAxis("Horizontal")) > 0.1f || Mathf.Abs(Input.GetAxis("Vertical")) > 0.1f)
             {
-                isOprating = true;
+                isOperating = true;
             }
             else
             {
-                isOprating = false;
+                isOperating = false;
             }
         }
 
 
 
-        if (isOprating && speed>0.5f)
+        if (isOperating && speed>0.5f)
         {
             if (currentRobotAnimationState != RobotAnimationState.Walk)
             {
