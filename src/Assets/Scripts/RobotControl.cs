@@ -1019,10 +1019,10 @@ public class RobotControl : MonoBehaviour {
             weaponEmitter.missileLockObject = SingletonDontDestroy<LockAimDetect>.Instance.currentLockedAI.transform;
             if (myDictionaryWeaponEquipment.ContainsKey(weaponEmitter))
             {
-                WeaponEquipmentControl weaponeEManagement = myDictionaryWeaponEquipment[weaponEmitter];
-                if (null != weaponeEManagement)
+                WeaponEquipmentControl equipmentControl = myDictionaryWeaponEquipment[weaponEmitter];
+                if (null != equipmentControl)
                 {
-                    weaponeEManagement.startEmit();
+                    equipmentControl.startEmit();
                 }
 
             }
