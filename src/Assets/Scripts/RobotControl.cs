@@ -1288,8 +1288,8 @@ public class RobotControl : MonoBehaviour {
         }
         if (LayerMask.NameToLayer("AILaser") == other.transform.gameObject.layer)
 		{
-			Laser bullet = other.transform.GetComponent<Laser>();
-			countDamage(bullet.weaponDamage * 0.05f, bullet.weaponDamageType);
+			Laser laser = other.transform.GetComponent<Laser>();
+			countDamage(laser.weaponDamage * 0.05f, laser.weaponDamageType);
         }
         else if (other.transform.gameObject.layer == LayerMask.NameToLayer("AIMissile"))
         {
