@@ -1281,7 +1281,7 @@ public class RobotControl : MonoBehaviour {
           
 		if (other.transform.gameObject.layer == LayerMask.NameToLayer("AIBullet"))
         {
-            SingletonDontDestroy<PlaySoundControl>.Instance.PlaySound(SoundID.HitBullet, base.transform);
+            SingletonDontDestroy<PlaySoundControl>.Instance.PlaySound(SoundID.HitBullet, transform);
             setBulletEffect(other.transform.forward);
 			Bullet bullet = other.transform.GetComponent<Bullet>();
 			countDamage(bullet.weaponDamage, bullet.weaponDamageType);
