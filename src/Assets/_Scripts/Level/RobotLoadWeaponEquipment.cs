@@ -78,22 +78,22 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
         else
             topWeaponID = 0;
 
-        int temp = -1;
+        int weaponType = -1;
         //初始化武器装备的类型
-        temp = WeaponData.getWeaponType(leftWeaponID);
-        if (temp < 1 || temp > 3)
-            temp = 4;
-        leftWeaponEquipmentType = (WeaponEmitterType)temp;
+        weaponType = WeaponData.getWeaponType(leftWeaponID);
+        if (weaponType < 1 || weaponType > 3)
+            weaponType = 4;
+        leftWeaponEquipmentType = (WeaponEmitterType)weaponType;
 
-        temp = WeaponData.getWeaponType(rightWeaponID);
-        if (temp < 1 || temp > 3)
-            temp = 4;
-        rightWeaponEquipmentType = (WeaponEmitterType)temp;
+        weaponType = WeaponData.getWeaponType(rightWeaponID);
+        if (weaponType < 1 || weaponType > 3)
+            weaponType = 4;
+        rightWeaponEquipmentType = (WeaponEmitterType)weaponType;
 
-        temp = WeaponData.getWeaponType(topWeaponID);
-        if (temp < 1 || temp > 3)
-            temp = 4;
-        topWeaponEquipmentType = (WeaponEmitterType)temp;
+        weaponType = WeaponData.getWeaponType(topWeaponID);
+        if (weaponType < 1 || weaponType > 3)
+            weaponType = 4;
+        topWeaponEquipmentType = (WeaponEmitterType)weaponType;
 
 
         leftWeaponEquipmentID = (WeaponEquipmentID)((WeaponData.getWeaponEquipmentID(leftWeaponID) + 1) / 2);
