@@ -323,8 +323,6 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
     WeaponEmitter loadWeaponEmitter(Transform tranParent,
         WeaponEmitterType weaponEquipmentType, WeaponEquipmentID weaponEquipmentID, int weaponID, ref WeaponEmitter weaponAssociatedEmitter)//相关联的发射器
     {
-        WeaponEmitter tempWeaponEmittter;
-
         if (weaponEquipmentType == WeaponEmitterType.GunEmitter)
         {
             if (weaponEquipmentID == WeaponEquipmentID.Three || weaponEquipmentID == WeaponEquipmentID.Four)
@@ -349,7 +347,6 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
                     weaponEmitter.weaponID = weaponID;
                     weaponEmitterObject.transform.parent = tranParent;
                     weaponEmitterObject.transform.localScale = new Vector3(1f, 1f, 1f);
-                    tempWeaponEmittter = weaponEmitter;
                     weaponEmitters.Add(weaponEmitter);
                     if (i == 0)
                     {
@@ -409,7 +406,6 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
                 }
                 WeaponEmitter weaponEmitter = weaponEmitterObject.transform.GetComponent<GunEmitter>();
                 weaponEmitter.weaponID = weaponID;
-                tempWeaponEmittter = weaponEmitter;
                 weaponEmitters.Add(weaponEmitter);
                 Transform tran = weaponEmitter.transform.FindChild("bulletShotBack");
                 //设置子弹初始发射角度
@@ -428,7 +424,7 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
                 weaponEmitterObject.transform.parent = tranParent;
                 weaponEmitterObject.transform.localPosition = new Vector3(0, 0, 5);
                 weaponEmitterObject.transform.localScale = new Vector3(1, 1, 1);
-                return tempWeaponEmittter;
+                return weaponEmitter;
             }
         }
         else if (weaponEquipmentType == WeaponEmitterType.LaserEmitter)
@@ -436,14 +432,13 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
             GameObject weaponEmitterObject = SingletonDontDestroy<NewGameObject>.Instance.createWeaponEmitterLaser();
             WeaponEmitter weaponEmitter = weaponEmitterObject.transform.GetComponent<LightLaserEmitter>();
             weaponEmitter.weaponID = weaponID;
-            tempWeaponEmittter = weaponEmitter;
             weaponEmitters.Add(weaponEmitter);
 
             weaponEmitterObject.transform.parent = tranParent;
             weaponEmitterObject.transform.localPosition = new Vector3(0, 0, 5);
             weaponEmitterObject.transform.localScale = new Vector3(1f, 1f, 1f);
 
-            return tempWeaponEmittter;
+            return weaponEmitter;
 
         }
         else if (weaponEquipmentType == WeaponEmitterType.MissileEmitter)
@@ -451,7 +446,6 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
             GameObject weaponEmitterObject = SingletonDontDestroy<NewGameObject>.Instance.createWeaponEmitterMissile();
             WeaponEmitter weaponEmitter = weaponEmitterObject.transform.GetComponent<TrackMissileEmitter>();
             weaponEmitter.weaponID = weaponID;
-            tempWeaponEmittter = weaponEmitter;
             weaponEmitters.Add(weaponEmitter);
 
             weaponEmitterObject.transform.parent = tranParent;
@@ -463,7 +457,7 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
             weaponEmitterObject.transform.localPosition = new Vector3(0f, 0f, 0f);
             weaponEmitterObject.transform.localScale = new Vector3(1f, 1f, 1f);
 
-            return tempWeaponEmittter;
+            return weaponEmitter;
 
         }
 
