@@ -49,7 +49,7 @@ public class LightLaserEmitter : WeaponEmitter {
 		m_weapon = WeaponData.getWeaponData(weaponID);
 		timeAlive = (float)m_weapon.magazineSize;
 		backSpeed = (float)m_weapon.shootSpeed;
-		CDTime = (float)m_weapon.reloadTime;
+		CDTime = m_weapon.reloadTime;
 		energyTime = timeAlive;
 
 		laserCtrl.weaponDamage = (float)m_weapon.weaponDamage;
