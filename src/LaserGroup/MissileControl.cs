@@ -68,7 +68,6 @@ public class MissileControl : MonoBehaviour {
 		//设置锁定的游戏物体的方向
 		useableList[0].transform.forward = (lockedGameobject.position - emitPos).normalized;
 		useableList[0].gameObject.SetActiveRecursively(true);
-		useableList[0].gameObject.SetActiveRecursively(true);
 		useableList[0].transform.parent = SingletonDontDestroy<WeaponRecycleAll>.Instance.thisTransform;
 		useableList[0].transform.position = emitPos;
 		useableList[0].shoot(lockedGameobject, _deViationAngle);
