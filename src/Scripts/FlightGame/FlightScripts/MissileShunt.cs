@@ -65,7 +65,7 @@ public class MissileShunt : MonoBehaviour {
 		lockedGameObject = _lockedGameObject;
 		aimPos = _lockedGameObject.position;
 		deViationAngle = _deviationAngle;
-		TanDeviationAngle = Mathf.Tan(_deviationAngle * 0.017453292f);
+		TanDeviationAngle = Mathf.Tan(_deviationAngle * Mathf.Deg2Rad);
 
 		float dist = Vector3.Distance (_lockedGameObject.position, transform.position);
 		float traveltime = dist / speed;
