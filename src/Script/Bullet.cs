@@ -70,12 +70,12 @@ public class Bullet : MonoBehaviour {
         }
 	}
 
-    public void shoot(Vector3 directrion)
+    public void shoot(Vector3 direction)
     {
         timeFlag = 0f;
         distanceFlag = 0f;
         thisTransform.localScale = originScale;
-        rigidbody.velocity = directrion * speed;
+        rigidbody.velocity = direction * speed;
     }
 
     public void setLayerMask(NPCType npcType)
