@@ -21,7 +21,7 @@ public class UIControlLevel : MonoBehaviour {
 		instance = null;
 	}
 
-	public void colseHouseSence()
+	public void closeHouseSence()
 	{	
 		if(houseSence && houseSence.active)	
 			houseSence.SetActiveRecursively(false);

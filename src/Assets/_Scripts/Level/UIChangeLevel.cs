@@ -50,7 +50,7 @@ public class UIChangeLevel : MonoBehaviour
     {
         currentChapterNum = GameData.currentChapterNum;
         UIControlLevel.instance.createLevelChapter(currentChapterNum);
-        UIControlLevel.instance.colseHouseSence();
+        UIControlLevel.instance.closeHouseSence();
         if (currentChapterNum == 1)
         {
             btnFront.isEnabled = false;

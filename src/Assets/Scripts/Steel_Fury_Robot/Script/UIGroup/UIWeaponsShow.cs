@@ -110,7 +110,7 @@ public class UIWeaponsShow : MonoBehaviour
 
 		scrollViewCellWidth = scrollView.GetComponentInChildren<UIGrid>().cellWidth;
 
-		UIControlLevel.instance.colseHouseSence();
+		UIControlLevel.instance.closeHouseSence();
 		SingletonDontDestroy<OnGUICameraControl>.Instance.OpenHideWeaponArrow();
     }
 
