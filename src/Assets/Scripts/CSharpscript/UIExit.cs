@@ -15,7 +15,7 @@ public class UIExit : MonoBehaviour {
 	
 	void Awake()
 	{
-		UIEventListener.Get(btnExit.gameObject).onClick+=OnCilckExit;
+		UIEventListener.Get(btnExit.gameObject).onClick+=OnClickExit;
 		UIEventListener.Get(btnBack.gameObject).onClick+=OnClickBack;						
 		UIEventListener.Get(btnMoreGames.gameObject).onClick+=OnClickMoreGames;
 		
@@ -27,7 +27,7 @@ public class UIExit : MonoBehaviour {
 		
 		Platform.ShowFullScreenExitSmall();
 		
-		action=new OnFullSCreenExitClosedListener(OnClcikBackShow);
+		action=new OnFullSCreenExitClosedListener(OnClickBackShow);
 		Platform.Instance.RegisterFullScreenExitClosedListener(action);
 		
 		
@@ -52,13 +52,13 @@ public class UIExit : MonoBehaviour {
 		instance = null;
 	}
 	
-	private void OnCilckExit(GameObject button)
+	private void OnClickExit(GameObject button)
 	{
 		Platform.Instance.UnRegisterFullScreenExitClosedListener(action);
 		Application.Quit();
 	}
 
-	private void OnClcikBackShow()
+	private void OnClickBackShow()
     {
        OnClickBack(null);
     }
