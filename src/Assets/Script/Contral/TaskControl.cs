@@ -83,7 +83,7 @@ public static class TaskControl {
 	
 	//根据统计刷新任务进度和完成状态，有完成未领取的任务则显示提示
 	public static void lookOverTaskState(){
-		UIEveryDayTask.hasTackOver = false;
+		UIEveryDayTask.hasTaskOver = false;
 		for(int i=0;i<taskCount;i++){
 			if(tasks[i] == null){
 				continue;
@@ -93,7 +93,7 @@ public static class TaskControl {
 			currentOverTaskState[i] = currentTaskRecord[i] >= tasks[i].taskNum ? 1 : 0;
 			
 			if(currentOverTaskState[i] == 1 && currentGetTaskState[i] == 0){
-				UIEveryDayTask.hasTackOver = true;
+				UIEveryDayTask.hasTaskOver = true;
 			}
 		}
 	}

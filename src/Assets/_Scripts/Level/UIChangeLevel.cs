@@ -76,7 +76,7 @@ public class UIChangeLevel : MonoBehaviour
         }
 
         //每日任务筹码
-        if (UIEveryDayTask.hasTackOver)
+        if (UIEveryDayTask.hasTaskOver)
         {
             taskOverHint.gameObject.SetActiveRecursively(true);
         }
@@ -202,7 +202,7 @@ public class UIChangeLevel : MonoBehaviour
         uiPlayerInfo.init();
 
         //每日任务筹码
-        if (UIEveryDayTask.hasTackOver)
+        if (UIEveryDayTask.hasTaskOver)
         {
             taskOverHint.gameObject.SetActiveRecursively(true);
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 public class UIEveryDayTask : MonoBehaviour {
     //关闭按钮脚本
     public UIButton btnExit;
-    public static bool hasTackOver;
+    public static bool hasTaskOver;
     public UIButton[] btnTaskReward;
     public UILabel[] taskInfo;
     public UILabel[] taskRecords;
