@@ -94,7 +94,7 @@ public class UIMain : MonoBehaviour {
 		}
 		
 		UISprite sevenLoginBg = btnLoadSevenDay.transform.FindChild("Background").GetComponent<UISprite>();
-		if(UISevenDayLoad.lookIsGetRewrad()){
+		if(UISevenDayLoad.lookIsGetReward()){
 			sevenLoginBg.spriteName = "7Days_02";
 		}
 		else
@@ -133,7 +133,7 @@ public class UIMain : MonoBehaviour {
 		}
 		else if(isFristEnter)
 		{
-			if(!UISevenDayLoad.lookIsGetRewrad())
+			if(!UISevenDayLoad.lookIsGetReward())
 			{
 				isShowSevenDayLoading = true;
 				OnClickLoadSevenDay(null);
@@ -144,7 +144,7 @@ public class UIMain : MonoBehaviour {
 				isOpenFlashSale = false;
 			}
 		}
-		else if(!UISevenDayLoad.lookIsGetRewrad() &&!isShowSevenDayLoading)
+		else if(!UISevenDayLoad.lookIsGetReward() &&!isShowSevenDayLoading)
 		{
 			isShowSevenDayLoading = true;
 			OnClickLoadSevenDay(null);

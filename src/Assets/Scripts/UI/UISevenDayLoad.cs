@@ -22,7 +22,7 @@ public class UISevenDayLoad : MonoBehaviour
     /// 是否或领取奖励
     /// </summary>
     /// <returns></returns>
-    public static bool lookIsGetRewrad()
+    public static bool lookIsGetReward()
     {
         bonusIndex = Platform.GetBonusCount();
         if (bonusIndex == -1)
