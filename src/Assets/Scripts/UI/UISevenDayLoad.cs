@@ -146,12 +146,12 @@ public class UISevenDayLoad : MonoBehaviour
 	/// <param name="i">The index.</param>
 	private void setSevenLoadButton(UIButton btn, BonusState bonusState, int i)
 	{
-		SevenDayStruct tempStuct = SevenDayData.getSevenDayData(i + 1);
+		SevenDayStruct tempStruct = SevenDayData.getSevenDayData(i + 1);
 
 		UILabel tempGoldLabel = btn.transform.FindChild("Label").GetComponent<UILabel>();
 		UISprite tempGoldSprite = btn.transform.FindChild("gold").GetComponent<UISprite>();
 		UISprite tempBackgroundSprite = btn.transform.FindChild("Background").GetComponent<UISprite>();
-		Transform tempStateTranform = btn.transform.FindChild("state");
+		Transform tempStateTransform = btn.transform.FindChild("state");
 		Transform tempStateLabelTransform = btn.transform.FindChild("stateLabel");
 		Transform tempShadeTransform = btn.transform.FindChild("shade");		
 
@@ -161,7 +161,7 @@ public class UISevenDayLoad : MonoBehaviour
 			i = 1;
 		}
 		string tempName;
-		if (tempStuct.rewardType == 1) //是金币
+		if (tempStruct.rewardType == 1) //是金币
 		{
 			tempName = "gold" + i;
 			tempGoldSprite.spriteName = tempName;
@@ -171,14 +171,14 @@ public class UISevenDayLoad : MonoBehaviour
 			tempName = "diamond" + "_0"  + i;
 			tempGoldSprite.spriteName = tempName;
 		}
-		tempName = "" + tempStuct.rewardNum;
+		tempName = "" + tempStruct.rewardNum;
 		tempGoldLabel.text = tempName;
 		
 		switch (bonusState) {
 
 			case BonusState.Yesterday:
 			tempStateLabelTransform.gameObject.SetActiveRecursively(false);
-			tempStateTranform.gameObject.SetActiveRecursively(true);
+			tempStateTransform.gameObject.SetActiveRecursively(true);
 			tempShadeTransform.gameObject.SetActiveRecursively(false);
 
 			btn.isEnabled = true;
@@ -186,7 +186,7 @@ public class UISevenDayLoad : MonoBehaviour
 			
 		case BonusState.Today:
 			tempStateLabelTransform.gameObject.SetActiveRecursively(true);
-			tempStateTranform.gameObject.SetActiveRecursively(false);
+			tempStateTransform.gameObject.SetActiveRecursively(false);
 			tempShadeTransform.gameObject.SetActiveRecursively(false);
 
 			btn.isEnabled = true;
@@ -195,7 +195,7 @@ public class UISevenDayLoad : MonoBehaviour
 			
 		case BonusState.Tomorrow:
 			tempStateLabelTransform.gameObject.SetActiveRecursively(true);
-			tempStateTranform.gameObject.SetActiveRecursively(false);
+			tempStateTransform.gameObject.SetActiveRecursively(false);
 			tempShadeTransform.gameObject.SetActiveRecursively(true);
 			btn.isEnabled = false;
 			break;
