@@ -262,14 +262,14 @@ public class UISpecialEquipsShow : MonoBehaviour
     {
         for (int i = 0; i < btnDefenses.Length; i++)
         {
-            setSeacialEquipState(listplayerSpecialEquips[i], btnDefenses[i]);
+            setSpecialEquipState(listplayerSpecialEquips[i], btnDefenses[i]);
         }
 
         uiPlayerInfo.init();
         setBtnDefenseState();
     }
 
-    void setSeacialEquipState(PlayerSpecialEquipStruct playerSpecialEquip, UIButton btnDefense)
+    void setSpecialEquipState(PlayerSpecialEquipStruct playerSpecialEquip, UIButton btnDefense)
     {
         UISprite assemblePicture = btnDefense.transform.FindChild("assemblePicture").GetComponent<UISprite>();
         UISprite gradePicture = btnDefense.transform.FindChild("gradePicture").GetComponent<UISprite>();
