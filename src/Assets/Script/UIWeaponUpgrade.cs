@@ -110,9 +110,9 @@ public class UIWeaponUpgrade : MonoBehaviour
             upgradeWeaponDataShow.setWeaponShow(curWeaponStruct);
 
             UISprite typePicture = btnUpgrade.transform.FindChild("LabelType").GetComponent<UISprite>();
-            UILabel btnDefenseLabel = btnUpgrade.gameObject.GetComponentInChildren<UILabel>();
+            UILabel btnUpgradeLabel = btnUpgrade.gameObject.GetComponentInChildren<UILabel>();
 
-            btnDefenseLabel.text = " " + curWeaponStruct.price + "  ";
+            btnUpgradeLabel.text = " " + curWeaponStruct.price + "  ";
 
             if (curWeaponStruct.buyMoneyType == 1)
             {
