@@ -522,7 +522,7 @@ public class UIWeaponsShow : MonoBehaviour
 
 	void setWeaponState(PlayerWeapon weaponNature,UIButton btnWeapon)
 	{
-		UISprite spriteGkout = btnWeapon.transform.FindChild("assemblePicture").GetComponent<UISprite>();
+		UISprite assemblePicture = btnWeapon.transform.FindChild("assemblePicture").GetComponent<UISprite>();
 		UISprite spriteType = btnWeapon.transform.FindChild("gradePicture").GetComponent<UISprite>();		
 		UISprite uiLockState = btnWeapon.transform.FindChild("lockPicture").GetComponent<UISprite>();
 
@@ -545,18 +545,18 @@ public class UIWeaponsShow : MonoBehaviour
 		if (weaponNature.weaponBuyState == 0) //-0 未购买        1/已经购买
 		{
 			btnWeapon.defaultColor = Color.gray;
-			spriteGkout.spriteName = "wuQiCao_ZhuangTai_03";
+			assemblePicture.spriteName = "wuQiCao_ZhuangTai_03";
 		}
 		else
 		{//购买
 			btnWeapon.defaultColor = Color.white;
 			if (weaponNature.weaponNatureID == GameData.currentWeanponNature.weaponNatureID)//装备
 			{
-				spriteGkout.spriteName = "wuQiCao_ZhuangTai_01";
+				assemblePicture.spriteName = "wuQiCao_ZhuangTai_01";
 			}
 			else
 			{//未装备
-				spriteGkout.spriteName = "wuQiCao_ZhuangTai_02";
+				assemblePicture.spriteName = "wuQiCao_ZhuangTai_02";
 			}
 		}
 
