@@ -82,12 +82,12 @@ public class WeaponDataShow : MonoBehaviour
 		weaponDataInfo_03.text = "Magazine";	//弹药数量
 		
 
-		int totleDamage = weapon.weaponDamage;
+		int totalDamage = weapon.weaponDamage;
 		if(weapon.weaponModelID >= 5) {			//双枪
-			totleDamage += totleDamage;
+			totalDamage += totalDamage;
 		}
 		float num = 0;
-		num = totleDamage * weapon.shootSpeed;				//show power
+		num = totalDamage * weapon.shootSpeed;				//show power
 		num = Mathf.Clamp(num, 0, maxPowerNum);
 		weaponDataRatio = num / maxPowerNum;
 
@@ -115,12 +115,12 @@ public class WeaponDataShow : MonoBehaviour
 			int id = WeaponData.getWeaponID(weapon.groupID,weapon.gradeID+1);
 			weapon = WeaponData.getWeaponData(id);
 
-			totleDamage = weapon.weaponDamage;
+			totalDamage = weapon.weaponDamage;
 			if (weapon.weaponModelID >= 5) {			//双枪
-				totleDamage += totleDamage;
+				totalDamage += totalDamage;
 			}
 
-			num = totleDamage*weapon.shootSpeed;		//伤害力指数
+			num = totalDamage*weapon.shootSpeed;		//伤害力指数
 			num = Mathf.Clamp(num, 0, maxPowerNum);
 			weaponDataRatio = num / maxPowerNum;
 			weaponData_up_01.width = (int)(baseWeaponSpriteLength + weaponDataRatio * maxWeaponSpriteLength) + (int)(maxWeaponSpriteLength*0.05f);
