@@ -32,8 +32,8 @@ public class UIMain : MonoBehaviour {
 	
 	public static bool isOpenFlashSale = false;
 	
-	private Vector3 orginPosSeven = new Vector3(327,90,0);
-	private static bool isFristEnter=true;
+	private Vector3 originPosSeven = new Vector3(327,90,0);
+	private static bool isFirstEnter=true;
 	
 	private static bool isShowSevenDayLoading = false;
 	
@@ -78,7 +78,7 @@ public class UIMain : MonoBehaviour {
 		
 		if(!UISalesPromotion.isEndSalePromotion && UISalesPromotion.isStartSalePromotion)
 		{
-			btnLoadSevenDay.transform.localPosition = orginPosSeven;
+			btnLoadSevenDay.transform.localPosition = originPosSeven;
 			
 			NGUITools.SetActive(btnTaskDay.gameObject,true);
 			btnTaskDay.isEnabled = true;
@@ -88,7 +88,7 @@ public class UIMain : MonoBehaviour {
 			NGUITools.SetActive(btnTaskDay.gameObject,false);
 			btnTaskDay.isEnabled = false;
 			
-			Vector3 pos = orginPosSeven;
+			Vector3 pos = originPosSeven;
 			pos.y += 90;
 			btnLoadSevenDay.transform.localPosition = pos;
 		}
@@ -131,7 +131,7 @@ public class UIMain : MonoBehaviour {
 			OnClickSales(null);
 			isOpenFlashSale = false;
 		}
-		else if(isFristEnter)
+		else if(isFirstEnter)
 		{
 			if(!UISevenDayLoad.lookIsGetReward())
 			{
@@ -162,7 +162,7 @@ public class UIMain : MonoBehaviour {
 	private IEnumerator showFullScreenSmall()
 	{
 		yield return new WaitForEndOfFrame();
-		if(isFristEnter)
+		if(isFirstEnter)
 			{
 				FlurryRecordControl.FlurryRecord(FlurryTitleID.View, 2);
 				uiShowFullScreenSmall = SingletonDontDestroy<NewGameObject>.Instance.createUIShowFullScreenSmall();
@@ -172,7 +172,7 @@ public class UIMain : MonoBehaviour {
 					disableUI();
 				}
 			}
-		isFristEnter = false;
+		isFirstEnter = false;
 	}
 	
 	void OnDestroy()
