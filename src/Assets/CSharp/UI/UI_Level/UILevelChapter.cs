@@ -220,7 +220,7 @@ public class UILevelChapter : MonoBehaviour {
         {
             return;
         }
-        UISprite tempBackground = ((UISprite)button.transform.FindChild("Background").transform.GetComponent<UISprite>());
+        UISprite tempBackground = button.transform.FindChild("Background").transform.GetComponent<UISprite>();
         if(isStarNumContent)
         {
             button.isEnabled = true;

@@ -108,7 +108,7 @@ public class UILevelStart : MonoBehaviour {
     public void newPlayerLead()
     {
         btnExit.isEnabled = false;
-        GameObject objShowHand = SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint() as GameObject;
+        GameObject objShowHand = SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint();
         objShowHand.transform.parent = transform;
         objShowHand.transform.localScale = Vector3.one;
         objShowHand.transform.localPosition = btnStart.transform.localPosition + new Vector3(80, -24, 0);
