@@ -542,7 +542,7 @@ public class UIWeaponsShow : MonoBehaviour
 
 		spriteType.spriteName = weaponNature.weaponGrade.ToString();
 		
-		if (weaponNature.weaponBuyState == 0) //-0 未购买        1/已经购买
+		if (weaponNature.weaponBuyState == WeaponBuyState.NoBuy) //-0 未购买        1/已经购买
 		{
 			btnWeapon.defaultColor = Color.gray;
 			assemblePicture.spriteName = "wuQiCao_ZhuangTai_03";
@@ -580,7 +580,7 @@ public class UIWeaponsShow : MonoBehaviour
 		}
 		else//没有装备.
 		{//未购买.
-			if (weaponNature.weaponBuyState == 0)
+			if (weaponNature.weaponBuyState == WeaponBuyState.NoBuy)
 			{
 				if (weapon.unlockGrade > GameData.gradeNum)//1.没解锁
 				{
