@@ -116,8 +116,7 @@ public class UIMain : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		GameObject obj = SingletonDontDestroy<NewGameObject>.Instance.createPlayerShowRobot(GameData.currentPlayerRobot.groupID);
-		robot=obj;
+		robot = SingletonDontDestroy<NewGameObject>.Instance.createPlayerShowRobot(GameData.currentPlayerRobot.groupID);
 		robot.GetComponent<RobotLoadWeaponEquipment>().initWeaponEquipment();
 			robot.transform.position=new Vector3(0,0.8f,2);
 			robot.transform.eulerAngles = new Vector3(0,0,0);
