@@ -61,8 +61,7 @@ public class UIRobotHouse : MonoBehaviour
 
 	void Start ()
 	{
-		GameObject robotObj = SingletonDontDestroy<NewGameObject>.Instance.createPlayerShowRobot (GameData.currentPlayerRobot.groupID);
-		robot = robotObj;
+		robot = SingletonDontDestroy<NewGameObject>.Instance.createPlayerShowRobot (GameData.currentPlayerRobot.groupID);
 		robot.GetComponent<RobotLoadWeaponEquipment>().initWeaponEquipment ();
 		robot.transform.position = new Vector3 (0, 0.8f, 2);
 		robot.transform.eulerAngles = new Vector3 (0, 0, 0);
@@ -378,8 +377,7 @@ public class UIRobotHouse : MonoBehaviour
 		disableUI ();
 		btnWeaponLeft.isEnabled = true;
 		UIHintPanel.Instance.setHintInfo(UIHintPanel.PlayHintType.ClickNewWeapon);
-		GameObject handHintObj = SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint ();
-		handHint = handHintObj;
+		handHint = SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint ();
 		handHint.transform.parent = transform;
 		handHint.transform.localScale = Vector3.one;
 		handHintPosition = btnWeaponLeft.transform.localPosition + new Vector3 (90,-54,0);
@@ -392,8 +390,7 @@ public class UIRobotHouse : MonoBehaviour
 		disableUI ();
 		btnWeaponRight.isEnabled = true;
 		UIHintPanel.Instance.setHintInfo(UIHintPanel.PlayHintType.LetTryUpgradeWeapon);
-		GameObject handHintObj = SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint ();
-		handHint=handHintObj;
+		handHint = SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint ();
 		handHint.transform.parent = transform;
 		handHint.transform.localScale = Vector3.one;
 		handHintPosition = btnWeaponRight.transform.localPosition + new Vector3 (90,-54,0);
@@ -410,8 +407,7 @@ public class UIRobotHouse : MonoBehaviour
 		} else {
 			UIHintPanel.Instance.setHintInfo (UIHintPanel.PlayHintType.ClickRobot);
 		}
-		GameObject handHintObj = SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint ();
-		handHint=handHintObj;
+		handHint = SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint ();
 		handHint.transform.parent = transform;
 		handHint.transform.localScale = Vector3.one;
 		handHintPosition = btnChange.transform.localPosition + new Vector3 (34,-24,0);
@@ -421,8 +417,7 @@ public class UIRobotHouse : MonoBehaviour
 
 	public void newPlayerLeadEnterGame ()
 	{
-		GameObject handHintObj = SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint ();
-		handHint=handHintObj;
+		handHint = SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint ();
 		handHint.transform.parent = transform;
 		handHint.transform.localScale = Vector3.one;
 
