@@ -275,8 +275,7 @@ public class UILevelChapter : MonoBehaviour {
     {
         if (nChapter != 1)
             return;
-        int nTemp = btnLevels.Length;
-        for (int i = 0; i < nTemp;i++ )
+        for (int i = 0; i < btnLevels.Length;i++ )
             btnLevels[i].isEnabled = false;
         btnLevels[1].isEnabled = true;
         
