@@ -119,7 +119,7 @@ public class UIMain : MonoBehaviour {
 		robot = SingletonDontDestroy<NewGameObject>.Instance.createPlayerShowRobot(GameData.currentPlayerRobot.groupID);
 		robot.GetComponent<RobotLoadWeaponEquipment>().initWeaponEquipment();
 			robot.transform.position=new Vector3(0,0.8f,2);
-			robot.transform.eulerAngles = new Vector3(0,0,0);
+			robot.transform.eulerAngles = Vector3.zero;
 			Singleton<HouseSenceControl>.Instance.setBackOriginPosition();
 		if(GameData.isOverNewPlayerLeadEnterGame == 0)
 		{

@@ -64,11 +64,11 @@ public class UIRobotHouse : MonoBehaviour
 		robot = SingletonDontDestroy<NewGameObject>.Instance.createPlayerShowRobot (GameData.currentPlayerRobot.groupID);
 		robot.GetComponent<RobotLoadWeaponEquipment>().initWeaponEquipment ();
 		robot.transform.position = new Vector3 (0, 0.8f, 2);
-		robot.transform.eulerAngles = new Vector3 (0, 0, 0);
+		robot.transform.eulerAngles = Vector3.zero;
 
 		GameObject obj = SingletonDontDestroy<NewGameObject>.Instance.createUIPlayerInfo ();
 		obj.transform.parent = transform;
-		obj.transform.localScale = new Vector3 (1, 1, 1);
+		obj.transform.localScale = Vector3.one;
 		uiPlayerInfo = obj.transform.GetComponent<UIPlayerInfo> ();
 		
 //		chip to show
@@ -382,7 +382,7 @@ public class UIRobotHouse : MonoBehaviour
 		handHint.transform.localScale = Vector3.one;
 		handHintPosition = btnWeaponLeft.transform.localPosition + new Vector3 (90,-54,0);
 		handHint.transform.localPosition = handHintPosition;
-		handHint.transform.localEulerAngles = new Vector3 (0, 0, 0);
+		handHint.transform.localEulerAngles = Vector3.zero;
 	}
 
 	public void newPlayerLeadWeaponUpgrade ()
@@ -395,7 +395,7 @@ public class UIRobotHouse : MonoBehaviour
 		handHint.transform.localScale = Vector3.one;
 		handHintPosition = btnWeaponRight.transform.localPosition + new Vector3 (90,-54,0);
 		handHint.transform.localPosition = handHintPosition;
-		handHint.transform.localEulerAngles = new Vector3 (0, 0, 0);
+		handHint.transform.localEulerAngles = Vector3.zero;
 	}
 
 	public void newPlayerLeadRobotChange ()
@@ -412,7 +412,7 @@ public class UIRobotHouse : MonoBehaviour
 		handHint.transform.localScale = Vector3.one;
 		handHintPosition = btnChange.transform.localPosition + new Vector3 (34,-24,0);
 		handHint.transform.localPosition = handHintPosition;
-		handHint.transform.localEulerAngles = new Vector3 (0, 0, 0);
+		handHint.transform.localEulerAngles = Vector3.zero;
 	}
 
 	public void newPlayerLeadEnterGame ()

@@ -105,7 +105,7 @@ public class UIWeaponsShow : MonoBehaviour
 		currentWeaponEmitterType = GameData.currentWeanponNature.weaponEmiiterType;
 		GameObject go = SingletonDontDestroy<NewGameObject>.Instance.createUIPlayerInfo();
 		go.transform.parent = this.transform;
-		go.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
+		go.transform.localScale = Vector3.one;
 		uiPlayerInfo = go.transform.GetComponent<UIPlayerInfo>();
 
 		scrollViewCellWidth = scrollView.GetComponentInChildren<UIGrid>().cellWidth;
