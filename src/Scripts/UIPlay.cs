@@ -1820,7 +1820,7 @@ public class UIPlay : MonoBehaviour
 			startRocketLock = true;
 			for(int i=0;i<weaponSpriteList.Count;i++)
 			{
-				weaponSpriteList[i].isEnabelMissileEmitter(false);
+				weaponSpriteList[i].isEnableMissileEmitter(false);
 			}
 		}
 		else
@@ -1829,7 +1829,7 @@ public class UIPlay : MonoBehaviour
 			startRocketLock = false;
 			for(int i=0;i<weaponSpriteList.Count;i++)
 			{
-				weaponSpriteList[i].isEnabelMissileEmitter(true);
+				weaponSpriteList[i].isEnableMissileEmitter(true);
 			}
 		}
 		

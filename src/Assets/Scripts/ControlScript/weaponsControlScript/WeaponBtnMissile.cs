@@ -28,7 +28,7 @@ public class WeaponBtnMissile : WeaponSprite
 			}
 		}
 	}
-	public override void isEnabelMissileEmitter (bool flag = false)
+	public override void isEnableMissileEmitter (bool flag = false)
 	{
 		if (weaponEmitter.currentState != WeaponState.RELOAD)
 			thisButton.isEnabled = flag;

@@ -17,7 +17,7 @@ public class WeaponSprite : MonoBehaviour
 
 	}
 
-	public virtual void  isEnabelMissileEmitter (bool flag = false)
+	public virtual void  isEnableMissileEmitter (bool flag = false)
 	{
 	}
 }
