@@ -32,7 +32,7 @@ public class MissileEffectControl : MonoBehaviour {
 		//设置游戏物体的激活状态
 		useableList[0].gameObject.SetActiveRecursively(true);
 		//播放这个游戏物体
-		useableList[0].paly();
+		useableList[0].play();
 		//将这个游戏物体添加进已经使用的列表
 		usingList.Add(useableList[0]);
 		//将这个游戏物体移除可以使用的列表

@@ -22,7 +22,7 @@ public class LaserEffect : MonoBehaviour {
 		}
 	}
 	
-	public void paly(){
+	public void play(){
 		particle.Play();
 		timeFlag = 0f;
 		Invoke("disenableThisObject",1f);

@@ -50,7 +50,7 @@ public class LaserEffectControl : MonoBehaviour {
 		//设置爆炸游戏物体的位置
 		useableList[0].transform.position = playPosition;
 		//播放这个位置的游戏物体
-		useableList[0].paly();
+		useableList[0].play();
 		//已使用得游戏物体啊添加进定义的链表里面
 		usingList.Add(useableList[0]);
 		//可用的列表里面的爆炸游戏物体移除

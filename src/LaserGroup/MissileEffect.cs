@@ -23,7 +23,7 @@ public class MissileEffect : MonoBehaviour {
 		}
 	}
 	
-	public void paly(){
+	public void play(){
 		
 		SingletonDontDestroy<PlaySoundControl>.Instance.PlaySound(SoundID.HitMissile,transform);
 		//每个粒子特效播放
