@@ -104,7 +104,7 @@ public class AfterLevelTests : GameTest
     {
         PlayLevel(1);
         Click("btnPause");
-        Alive(UIPlayPause.instanse);
+        Alive(UIPlayPause.instance);
         Assert.False(RobotControl.instance.enabled);
         Transform enemy = GameController.instance.aiCtrl[0].transform;
         Vector3 pausedAt = enemy.position;
@@ -115,7 +115,7 @@ public class AfterLevelTests : GameTest
         Assert.False(GameData.isMusicOpen);
         Scenes.Drag(Scenes.FindActive("sliderScreen"), new Vector2(60, 0));
         Click("btnContinue");
-        Gone(UIPlayPause.instanse);
+        Gone(UIPlayPause.instance);
         Assert.True(RobotControl.instance.enabled && UIPlay.instance.enabled);
         Assert.Equal(GameData.screenSensitivityRatio, PlayerPrefs.GetFloat("SCREENSENSITIVITYRATIO"));
         Assert.Equal(0.8f, GameData.screenSensitivityRatio, 3);
@@ -128,7 +128,7 @@ public class AfterLevelTests : GameTest
         int firstGroup = GameController.instance.aiCtrl.Count;
         Click("btnPause");
         Click("btnReset");
-        Gone(UIPlayPause.instanse);
+        Gone(UIPlayPause.instance);
         Assert.InRange(GameController.instance.gameTime, 0f, 1f);
         Assert.True(RobotControl.instance.enabled);
         Assert.Equal(firstGroup, GameController.instance.aiCtrl.Count);

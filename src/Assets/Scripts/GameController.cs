@@ -383,7 +383,7 @@ public class GameController : MonoBehaviour
 		}
 
 		isSetComplete = true;
-		if (null != UIPlayPause.instanse)
+		if (null != UIPlayPause.instance)
 		{
 			isWaitPause = true;
 			return;

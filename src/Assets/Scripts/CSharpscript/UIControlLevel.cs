@@ -263,7 +263,7 @@ public class UIControlLevel : MonoBehaviour {
 	
 	public void createPlayPause()
 	{
-		if( null == UIPlayPause.instanse && null == UIPlayFail.instance && null == UIPlaySuccess.instance )
+		if( null == UIPlayPause.instance && null == UIPlayFail.instance && null == UIPlaySuccess.instance )
 		{
 			GameObject obj=SingletonDontDestroy<NewGameObject>.Instance.createUIPlayPause();
 			obj.transform.parent=transform;

@@ -46,7 +46,7 @@ public class UIControlInPlay : MonoBehaviour {
 		
 	public void pause()
 	{
-		if(UIPlayPause.instanse == null)
+		if(UIPlayPause.instance == null)
 		{
 			GameObject obj = SingletonDontDestroy<NewGameObject>.Instance.createUIPlayPause();
 			obj.transform.parent = transform;

@@ -21,7 +21,7 @@ public class UIPlayPause : MonoBehaviour
 	public UISlider sliderScreen;
 	private float startTime;
 
-	public static UIPlayPause instanse;
+	public static UIPlayPause instance;
 
 	[HideInInspector]
 	public int isOverNewPlayerLead;
@@ -45,7 +45,7 @@ public class UIPlayPause : MonoBehaviour
 		UIEventListener.Get(btnSound.gameObject).onClick+=SingletonDontDestroy<PlaySoundControl>.Instance.OnButtonPlaySound;
 		
 		startTime=Time.realtimeSinceStartup;
-		instanse=this;
+		instance=this;
 		
 		sliderScreen.value=GameData.screenSensitivityRatio;
 		
@@ -63,7 +63,7 @@ public class UIPlayPause : MonoBehaviour
 	
 	private void OnDestroy()
 	{
-		instanse=null;
+		instance=null;
 	}
 	
 	private void OnClickContinue(GameObject button)
@@ -76,7 +76,7 @@ public class UIPlayPause : MonoBehaviour
 		
 		pauseTime+=Time.realtimeSinceStartup-startTime;
 		Destroy(gameObject);
-		instanse=null;
+		instance=null;
 		
 		if(GameController.instance.isSetComplete)
 		{
