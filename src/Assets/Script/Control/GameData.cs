@@ -454,7 +454,7 @@ public static class GameData {
 		}
 	}
 	
-	public static void setGameSucccess(){
+	public static void setGameSuccess(){
 		victorySuccessCount++;
 		PlayerPrefs.SetInt("VICTORYSUCCESSCOUNT",victorySuccessCount);
 	}

@@ -341,7 +341,7 @@ public class UIPlaySuccess : MonoBehaviour
 
 		GameData.setLastTimeGameResult(1);
 		
-		GameData.setGameSucccess();
+		GameData.setGameSuccess();
 		
 		FlurryRecordControl.FlurryRecord(FlurryTitleID.Level, (int)FlurryLevelNameID.Pass, GameData.currentPlayerLevel.levelID);
 		
