@@ -164,10 +164,10 @@ public class UIPlaySuccess : MonoBehaviour
 			yield return new WaitForSeconds(0);
 		}
 		
-		showFullScrenSmall();
+		showFullScreenSmall();
 	}
 	
-	public void showFullScrenSmall()
+	public void showFullScreenSmall()
 	{
 		if(1==GameData.currentPlayerLevel.levelID && GameData.isOverShowRate==0)
 		{
