@@ -54,7 +54,7 @@ public class UIRate : MonoBehaviour {
 			}
 			else
 			{
-				UIPlaySuccess.instance.enabledUI();
+				UIPlaySuccess.instance.enableUI();
 			}
 		}
 	}

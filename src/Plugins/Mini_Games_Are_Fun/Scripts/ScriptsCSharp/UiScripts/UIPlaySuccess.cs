@@ -364,7 +364,7 @@ public class UIPlaySuccess : MonoBehaviour
 			}
 			else
 			{
-				enabledUI();	
+				enableUI();	
 			}
 		}
 	}
@@ -500,7 +500,7 @@ public class UIPlaySuccess : MonoBehaviour
 		btnNextLevel.isEnabled=false;
 	}
 	
-	public void enabledUI()
+	public void enableUI()
 	{
 		btnBackRobots.isEnabled=true;
 		

@@ -60,7 +60,7 @@ public class UISalePush : MonoBehaviour
 		}
 		if(UIPlaySuccess.instance)
 		{
-			UIPlaySuccess.instance.enabledUI();
+			UIPlaySuccess.instance.enableUI();
 		}
 	}
 	
