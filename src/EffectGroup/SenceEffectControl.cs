@@ -43,7 +43,7 @@ public class SenceEffectControl : SingletonDontDestroy<SenceEffectControl> {
 	}
 
 	//关卡里用移动端漫反射
-	public void setMatMobileDiffue(){
+	public void setMatMobileDiffuse(){
 		setMaterialShader("Mobile/Diffuse");
 	}
 

@@ -109,7 +109,7 @@ public class GameController : MonoBehaviour
 			Camera.main.farClipPlane = 250f;
 		}
 
-		SingletonDontDestroy<SenceEffectControl>.Instance.setMatMobileDiffue();
+		SingletonDontDestroy<SenceEffectControl>.Instance.setMatMobileDiffuse();
 		
 		SingletonDontDestroy<OnGUICameraControl>.Instance.gameObject.SetActiveRecursively(false);
 
