@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class LoopSoundControl : MonoBehaviour {
 	private List< SingleSound > usingList=new List<SingleSound>();
-	private List< SingleSound > usenableList=new List<SingleSound>();
+	private List< SingleSound > useableList=new List<SingleSound>();
 	public float soundExpandMultiple=1f;
 	void Awake () {
 		
@@ -11,7 +11,7 @@ public class LoopSoundControl : MonoBehaviour {
 		int len=allSounds.Length;
 		for(int i=0;i<len;i++)
 		{
-			usenableList.Add(allSounds[i]);
+			useableList.Add(allSounds[i]);
 			allSounds[i].gameObject.SetActiveRecursively(false);
 			allSounds[i].thisParent=this;
 			allSounds[i].thisAudioSource=allSounds[i].transform.GetComponent<AudioSource>();
@@ -21,10 +21,10 @@ public class LoopSoundControl : MonoBehaviour {
 	}
 	public void setSoundSpeed(float pitchNum)
 	{
-		int len=usenableList.Count;
+		int len=useableList.Count;
 		for(int i=0;i<len;i++)
 		{
-			usenableList[i].thisAudioSource.pitch=pitchNum;
+			useableList[i].thisAudioSource.pitch=pitchNum;
 		}
 		len=usingList.Count;
 		for(int i=0;i<len;i++)
@@ -34,16 +34,16 @@ public class LoopSoundControl : MonoBehaviour {
 	}
 	public void playSound(Transform _soundOrigin)
 	{
-		if(usenableList.Count<=0)
+		if(useableList.Count<=0)
 		{
 			return;
 		}
 		
-		usenableList[0].soundOrigin=_soundOrigin;
-		usenableList[0].gameObject.SetActiveRecursively(true);
-		usenableList[0].thisAudioSource.Play();
-		usingList.Add(usenableList[0]);
-		usenableList.RemoveAt(0);
+		useableList[0].soundOrigin=_soundOrigin;
+		useableList[0].gameObject.SetActiveRecursively(true);
+		useableList[0].thisAudioSource.Play();
+		usingList.Add(useableList[0]);
+		useableList.RemoveAt(0);
 	}
 	
 	
@@ -64,7 +64,7 @@ public class LoopSoundControl : MonoBehaviour {
 			_single.thisAudioSource.Stop();
 			_single.soundOrigin=null;
 			_single.gameObject.SetActiveRecursively(false);
-			usenableList.Add(_single);
+			useableList.Add(_single);
 			usingList.Remove(_single);
 		}
 	}
@@ -78,7 +78,7 @@ public class LoopSoundControl : MonoBehaviour {
 		single.thisAudioSource.Stop();
 		single.soundOrigin=null;
 		single.gameObject.SetActiveRecursively(false);
-		usenableList.Add(single);
+		useableList.Add(single);
 		usingList.Remove(single);
 	}
 	
