@@ -349,8 +349,8 @@ public static class GameData {
 		PlayerPrefs.SetInt("GRADENUM",gradeNum);
 	}
 
-	public static void AddGold(int addGaonNum){
-		goldNum+=addGaonNum;
+	public static void AddGold(int addGoldNum){
+		goldNum+=addGoldNum;
 		PlayerPrefs.SetInt("GOLDNUM",goldNum);
 	}
 	
