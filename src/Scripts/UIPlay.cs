@@ -780,7 +780,7 @@ public class UIPlay : MonoBehaviour
 				{
 					defenseDirection.localEulerAngles = Vector3.forward * 45;
 					
-					float typeSpriteScreenDistancekkk = directionSpriteScreenOffsetDefense * 0.72f;
+					float typeSpriteScreenDistance = directionSpriteScreenOffsetDefense * 0.72f;
 					float x1 = tempPos.x, y1 = tempPos.y, x2 = 400f, y2 = 240f;
 					
 					//z为直线的斜率，v为y轴的偏移
@@ -800,7 +800,7 @@ public class UIPlay : MonoBehaviour
 						if(X > Xx && X < Xy)
 						{
 							tempPos.x = X;
-							tempPos.y = Yy + typeSpriteScreenDistancekkk;
+							tempPos.y = Yy + typeSpriteScreenDistance;
 							break;
 						}
 						
@@ -811,7 +811,7 @@ public class UIPlay : MonoBehaviour
 						
 						if(Yy > Xx && Yy < Xy)
 						{
-							tempPos.x = X - typeSpriteScreenDistancekkk;
+							tempPos.x = X - typeSpriteScreenDistance;
 							tempPos.y = Yy;
 							break;
 						}
@@ -827,7 +827,7 @@ public class UIPlay : MonoBehaviour
 				{
 					defenseDirection.localEulerAngles = Vector3.forward * 45;
 					
-					float typeSpriteScreenDistancekkk1 = directionSpriteScreenOffsetDefense * 0.72f;
+					float typeSpriteScreenDistance = directionSpriteScreenOffsetDefense * 0.72f;
 					float x1 = tempPos.x, y1 = tempPos.y, x2 = 400f, y2 = 240f;
 					
 					//z为直线的斜率，v为y轴的偏移
@@ -847,7 +847,7 @@ public class UIPlay : MonoBehaviour
 						if(X1 > X1x && X1 < X1y)
 						{
 							tempPos.x = X1;
-							tempPos.y = Y1y + typeSpriteScreenDistancekkk1;
+							tempPos.y = Y1y + typeSpriteScreenDistance;
 							break;
 						}
 						
@@ -858,7 +858,7 @@ public class UIPlay : MonoBehaviour
 						
 						if(Y1y > X1x && Y1y < X1y)
 						{
-							tempPos.x = X1 - typeSpriteScreenDistancekkk1;
+							tempPos.x = X1 - typeSpriteScreenDistance;
 							tempPos.y = Y1y;
 							break;
 						}
@@ -966,7 +966,7 @@ public class UIPlay : MonoBehaviour
 				{
 					snipeDirection.localEulerAngles = Vector3.forward * 45;
 
-					float typeSpriteScreenDistancekkk = directionSpriteScreenOffsetDefense * 0.72f;
+					float typeSpriteScreenDistance = directionSpriteScreenOffsetDefense * 0.72f;
 					float x1 = tempPos.x, y1 = tempPos.y, x2 = 400f, y2 = 240f;
 					
 					//z为直线的斜率，v为y轴的偏移
@@ -986,7 +986,7 @@ public class UIPlay : MonoBehaviour
 						if(X > Xx && X < Xy)
 						{
 							tempPos.x = X;
-							tempPos.y = Yy + typeSpriteScreenDistancekkk;
+							tempPos.y = Yy + typeSpriteScreenDistance;
 							break;
 						}
 						
@@ -997,7 +997,7 @@ public class UIPlay : MonoBehaviour
 						
 						if(Yy > Xx && Yy < Xy)
 						{
-							tempPos.x = X - typeSpriteScreenDistancekkk;
+							tempPos.x = X - typeSpriteScreenDistance;
 							tempPos.y = Yy;
 							break;
 						}
@@ -1012,7 +1012,7 @@ public class UIPlay : MonoBehaviour
 				{
 					snipeDirection.localEulerAngles = Vector3.forward * 45;
 
-					float typeSpriteScreenDistancekkk1 = directionSpriteScreenOffsetDefense * 0.72f;
+					float typeSpriteScreenDistance = directionSpriteScreenOffsetDefense * 0.72f;
 					float x1 = tempPos.x, y1 = tempPos.y, x2 = 400f, y2 = 240f;
 					
 					//z为直线的斜率，v为y轴的偏移
@@ -1032,7 +1032,7 @@ public class UIPlay : MonoBehaviour
 						if(X1 > X1x && X1 < X1y)
 						{
 							tempPos.x = X1;
-							tempPos.y = Y1y + typeSpriteScreenDistancekkk1;
+							tempPos.y = Y1y + typeSpriteScreenDistance;
 							break;
 						}
 						
@@ -1043,7 +1043,7 @@ public class UIPlay : MonoBehaviour
 						
 						if(Y1y > X1x && Y1y < X1y)
 						{
-							tempPos.x = X1 - typeSpriteScreenDistancekkk1;
+							tempPos.x = X1 - typeSpriteScreenDistance;
 							tempPos.y = Y1y;
 							break;
 						}
@@ -1166,7 +1166,7 @@ public class UIPlay : MonoBehaviour
 						
 						tempPos.x = 400 * 2;
 						
-						float typeSpriteScreenDistancekkk = directionSpriteScreenOffset * 0.72f;
+						float typeSpriteScreenDistance = directionSpriteScreenOffset * 0.72f;
 						float x1 = tempPos.x, y1 = tempPos.y, x2 = 400f, y2 = 240f;
 						
 						//z为直线的斜率，v为y轴的偏移
@@ -1186,7 +1186,7 @@ public class UIPlay : MonoBehaviour
 							if(X > Xx && X < Xy)
 							{
 								tempPos.x = X;
-								tempPos.y = Yy + typeSpriteScreenDistancekkk;
+								tempPos.y = Yy + typeSpriteScreenDistance;
 								break;
 							}
 							
@@ -1197,7 +1197,7 @@ public class UIPlay : MonoBehaviour
 							
 							if(Yy > Xx && Yy < Xy)
 							{
-								tempPos.x = X - typeSpriteScreenDistancekkk;
+								tempPos.x = X - typeSpriteScreenDistance;
 								tempPos.y = Yy;
 								break;
 							}
@@ -1215,7 +1215,7 @@ public class UIPlay : MonoBehaviour
 						
 						tempPos.y = 0;
 						
-						float typeSpriteScreenDistancekkk1 = directionSpriteScreenOffset * 0.72f;
+						float typeSpriteScreenDistance = directionSpriteScreenOffset * 0.72f;
 						float x1 = tempPos.x, y1 = tempPos.y, x2 = 400f, y2 = 240f;
 						
 						//z为直线的斜率，v为y轴的偏移
@@ -1235,7 +1235,7 @@ public class UIPlay : MonoBehaviour
 							if(X1 > X1x && X1 < X1y)
 							{
 								tempPos.x = X1;
-								tempPos.y = Y1y + typeSpriteScreenDistancekkk1;
+								tempPos.y = Y1y + typeSpriteScreenDistance;
 								break;
 							}
 							
@@ -1246,7 +1246,7 @@ public class UIPlay : MonoBehaviour
 							
 							if(Y1y > X1x && Y1y < X1y)
 							{
-								tempPos.x = X1 - typeSpriteScreenDistancekkk1;
+								tempPos.x = X1 - typeSpriteScreenDistance;
 								tempPos.y = Y1y;
 								break;
 							}
@@ -1385,7 +1385,7 @@ public class UIPlay : MonoBehaviour
 				{
 					bossDirection.localEulerAngles = Vector3.forward * 45;
 					
-					float typeSpriteScreenDistancekkk = directionSpriteScreenOffsetDefense * 0.72f;
+					float typeSpriteScreenDistance = directionSpriteScreenOffsetDefense * 0.72f;
 					float x1 = tempPos.x, y1 = tempPos.y, x2 = 400, y2 = 240;
 					
 					//z为直线的斜率，v为y轴的偏移
@@ -1405,7 +1405,7 @@ public class UIPlay : MonoBehaviour
 						if(X > Xx && X < Xy)
 						{
 							tempPos.x = X;
-							tempPos.y = Yy + typeSpriteScreenDistancekkk;
+							tempPos.y = Yy + typeSpriteScreenDistance;
 							break;
 						}
 						
@@ -1416,7 +1416,7 @@ public class UIPlay : MonoBehaviour
 						
 						if(Yy > Xx && Yy < Xy)
 						{
-							tempPos.x = X - typeSpriteScreenDistancekkk;
+							tempPos.x = X - typeSpriteScreenDistance;
 							tempPos.y = Yy;
 							break;
 						}
@@ -1432,7 +1432,7 @@ public class UIPlay : MonoBehaviour
 				{
 					bossDirection.localEulerAngles = Vector3.forward * 45;
 					
-					float typeSpriteScreenDistancekkk1 = directionSpriteScreenOffsetDefense * 0.72f;
+					float typeSpriteScreenDistance = directionSpriteScreenOffsetDefense * 0.72f;
 					float x1 = tempPos.x, y1 = tempPos.y, x2 = 400, y2 = 240;
 					
 					//z为直线的斜率，v为y轴的偏移
@@ -1452,7 +1452,7 @@ public class UIPlay : MonoBehaviour
 						if(X1 > X1x && X1 < X1y)
 						{
 							tempPos.x = X1;
-							tempPos.y = Y1y + typeSpriteScreenDistancekkk1;
+							tempPos.y = Y1y + typeSpriteScreenDistance;
 							break;
 						}
 						
@@ -1463,7 +1463,7 @@ public class UIPlay : MonoBehaviour
 						
 						if(Y1y > X1x && Y1y < X1y)
 						{
-							tempPos.x = X1 - typeSpriteScreenDistancekkk1;
+							tempPos.x = X1 - typeSpriteScreenDistance;
 							tempPos.y = Y1y;
 							break;
 						}
