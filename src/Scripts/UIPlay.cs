@@ -1760,11 +1760,11 @@ public class UIPlay : MonoBehaviour
 			
 			tempSize = SingletonDontDestroy<LockAimDetect>.Instance.getLockedAiWidthAndHeight();
 
-			int xxxxxxxxx = (int)(tempSize.x);
-			int yyyyyyyyy = (int)(tempSize.y);
+			int lockWidth = (int)(tempSize.x);
+			int lockHeight = (int)(tempSize.y);
 						
-			xxxxxxxxx = xxxxxxxxx > maxLockWidth ? maxLockWidth : xxxxxxxxx;
-			yyyyyyyyy = yyyyyyyyy > maxLockHeight ? maxLockHeight : yyyyyyyyy;
+			lockWidth = lockWidth > maxLockWidth ? maxLockWidth : lockWidth;
+			lockHeight = lockHeight > maxLockHeight ? maxLockHeight : lockHeight;
 			
 			int rocketRadius = ((int)(tempSize.x) > (int)(tempSize.y)) ? (int)(tempSize.x) : (int)(tempSize.y);
 			rocketRadius = rocketRadius > maxRadius ? maxRadius : rocketRadius;
@@ -1773,13 +1773,13 @@ public class UIPlay : MonoBehaviour
 			{
 				lockSpriteT += Time.deltaTime * lockSperiteLerpSpeed;
 				
-				lockSprite.width = (int)Mathf.Lerp(lockSprite.width, xxxxxxxxx, lockSpriteT);
-				lockSprite.height = (int)Mathf.Lerp(lockSprite.height, yyyyyyyyy, lockSpriteT);
+				lockSprite.width = (int)Mathf.Lerp(lockSprite.width, lockWidth, lockSpriteT);
+				lockSprite.height = (int)Mathf.Lerp(lockSprite.height, lockHeight, lockSpriteT);
 			}
 			else
 			{
-				lockSprite.width = xxxxxxxxx;
-				lockSprite.height = yyyyyyyyy;
+				lockSprite.width = lockWidth;
+				lockSprite.height = lockHeight;
 			}	
 			
 			if(rocketLockSpriteT < 1.0f)
