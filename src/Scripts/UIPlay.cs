@@ -1977,8 +1977,7 @@ public class UIPlay : MonoBehaviour
 	{
 		if (Time.frameCount % nIntveralframeCount == 0 &&instance.sightBead.gameObject.active)
 		{
-			Vector2 posss = new Vector2 (Screen.width * 0.5f + (instance.sightBead.position.x) * Screen.width * 0.5f, Screen.height * 0.5f + (instance.sightBead.position.y) * Screen.height * 0.5f);
-			screenPos = posss;
+			screenPos = new Vector2 (Screen.width * 0.5f + (instance.sightBead.position.x) * Screen.width * 0.5f, Screen.height * 0.5f + (instance.sightBead.position.y) * Screen.height * 0.5f);
 			ray = Camera.mainCamera.ScreenPointToRay(screenPos);
 			if (Physics.Raycast(ray, out hitInfo))
 			{
