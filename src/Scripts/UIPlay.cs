@@ -483,19 +483,19 @@ public class UIPlay : MonoBehaviour
 
 		
 		//用来表示目标方位的直线的在矩形上显示的最长最短的距离
-		minLengthX = 400 * 2;
+		minLengthX = GlobalData.STANDARD_SCREEN_WIDTH;
 		for(int j = 0;j < rectIgnoreHorizontals.Length;j++)
 		{
-			rectIgnoreHorizontals[j].x *= 400 * 2;
-			rectIgnoreHorizontals[j].width *= 400 * 2;
-			rectIgnoreHorizontals[j].y *= 240 * 2;
-			rectIgnoreHorizontals[j].height *= 240 * 2;
+			rectIgnoreHorizontals[j].x *= GlobalData.STANDARD_SCREEN_WIDTH;
+			rectIgnoreHorizontals[j].width *= GlobalData.STANDARD_SCREEN_WIDTH;
+			rectIgnoreHorizontals[j].y *= GlobalData.STANDARD_SCREEN_HEIGHT;
+			rectIgnoreHorizontals[j].height *= GlobalData.STANDARD_SCREEN_HEIGHT;
 			
 			maxLengthY += rectIgnoreHorizontals[j].height;
 			minLengthX = rectIgnoreHorizontals[j].x < minLengthX ? rectIgnoreHorizontals[j].x : minLengthX;
 		}
 		minLengthY = 0;
-		maxLengthX = 400 * 2;
+		maxLengthX = GlobalData.STANDARD_SCREEN_WIDTH;
 
 		
 		initLevelMode();
@@ -762,16 +762,16 @@ public class UIPlay : MonoBehaviour
 				defenseDirection.gameObject.SetActiveRecursively(true);
 			}			
 			tempPos = npcDefense.getThisAiScreenPos();
-			tempPos.x *= 400 * 2;
-			tempPos.y *= 240 * 2;
-			tempPos.x = Mathf.Clamp(tempPos.x, directionSpriteScreenOffsetDefense, 800 - directionSpriteScreenOffsetDefense);
-			tempPos.y = Mathf.Clamp(tempPos.y, directionSpriteScreenOffsetDefense, 480 - directionSpriteScreenOffsetDefense);
+			tempPos.x *= GlobalData.STANDARD_SCREEN_WIDTH;
+			tempPos.y *= GlobalData.STANDARD_SCREEN_HEIGHT;
+			tempPos.x = Mathf.Clamp(tempPos.x, directionSpriteScreenOffsetDefense, GlobalData.STANDARD_SCREEN_WIDTH - directionSpriteScreenOffsetDefense);
+			tempPos.y = Mathf.Clamp(tempPos.y, directionSpriteScreenOffsetDefense, GlobalData.STANDARD_SCREEN_HEIGHT - directionSpriteScreenOffsetDefense);
 			
 			if(PublicTools.isFloatEqual(tempPos.x, directionSpriteScreenOffsetDefense))
 			{
 				defenseDirection.localEulerAngles = Vector3.forward * 270;
 			}
-			else if(PublicTools.isFloatEqual(tempPos.x, 800 - directionSpriteScreenOffsetDefense))
+			else if(PublicTools.isFloatEqual(tempPos.x, GlobalData.STANDARD_SCREEN_WIDTH - directionSpriteScreenOffsetDefense))
 			{
 				defenseDirection.localEulerAngles = Vector3.forward * 90;
 				
@@ -949,16 +949,16 @@ public class UIPlay : MonoBehaviour
 			}
 			
 			tempPos = snipeControl.getThisAiScreenPos();
-			tempPos.x *= 400 * 2;
-			tempPos.y *= 240 * 2;
-			tempPos.x = Mathf.Clamp(tempPos.x, directionSpriteScreenOffsetDefense, 800 - directionSpriteScreenOffsetDefense);
-			tempPos.y = Mathf.Clamp(tempPos.y, directionSpriteScreenOffsetDefense, 480 - directionSpriteScreenOffsetDefense);
+			tempPos.x *= GlobalData.STANDARD_SCREEN_WIDTH;
+			tempPos.y *= GlobalData.STANDARD_SCREEN_HEIGHT;
+			tempPos.x = Mathf.Clamp(tempPos.x, directionSpriteScreenOffsetDefense, GlobalData.STANDARD_SCREEN_WIDTH - directionSpriteScreenOffsetDefense);
+			tempPos.y = Mathf.Clamp(tempPos.y, directionSpriteScreenOffsetDefense, GlobalData.STANDARD_SCREEN_HEIGHT - directionSpriteScreenOffsetDefense);
 			
 			if(PublicTools.isFloatEqual(tempPos.x, directionSpriteScreenOffsetDefense))
 			{
 				snipeDirection.localEulerAngles = Vector3.forward * 270;
 			}
-			else if(PublicTools.isFloatEqual(tempPos.x, 800 - directionSpriteScreenOffsetDefense))
+			else if(PublicTools.isFloatEqual(tempPos.x, GlobalData.STANDARD_SCREEN_WIDTH - directionSpriteScreenOffsetDefense))
 			{
 				snipeDirection.localEulerAngles = Vector3.forward * 90;				
 
@@ -1073,7 +1073,7 @@ public class UIPlay : MonoBehaviour
 			}
 			
 			tempPos = snipeControl.getThisAiScreenViewPos();
-			aiPos = new Vector2((tempPos.x - 0.5f) * 400 * 2, (tempPos.y - 0.5f) * 240 * 2);
+			aiPos = new Vector2((tempPos.x - 0.5f) * GlobalData.STANDARD_SCREEN_WIDTH, (tempPos.y - 0.5f) * GlobalData.STANDARD_SCREEN_HEIGHT);
 			
 			tempSize = snipeControl.getThisAiWidthAndHeight();
 			
@@ -1146,16 +1146,16 @@ public class UIPlay : MonoBehaviour
 				}	
 
 				tempPos = GameController.instance.aiCtrl[i].getThisAiScreenPos();
-				tempPos.x *= 400 * 2;
-				tempPos.y *= 240 * 2;
-				tempPos.x = Mathf.Clamp(tempPos.x, directionSpriteScreenOffset, 800 - directionSpriteScreenOffset);
-				tempPos.y = Mathf.Clamp(tempPos.y, directionSpriteScreenOffset, 480 - directionSpriteScreenOffset);				
+				tempPos.x *= GlobalData.STANDARD_SCREEN_WIDTH;
+				tempPos.y *= GlobalData.STANDARD_SCREEN_HEIGHT;
+				tempPos.x = Mathf.Clamp(tempPos.x, directionSpriteScreenOffset, GlobalData.STANDARD_SCREEN_WIDTH - directionSpriteScreenOffset);
+				tempPos.y = Mathf.Clamp(tempPos.y, directionSpriteScreenOffset, GlobalData.STANDARD_SCREEN_HEIGHT - directionSpriteScreenOffset);				
 				
 				if(PublicTools.isFloatEqual(tempPos.x, directionSpriteScreenOffset))
 				{
 					aiDirection[i].localEulerAngles = Vector3.forward * 270;
 				}
-				else if(PublicTools.isFloatEqual(tempPos.x, 800 - directionSpriteScreenOffset))
+				else if(PublicTools.isFloatEqual(tempPos.x, GlobalData.STANDARD_SCREEN_WIDTH - directionSpriteScreenOffset))
 				{
 					aiDirection[i].localEulerAngles = Vector3.forward * 90;
 					
@@ -1164,7 +1164,7 @@ public class UIPlay : MonoBehaviour
 					{
 						aiDirection[i].localEulerAngles = Vector3.forward * 45;
 						
-						tempPos.x = 400 * 2;
+						tempPos.x = GlobalData.STANDARD_SCREEN_WIDTH;
 						
 						float typeSpriteScreenDistance = directionSpriteScreenOffset * 0.72f;
 						float x1 = tempPos.x, y1 = tempPos.y, x2 = 400f, y2 = 240f;
@@ -1292,7 +1292,7 @@ public class UIPlay : MonoBehaviour
 				
 				tempPos = aiCtrl[i].getThisAiScreenViewPos();
 				
-				aiPos = new Vector2((tempPos.x - 0.5f) * 400 * 2, (tempPos.y - 0.5f) * 240 * 2);
+				aiPos = new Vector2((tempPos.x - 0.5f) * GlobalData.STANDARD_SCREEN_WIDTH, (tempPos.y - 0.5f) * GlobalData.STANDARD_SCREEN_HEIGHT);
 				
 				tempSize = aiCtrl[i].getThisAiWidthAndHeight();
 				aiBloodParent[i].localPosition = new Vector3(aiPos.x, aiPos.y + tempSize.y * 0.5f, aiBloodParent[i].localPosition.z);
@@ -1367,16 +1367,16 @@ public class UIPlay : MonoBehaviour
 			}
 			
 			tempPos = GameController.instance.bossControl.getThisAiScreenPos();
-			tempPos.x *= 400 * 2;
-			tempPos.y *= 240 * 2;
-			tempPos.x = Mathf.Clamp(tempPos.x, directionSpriteScreenOffsetDefense, 800 - directionSpriteScreenOffsetDefense);
-			tempPos.y = Mathf.Clamp(tempPos.y, directionSpriteScreenOffsetDefense, 480 - directionSpriteScreenOffsetDefense);
+			tempPos.x *= GlobalData.STANDARD_SCREEN_WIDTH;
+			tempPos.y *= GlobalData.STANDARD_SCREEN_HEIGHT;
+			tempPos.x = Mathf.Clamp(tempPos.x, directionSpriteScreenOffsetDefense, GlobalData.STANDARD_SCREEN_WIDTH - directionSpriteScreenOffsetDefense);
+			tempPos.y = Mathf.Clamp(tempPos.y, directionSpriteScreenOffsetDefense, GlobalData.STANDARD_SCREEN_HEIGHT - directionSpriteScreenOffsetDefense);
 			
 			if(PublicTools.isFloatEqual(tempPos.x, directionSpriteScreenOffsetDefense))
 			{
 				bossDirection.localEulerAngles = Vector3.forward * 270;
 			}
-			else if(PublicTools.isFloatEqual(tempPos.x, 800 - directionSpriteScreenOffsetDefense))
+			else if(PublicTools.isFloatEqual(tempPos.x, GlobalData.STANDARD_SCREEN_WIDTH - directionSpriteScreenOffsetDefense))
 			{
 				bossDirection.localEulerAngles = Vector3.forward * 90;
 
@@ -1750,7 +1750,7 @@ public class UIPlay : MonoBehaviour
 			
 			tempPos = SingletonDontDestroy<LockAimDetect>.Instance.getLockedAiScreenPos();
 
-			aimPos = new Vector2((tempPos.x - 0.5f) * 400 * 2, (tempPos.y - 0.5f) * 240 * 2);
+			aimPos = new Vector2((tempPos.x - 0.5f) * GlobalData.STANDARD_SCREEN_WIDTH, (tempPos.y - 0.5f) * GlobalData.STANDARD_SCREEN_HEIGHT);
 
 			sightBead.localPosition = new Vector3(sightBead.localPosition.x, aimPos.y, sightBead.localPosition.z);
 			lockSprite.transform.localPosition = new Vector3(aimPos.x, aimPos.y, lockSprite.transform.localPosition.z);
