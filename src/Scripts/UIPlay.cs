@@ -1841,7 +1841,7 @@ public class UIPlay : MonoBehaviour
 			setAIHealthUI();
 			setAiDirection();
 			
-			if((int)GlobalData.qualityLevel >= 100)
+			if(GlobalData.qualityLevel >= Quality.Low)
 			{
 				setSightBeadHitInfoPoint();
 			}
