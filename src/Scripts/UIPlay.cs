@@ -1955,7 +1955,7 @@ public class UIPlay : MonoBehaviour
 		case LevelMode.Snipe:
 			distance1 = GameController.instance.snipeControl.currentWalkPathLength;
 			distance2 = GameController.instance.snipeControl.snipePathLength;
-			progress.width = (int)(maxProgressLength * (1.0f - (float)distance1 / (float)distance2));
+			progress.width = (int)(maxProgressLength * (1.0f - distance1 / distance2));
 			text = ((int)(distance2 - distance1)).ToString() + "/" + ((int)distance2).ToString() + " m";
 			text = PublicTools.completionStringCenter(text, MAXPROGRESSLABELLENGTH);
 			progressLabel.text = text;
