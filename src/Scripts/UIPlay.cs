@@ -434,8 +434,8 @@ public class UIPlay : MonoBehaviour
 			GameObject newAiDir = GameObject.Instantiate(thisaiDirection) as GameObject;
 			newAiInfo.transform.parent = aiInfoParent;
 			newAiDir.transform.parent = aiDirectionParent;
-			newAiInfo.transform.localScale = new Vector3(1,1,1);
-			newAiDir.transform.localScale = new Vector3(1,1,1);
+			newAiInfo.transform.localScale = Vector3.one;
+			newAiDir.transform.localScale = Vector3.one;
 			aiInfo.Add(newAiInfo);
 			aiDirection.Add(newAiDir.transform);
 			
@@ -607,7 +607,7 @@ public class UIPlay : MonoBehaviour
 		}
 		
 		newTransform.parent = this.transform;
-		newTransform.localScale = new Vector3(1,1,1);
+		newTransform.localScale = Vector3.one;
 		newTransform.localPosition = localPosition;
 		newTransform.localEulerAngles = localEulerAngles;
 		

@@ -16,7 +16,7 @@ public class ThrusterControl : MonoBehaviour {
     }
     void Update()
     {
-        transform.Rotate(new Vector3(0, 0, 1) * rotateSpeed * Time.deltaTime);
+        transform.Rotate(Vector3.forward * rotateSpeed * Time.deltaTime);
     }
 
     void OnEnable()
