@@ -303,7 +303,7 @@ public class UIPlaySuccess : MonoBehaviour
 				starGrade[count].spriteName="Star_Xiao";
 			}
 		}
-		for(; count<3; count++)
+		for(; count<STAR_NUMBER; count++)
 		{
 			if(count==2)
 			{
