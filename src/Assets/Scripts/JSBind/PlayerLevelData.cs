@@ -84,7 +84,7 @@ public class PlayerLevelData : MonoBehaviour
 	}
 
     public static List<PlayerLevelStruct> getPlayerLevelChapter(int chapterID, int beginLevelID = 0, int length = 5){
-        if (chapterID < 1 || chapterID > 12)
+        if (chapterID < 1 || chapterID > GameData.nChapterCount)
         {
             return null;
         }
