@@ -23,8 +23,7 @@ public class PlayerLevelData : MonoBehaviour
 
 	public static void init()
 	{
-		string info = PublicTools.getFileDataPathTxt(fileName);
-		if (File.Exists(info))
+		if (File.Exists(PublicTools.getFileDataPathTxt(fileName)))
 		{
 			playerLevelOriginData = PublicTools.getFileData(fileName);
 

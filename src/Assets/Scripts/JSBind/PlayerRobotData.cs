@@ -26,8 +26,7 @@ public class PlayerRobotData
 
 	public static void init()
 	{
-		string info = PublicTools.getFileDataPathTxt(fileName);
-		if (File.Exists(info))
+		if (File.Exists(PublicTools.getFileDataPathTxt(fileName)))
 		{
 			playerRobotOriginData = PublicTools.getFileData(fileName);
 

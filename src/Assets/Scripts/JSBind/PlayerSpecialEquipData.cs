@@ -22,8 +22,7 @@ public class PlayerSpecialEquipData : MonoBehaviour
 
     public static void init()
     {
-        string info = PublicTools.getFileDataPathTxt(fileName);
-        if (File.Exists(info))
+        if (File.Exists(PublicTools.getFileDataPathTxt(fileName)))
         {
             playerSpecialEquipOriginData = PublicTools.getFileData(fileName);
 

@@ -23,8 +23,7 @@ public class PlayerWeaponData : MonoBehaviour
 
 	public static void init()
 	{
-		string info = PublicTools.getFileDataPathTxt(fileName);
-		if (File.Exists(info))
+		if (File.Exists(PublicTools.getFileDataPathTxt(fileName)))
 		{
 			playerWeaponOriginData = PublicTools.getFileData(fileName);
 
