@@ -104,8 +104,7 @@ public static class GameData {
 		GlobalData.init ();
 
 		if(PlayerPrefs.HasKey("ISMUSICOPEN")){
-			int temp=PlayerPrefs.GetInt("ISMUSICOPEN");
-			if(temp==1){
+			if(PlayerPrefs.GetInt("ISMUSICOPEN")==1){
 				isMusicOpen=true;
 			}else{
 				isMusicOpen=false;
@@ -113,8 +112,7 @@ public static class GameData {
 		}
 		
 		if(PlayerPrefs.HasKey("ISSOUNDOPEN")){
-			int temp=PlayerPrefs.GetInt("ISSOUNDOPEN");
-			if(temp==1){
+			if(PlayerPrefs.GetInt("ISSOUNDOPEN")==1){
 				isSoundOpen=true;
 			}else{
 				isSoundOpen=false;
@@ -122,8 +120,7 @@ public static class GameData {
 		}
 		
 		if(PlayerPrefs.HasKey("ISNOTIFICATIONOPEN")){
-			int temp=PlayerPrefs.GetInt("ISNOTIFICATIONOPEN");
-			if(temp==1){
+			if(PlayerPrefs.GetInt("ISNOTIFICATIONOPEN")==1){
 				isNotificationOpen=true;
 				Platform.SetNotificationStatus(isNotificationOpen);
 			}else{
