@@ -370,11 +370,11 @@ public static class GameData {
 	public static void AddExperience(int addExperienceNum){
 		if(addExperienceNum>0){
 			experienceNum+=addExperienceNum;
-			int temp=LevelExperience.getLevelExperienceData(gradeNum+1).experienceNum;
-			while(experienceNum>=temp){
-			 	experienceNum-=temp;
+			int upgradeExperienceNum=LevelExperience.getLevelExperienceData(gradeNum+1).experienceNum;
+			while(experienceNum>=upgradeExperienceNum){
+			 	experienceNum-=upgradeExperienceNum;
 				AddGrade(1);
-				temp=LevelExperience.getLevelExperienceData(gradeNum+1).experienceNum;
+				upgradeExperienceNum=LevelExperience.getLevelExperienceData(gradeNum+1).experienceNum;
 			}
 			PlayerPrefs.SetInt("EXPERIENCENUM",experienceNum);
 		}
