@@ -14,8 +14,7 @@ public class PlayMusicControl : SingletonDontDestroy<PlayMusicControl>{
 
 		uiMusic.volume=2.0f;
 		senceMusic.volume=2.0f;
-		string tempName=Application.loadedLevelName;
-		if(tempName.Equals("Main"))
+		if(Application.loadedLevelName.Equals("Main"))
 		{
 			if(senceMusic.enabled)
 			{
