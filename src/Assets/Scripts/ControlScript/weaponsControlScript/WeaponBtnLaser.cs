@@ -41,8 +41,7 @@ public class WeaponBtnLaser : WeaponSprite
 
 	public override void setBackground (string spriteName)
 	{
-		UISprite value = transform.FindChild ("Background").GetComponent<UISprite> ();
-		value.spriteName = spriteName;
+		transform.FindChild ("Background").GetComponent<UISprite> ().spriteName = spriteName;
 	}
 
 	public void newPlayerLeadLaser ()

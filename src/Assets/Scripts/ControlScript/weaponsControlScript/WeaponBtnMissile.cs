@@ -43,8 +43,7 @@ public class WeaponBtnMissile : WeaponSprite
 	}
 	public override void setBackground (string spriteName)
 	{
-		UISprite value = transform.FindChild ("Background").GetComponent<UISprite> ();
-		value.spriteName = spriteName;
+		transform.FindChild ("Background").GetComponent<UISprite> ().spriteName = spriteName;
 	}
 
 	public void newPlayerLeadMissile ()

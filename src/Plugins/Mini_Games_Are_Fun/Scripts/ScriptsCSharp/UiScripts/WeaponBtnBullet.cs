@@ -52,8 +52,7 @@ public class WeaponBtnBullet : WeaponSprite
 	
 	public override void setBackground(string spriteName)
 	{
-		UISprite temp=transform.FindChild("Background").GetComponent<UISprite>();
-		temp.spriteName=spriteName;
+		transform.FindChild("Background").GetComponent<UISprite>().spriteName=spriteName;
 	}
 	
 	#region 新手引导游戏天数
