@@ -132,24 +132,24 @@ public class UIPlayPause : MonoBehaviour
 	
 	private void setSound()
 	{
-		UISprite temp=btnMusic.transform.GetComponentInChildren<UISprite>();
+		UISprite sprite=btnMusic.transform.GetComponentInChildren<UISprite>();
 		if(GameData.isMusicOpen)
 		{
-			temp.spriteName="Music_Kai";
+			sprite.spriteName="Music_Kai";
 		}
 		else
 		{
-			temp.spriteName="Music_Guan";
+			sprite.spriteName="Music_Guan";
 		}
 		
-		temp=btnSound.transform.GetComponentInChildren<UISprite>();
+		sprite=btnSound.transform.GetComponentInChildren<UISprite>();
 		if(GameData.isSoundOpen)
 		{
-			temp.spriteName="Sound_Kai";
+			sprite.spriteName="Sound_Kai";
 		}
 		else
 		{
-			temp.spriteName="Sound_Guan";
+			sprite.spriteName="Sound_Guan";
 		}
 	}
 	
