@@ -65,12 +65,12 @@ public class WeaponBtnBullet : WeaponSprite
 		isNewPlayerLeadGun=true;
 		UIHintPanel.Instance.setHintInfo(UIHintPanel.PlayHintType.GunFire);
 		
-		GameObject tempGameObject=SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint();
-		tempGameObject.transform.parent=this.transform;
-		tempGameObject.transform.localScale=Vector3.one;
-		tempGameObject.transform.localPosition=new Vector3(0, 50, 0);
-		tempGameObject.transform.localEulerAngles=new Vector3(0, 0, 130);
-		handHint=tempGameObject;
+		GameObject handHintObj=SingletonDontDestroy<NewGameObject>.Instance.createUIHandHint();
+		handHintObj.transform.parent=this.transform;
+		handHintObj.transform.localScale=Vector3.one;
+		handHintObj.transform.localPosition=new Vector3(0, 50, 0);
+		handHintObj.transform.localEulerAngles=new Vector3(0, 0, 130);
+		handHint=handHintObj;
 	}
 	
 	//隐藏点击提示
