@@ -11,10 +11,6 @@ public class UISalePush : MonoBehaviour
 	{
 		get
 		{
-			if(object.ReferenceEquals(instance, null))
-			{
-				return null;
-			}
 			return instance;
 		}
 	}
