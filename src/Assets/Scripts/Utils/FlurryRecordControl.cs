@@ -85,7 +85,7 @@ public static class FlurryRecordControl {
 				break;
 				
 			case FlurryTitleID.Stars:
-				FlurrStarsRecord((FlurryStarsNameID)flurryNameID, flurryValueID);
+				FlurryStarsRecord((FlurryStarsNameID)flurryNameID, flurryValueID);
 				break;
 				
 			case FlurryTitleID.PlayerLevel:
@@ -201,7 +201,7 @@ public static class FlurryRecordControl {
 		}
 	}
 	
-	private static void FlurrStarsRecord(FlurryStarsNameID flurryStarsNameID, int levelID) {
+	private static void FlurryStarsRecord(FlurryStarsNameID flurryStarsNameID, int levelID) {
 		if(levelID < 1 || levelID > LEVEL_COUNT) {
 			return;
 		}
