@@ -191,7 +191,7 @@ public static class FlurryRecordControl {
 			string strTempValue = strFlurryLevelValue[(int)flurryLevelNameID] + levelID;
 			Platform.FlurryLogEventMap(strTempTitle, strTempName, strTempValue);
 
-			if((int)flurryLevelNameID == (int)FlurryLevelNameID.Level_Start) {
+			if(flurryLevelNameID == FlurryLevelNameID.Level_Start) {
 				FlurryLevelRecord(FlurryLevelNameID.Level_FirstPlay, levelID);
 			}
 			
@@ -334,7 +334,7 @@ public static class FlurryRecordControl {
 	}
 	
 	private static void FlurryGuideRecord(FlurryGuideNameID flurryGuideNameID) {
-		if((int)flurryGuideNameID == (int)FlurryGuideNameID.Enter_Game) {
+		if(flurryGuideNameID == FlurryGuideNameID.Enter_Game) {
 			if(enterGame == 0) {
 				string strTempTitle = strFlurryGuideTitle;
 				string strTempName = strFlurryGuideName[(int)flurryGuideNameID];
