@@ -30,7 +30,7 @@ public class OnGUICameraControl : SingletonDontDestroy<OnGUICameraControl> {
 	
 	public List<Transform> girdMissileChilds = new List<Transform>();
 	
-	private float girdInterval = 10;
+	private float gridInterval = 10;
 	
 	public GameObject hideUpbox_01;
 	
@@ -47,7 +47,7 @@ public class OnGUICameraControl : SingletonDontDestroy<OnGUICameraControl> {
 	public bool isStartUpdate = false;
 	
 	
-	public void initGirdWeapon(){
+	public void initGridWeapon(){
 		isStartUpdate = false;
 		
 		if(UIWeaponsShow.instance){

@@ -136,7 +136,7 @@ public class UIWeaponsShow : MonoBehaviour
 	IEnumerator initGridWeaponPicture()
 	{
 		yield return new WaitForEndOfFrame();
-		SingletonDontDestroy<OnGUICameraControl>.Instance.initGirdWeapon();
+		SingletonDontDestroy<OnGUICameraControl>.Instance.initGridWeapon();
 		init();
 	}
 
