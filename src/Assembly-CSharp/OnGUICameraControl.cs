@@ -72,26 +72,26 @@ public class OnGUICameraControl : SingletonDontDestroy<OnGUICameraControl> {
 			//gun
 			for(int i=0; i<girdGunChilds.Count; i++){
 				Vector3 globalPosition = uiCamera.WorldToScreenPoint(UIWeaponsShow.instance.btnGunWeapons[i].transform.position);
-				Vector3 localPostion = thisCamera.WorldToScreenPoint(girdGunChilds[i].position);
-				localPostion.x = globalPosition.x;
-				localPostion.y = globalPosition.y;
-				girdGunChilds[i].position = thisCamera.ScreenToWorldPoint(localPostion) + new Vector3(1,0,0);
+				Vector3 localPosition = thisCamera.WorldToScreenPoint(girdGunChilds[i].position);
+				localPosition.x = globalPosition.x;
+				localPosition.y = globalPosition.y;
+				girdGunChilds[i].position = thisCamera.ScreenToWorldPoint(localPosition) + new Vector3(1,0,0);
 			}
 			//laser
 			for(int i=0; i<girdLaserChilds.Count; i++){
 				Vector3 globalPosition = uiCamera.WorldToScreenPoint(UIWeaponsShow.instance.btnLaserWeapons[i].transform.position);
-				Vector3 localPostion = thisCamera.WorldToScreenPoint(girdLaserChilds[i].position);
-				localPostion.x = globalPosition.x;
-				localPostion.y = globalPosition.y;
-				girdLaserChilds[i].position = thisCamera.ScreenToWorldPoint(localPostion) + new Vector3(1,0,0);
+				Vector3 localPosition = thisCamera.WorldToScreenPoint(girdLaserChilds[i].position);
+				localPosition.x = globalPosition.x;
+				localPosition.y = globalPosition.y;
+				girdLaserChilds[i].position = thisCamera.ScreenToWorldPoint(localPosition) + new Vector3(1,0,0);
 			}
 			//missile
 			for(int i=0; i<girdMissileChilds.Count; i++){
 				Vector3 globalPosition = uiCamera.WorldToScreenPoint(UIWeaponsShow.instance.btnMissileWeapons[i].transform.position);
-				Vector3 localPostion = thisCamera.WorldToScreenPoint(girdMissileChilds[i].position);
-				localPostion.x = globalPosition.x;
-				localPostion.y = globalPosition.y;
-				girdMissileChilds[i].position = thisCamera.ScreenToWorldPoint(localPostion);
+				Vector3 localPosition = thisCamera.WorldToScreenPoint(girdMissileChilds[i].position);
+				localPosition.x = globalPosition.x;
+				localPosition.y = globalPosition.y;
+				girdMissileChilds[i].position = thisCamera.ScreenToWorldPoint(localPosition);
 			}
 		}
 		isStartUpdate = true;
