@@ -84,7 +84,7 @@ public class CharacterShadowTest : MonoBehaviour
 
     public Vector3 extentsPostion;
 
-    private bool GetAllRendereBounds(out Vector3 center, out Vector3 extents)
+    private bool GetAllRendererBounds(out Vector3 center, out Vector3 extents)
     {
         int nRendererCount = mRenderList.Count;
 
