@@ -36,8 +36,7 @@ public class GestureRecognition : MonoBehaviour {
 	{
 		
 		if(touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved){
-			Vector2 temp = touch.position;
-			if(isInWantedRegion(temp)){
+			if(isInWantedRegion(touch.position)){
 				isInActiveState=true;
 				fingerId = touch.fingerId;
 			}
