@@ -33,7 +33,7 @@ public class NewGameObject : SingletonDontDestroy<NewGameObject> {
 		return Instantiate(Resources.Load("Prefabs/UI/UISpecialEquipsShow")) as GameObject;
 	}
 
-	public GameObject createUISpecilEquipUpgrade()
+	public GameObject createUISpecialEquipUpgrade()
 	{
 		return Instantiate(Resources.Load("Prefabs/UI/UISpecialEquipUpgrade")) as GameObject;
 	}

@@ -105,7 +105,7 @@ public class UIControlLevel : MonoBehaviour {
 	{
 		if(null == UISpecialEquipUpgrade.instance)
 		{
-			GameObject obj = SingletonDontDestroy<NewGameObject>.Instance.createUISpecilEquipUpgrade();
+			GameObject obj = SingletonDontDestroy<NewGameObject>.Instance.createUISpecialEquipUpgrade();
 			if( null != obj )
 			{
 				obj.transform.parent = transform;
