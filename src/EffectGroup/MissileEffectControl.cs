@@ -20,7 +20,7 @@ public class MissileEffectControl : MonoBehaviour {
 
 	public void play(Vector3 pos){
 		
-		if(GlobalData.qualityLevel == QualityType.Low){
+		if(GlobalData.qualityLevel == Quality.Low){
 			return;
 		}
 		

@@ -36,7 +36,7 @@ public class LaserEffectControl : MonoBehaviour {
 
 	public void play(Vector3 playPosition){
 		
-		if(GlobalData.qualityLevel == QualityType.Low){
+		if(GlobalData.qualityLevel == Quality.Low){
 			return;
 		}
 

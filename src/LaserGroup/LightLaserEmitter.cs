@@ -156,7 +156,7 @@ public class LightLaserEmitter : WeaponEmitter {
 				aimPos = thisTransform.position + thisTransform.forward*(float)m_weapon.distanceAlive;
 			}
 		}else{
-			if(GlobalData.qualityLevel >= QualityType.High){
+			if(GlobalData.qualityLevel >= Quality.High){
 				aimPos = thisTransform.position + thisTransform.forward*(float)m_weapon.distanceAlive;
 			}else{
 				if(SingletonDontDestroy<LockAimDetect>.Instance.currentLockedAI == null){
@@ -231,7 +231,7 @@ public class LightLaserEmitter : WeaponEmitter {
 			isEmitting = false;
 			
 			laserCtrl.stopShoot();
-			if(GlobalData.qualityLevel >= QualityType.High){
+			if(GlobalData.qualityLevel >= Quality.High){
 				laserBack.Stop();
 			}
 			break;
@@ -240,7 +240,7 @@ public class LightLaserEmitter : WeaponEmitter {
 				SingletonDontDestroy<PlaySoundControl>.Instance.PlaySound(SoundID.LaserFire, transform);
 			}
 
-			if(GlobalData.qualityLevel >= QualityType.High){
+			if(GlobalData.qualityLevel >= Quality.High){
 				laserBack.Play();
 			}
 			break;
@@ -251,7 +251,7 @@ public class LightLaserEmitter : WeaponEmitter {
 			isEmitting = false;
 			
 			laserCtrl.stopShoot();
-			if(GlobalData.qualityLevel >= QualityType.High){
+			if(GlobalData.qualityLevel >= Quality.High){
 				laserBack.Stop();
 			}
 			break;

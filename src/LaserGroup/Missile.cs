@@ -294,7 +294,7 @@ public class Missile : MonoBehaviour {
 
 		centerHeight = dis*0.6f;
 
-		if((int)GlobalData.qualityLevel>=(int)QualityType.High){
+		if(GlobalData.qualityLevel>=Quality.High){
 			trailRenderer.enabled = true;
 		}
 

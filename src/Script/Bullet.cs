@@ -64,7 +64,7 @@ public class Bullet : MonoBehaviour {
             else
                 Destroy(gameObject);
         }
-        if (null != thisControl && !thisControl.isAI && GlobalData.qualityLevel >= QualityLevel.high)
+        if (null != thisControl && !thisControl.isAI && GlobalData.qualityLevel >= Quality.High)
         {
 			thisTransform.localScale = Vector3.Lerp(originScale,2*originScale,(distanceFlag - 50f)*0.01f);
         }

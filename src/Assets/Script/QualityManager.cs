@@ -26,17 +26,3 @@ public static class QualityManager {
 		return Quality.Worst;
 	}
 }
-
-//旧的画质写法，与GlobalData.qualityLevel比较
-public static class QualityType {
-	public const Quality Low = Quality.Low;
-	public const Quality High = Quality.High;
-}
-
-public static class QualityLevel {
-	public const Quality Level_0 = Quality.Worst;
-	public const Quality Level_2 = Quality.Medium;
-	public const Quality low = Quality.Low;
-	public const Quality LOW = Quality.Low;
-	public const Quality high = Quality.High;
-}
