@@ -28,7 +28,7 @@ public class PlayTests : GameTest
             PlayerWeapon bought = weapon();
             PlayerWeaponData.setBuyWeapon(bought);
             GameData.setCurrentEmitterPosition(EmitterPosition.Right);
-            GameData.setCurrentWeanponNature(bought);
+            GameData.setCurrentWeaponNature(bought);
         };
     }
 

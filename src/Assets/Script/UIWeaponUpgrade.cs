@@ -34,16 +34,16 @@ public class UIWeaponUpgrade : MonoBehaviour
 
         if (null == weaponEquipment)
         {
-            switch (GameData.currentWeanponNature.weaponEmiiterType)
+            switch (GameData.currentWeaponNature.weaponEmiiterType)
             {
                 case WeaponEmitterType.GunEmitter:
-                    weaponEquipment = SingletonDontDestroy<NewGameObject>.Instance.createWeaponEquipmentGun(GameData.currentWeanponNature.weaponEquipmentID);
+                    weaponEquipment = SingletonDontDestroy<NewGameObject>.Instance.createWeaponEquipmentGun(GameData.currentWeaponNature.weaponEquipmentID);
                     break;
                 case WeaponEmitterType.LaserEmitter:
-                    weaponEquipment = SingletonDontDestroy<NewGameObject>.Instance.createWeaponEquipmentLaser(GameData.currentWeanponNature.weaponEquipmentID);
+                    weaponEquipment = SingletonDontDestroy<NewGameObject>.Instance.createWeaponEquipmentLaser(GameData.currentWeaponNature.weaponEquipmentID);
                     break;
                 case WeaponEmitterType.MissileEmitter:
-                    weaponEquipment = SingletonDontDestroy<NewGameObject>.Instance.createWeaponEquipmentMissile(GameData.currentWeanponNature.weaponEquipmentID);
+                    weaponEquipment = SingletonDontDestroy<NewGameObject>.Instance.createWeaponEquipmentMissile(GameData.currentWeaponNature.weaponEquipmentID);
                     break;
                 default:
                     break;
@@ -85,12 +85,12 @@ public class UIWeaponUpgrade : MonoBehaviour
 
     void init()
     {
-        if (GameData.currentWeanponNature.weaponGrade == WeaponGrade.S)
+        if (GameData.currentWeaponNature.weaponGrade == WeaponGrade.S)
         {
             btnUpgrade.isEnabled = false;
         }
 
-        PlayerWeapon normalWeapon = GameData.currentWeanponNature;
+        PlayerWeapon normalWeapon = GameData.currentWeaponNature;
 
         WeaponStruct curWeaponStruct = WeaponData.getWeaponData(normalWeapon.weaponID);
 
@@ -162,7 +162,7 @@ public class UIWeaponUpgrade : MonoBehaviour
     //升级
     void OnClickUpgrade(GameObject button)
     {
-        int weaponIDThis = WeaponData.getWeaponID(GameData.currentWeanponNature.weaponNatureID, ((int)GameData.currentWeanponNature.weaponGrade + 1));
+        int weaponIDThis = WeaponData.getWeaponID(GameData.currentWeaponNature.weaponNatureID, ((int)GameData.currentWeaponNature.weaponGrade + 1));
 
         WeaponStruct weaponStructThis = WeaponData.getWeaponData(weaponIDThis);
 
@@ -177,7 +177,7 @@ public class UIWeaponUpgrade : MonoBehaviour
 
                     if (GameData.goldNum >= weaponStructThis.price)
                     {
-                        PlayerWeaponData.upgradeWeapon(GameData.currentWeanponNature);
+                        PlayerWeaponData.upgradeWeapon(GameData.currentWeaponNature);
 
                         GameData.ReduceGold(weaponStructThis.price);
                     }
@@ -194,7 +194,7 @@ public class UIWeaponUpgrade : MonoBehaviour
                 {
                     if (GameData.diamondNum >= weaponStructThis.price)
                     {
-                        PlayerWeaponData.upgradeWeapon(GameData.currentWeanponNature);
+                        PlayerWeaponData.upgradeWeapon(GameData.currentWeaponNature);
                         GameData.ReduceDiamond(weaponStructThis.price);
                     }
                     else

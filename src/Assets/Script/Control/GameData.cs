@@ -3,7 +3,7 @@ using UnityEngine;
 public static class GameData {
 	//玩家选择的武器种类
 	public static EmitterPosition currentEmitterPosition;
-	public static PlayerWeapon currentWeanponNature=null;
+	public static PlayerWeapon currentWeaponNature=null;
 	
 	//使用装备时间（天）
 	public static int nDay = 3;
@@ -278,7 +278,7 @@ public static class GameData {
 
 		currentPlayerLevel = PlayerLevelData.getPlayerLevelData (playerLevelID);
 		currentPlayerRobot=PlayerRobotData.getPlayerRobotData(playerRobotID);
-		currentWeanponNature = PlayerWeaponData.getPlayerWeaponData(currentPlayerRobot.weaponGroupID1);
+		currentWeaponNature = PlayerWeaponData.getPlayerWeaponData(currentPlayerRobot.weaponGroupID1);
 		currentPlayerSpecialEquip=PlayerSpecialEquipData.getPlayerSpecialEquipData(playerSpecialEquipGroupID);
 		
 		timeShowFullScreenSmall=0;
@@ -403,19 +403,19 @@ public static class GameData {
 		currentEmitterPosition=_emitterPosition;
 	}
 	
-	public static void setCurrentWeanponNature(PlayerWeapon weanponNature){
-		currentWeanponNature=weanponNature;
+	public static void setCurrentWeaponNature(PlayerWeapon weaponNature){
+		currentWeaponNature=weaponNature;
 		if(currentEmitterPosition==EmitterPosition.NULLPosition){
 			return;
 		}
 		if(currentEmitterPosition==EmitterPosition.Left){
-			leftWeaponNatureID=weanponNature.weaponNatureID;
+			leftWeaponNatureID=weaponNature.weaponNatureID;
 			PlayerPrefs.SetInt("LEFTWEAPONNATUREID",leftWeaponNatureID);
 		}else if(currentEmitterPosition==EmitterPosition.Right){
-			rightWeaponNatureID=weanponNature.weaponNatureID;
+			rightWeaponNatureID=weaponNature.weaponNatureID;
 			PlayerPrefs.SetInt("RIGHTWEAPONNATUREID",rightWeaponNatureID);
 		}else if(currentEmitterPosition==EmitterPosition.Top){
-			topWeaponNatureID=weanponNature.weaponNatureID;
+			topWeaponNatureID=weaponNature.weaponNatureID;
 			PlayerPrefs.SetInt("TOPWEAPONNATUREID",topWeaponNatureID);
 		}
 	}

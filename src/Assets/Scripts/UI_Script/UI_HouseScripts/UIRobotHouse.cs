@@ -309,17 +309,17 @@ public class UIRobotHouse : MonoBehaviour
 		if(obj.gameObject.name=="btnWeaponLeft")
 		{
 			GameData.setCurrentEmitterPosition(EmitterPosition.Left);
-			GameData.setCurrentWeanponNature(PlayerWeaponData.getPlayerWeaponData(GameData.leftWeaponNatureID));
+			GameData.setCurrentWeaponNature(PlayerWeaponData.getPlayerWeaponData(GameData.leftWeaponNatureID));
 		}
 		else if(obj.gameObject.name=="btnWeaponRight")
 		{
 			GameData.setCurrentEmitterPosition(EmitterPosition.Right);
-			GameData.setCurrentWeanponNature(PlayerWeaponData.getPlayerWeaponData(GameData.rightWeaponNatureID));
+			GameData.setCurrentWeaponNature(PlayerWeaponData.getPlayerWeaponData(GameData.rightWeaponNatureID));
 		}
 		else if(obj.gameObject.name=="btnWeaponTop")
 		{
 			GameData.setCurrentEmitterPosition (EmitterPosition.Top);
-			GameData.setCurrentWeanponNature(PlayerWeaponData.getPlayerWeaponData(GameData.topWeaponNatureID));
+			GameData.setCurrentWeaponNature(PlayerWeaponData.getPlayerWeaponData(GameData.topWeaponNatureID));
 		}
 		else {
 

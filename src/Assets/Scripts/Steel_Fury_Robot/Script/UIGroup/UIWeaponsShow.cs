@@ -101,8 +101,8 @@ public class UIWeaponsShow : MonoBehaviour
 			UIEventListener.Get(btnMissileWeapons[i].gameObject).onClick += SingletonDontDestroy<PlaySoundControl>.Instance.OnUITagPlaySound;
 		}
 
-        currentWeaponNature = GameData.currentWeanponNature;
-		currentWeaponEmitterType = GameData.currentWeanponNature.weaponEmiiterType;
+        currentWeaponNature = GameData.currentWeaponNature;
+		currentWeaponEmitterType = GameData.currentWeaponNature.weaponEmiiterType;
 		GameObject go = SingletonDontDestroy<NewGameObject>.Instance.createUIPlayerInfo();
 		go.transform.parent = this.transform;
 		go.transform.localScale = Vector3.one;
@@ -437,7 +437,7 @@ public class UIWeaponsShow : MonoBehaviour
 			break;
 		case EquipmentState.NoAssembling:
 			SingletonDontDestroy<PlaySoundControl>.Instance.OnUIChangePlaySound(null);
-			GameData.setCurrentWeanponNature(currentWeaponNature);
+			GameData.setCurrentWeaponNature(currentWeaponNature);
 			break;
 		case EquipmentState.Assembling:
 			SingletonDontDestroy<PlaySoundControl>.Instance.OnButtonPlaySound(null);
@@ -527,7 +527,7 @@ public class UIWeaponsShow : MonoBehaviour
 		UISprite uiLockState = btnWeapon.transform.FindChild("lockPicture").GetComponent<UISprite>();
 
 		//第一次进来记录.
-		if (null == oldBtnWeapon && weaponNature == GameData.currentWeanponNature)
+		if (null == oldBtnWeapon && weaponNature == GameData.currentWeaponNature)
 		{//装备.
 			oldBtnWeapon = btnWeapon;
 		}
@@ -550,7 +550,7 @@ public class UIWeaponsShow : MonoBehaviour
 		else
 		{//购买
 			btnWeapon.defaultColor = Color.white;
-			if (weaponNature.weaponNatureID == GameData.currentWeanponNature.weaponNatureID)//装备
+			if (weaponNature.weaponNatureID == GameData.currentWeaponNature.weaponNatureID)//装备
 			{
 				assemblePicture.spriteName = "wuQiCao_ZhuangTai_01";
 			}
@@ -567,7 +567,7 @@ public class UIWeaponsShow : MonoBehaviour
 	{
 		WeaponStruct weapon = WeaponData.getWeaponData(weaponNature.weaponID);
 
-		if (weaponNature.weaponNatureID == GameData.currentWeanponNature.weaponNatureID)//已经装备.
+		if (weaponNature.weaponNatureID == GameData.currentWeaponNature.weaponNatureID)//已经装备.
 		{
 			if (weaponNature.weaponGrade >= WeaponGrade.S)
 			{
