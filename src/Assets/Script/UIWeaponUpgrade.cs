@@ -34,7 +34,7 @@ public class UIWeaponUpgrade : MonoBehaviour
 
         if (null == weaponEquipment)
         {
-            switch (GameData.currentWeaponNature.weaponEmiiterType)
+            switch (GameData.currentWeaponNature.weaponEmitterType)
             {
                 case WeaponEmitterType.GunEmitter:
                     weaponEquipment = SingletonDontDestroy<NewGameObject>.Instance.createWeaponEquipmentGun(GameData.currentWeaponNature.weaponEquipmentID);

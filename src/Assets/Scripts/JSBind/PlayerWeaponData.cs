@@ -7,7 +7,7 @@ public class PlayerWeapon
 {
 	public int weaponNatureID;			//武器类型
 	public int weaponID;      			//武器ID
-	public WeaponEmitterType weaponEmiiterType;		    //武器类型
+	public WeaponEmitterType weaponEmitterType;		    //武器类型
 	public int weaponEquipmentID;       //炮类型装备ID
 	public WeaponGrade weaponGrade;          		//武器等级
 	public WeaponBuyState weaponBuyState;	 	//武器是否被购买
@@ -57,7 +57,7 @@ public class PlayerWeaponData : MonoBehaviour
 			string line = playerWeaponOriginData.Split('\n')[i + 1];
 			
 			playerWeaponData.weaponID             	    = int.Parse(line.Split(',')[1]);
-			playerWeaponData.weaponEmiiterType          = (WeaponEmitterType)(int.Parse(line.Split(',')[2]));
+			playerWeaponData.weaponEmitterType          = (WeaponEmitterType)(int.Parse(line.Split(',')[2]));
 			playerWeaponData.weaponEquipmentID          = int.Parse(line.Split(',')[3]);
 			playerWeaponData.weaponGrade              	= (WeaponGrade)(int.Parse(line.Split(',')[4]));
 			playerWeaponData.weaponBuyState          	= (WeaponBuyState)(int.Parse(line.Split(',')[5]));    
@@ -147,7 +147,7 @@ public class PlayerWeaponData : MonoBehaviour
 		{
 			line = DataPlayerWeapon[i].weaponNatureID + "," + 
 						DataPlayerWeapon[i].weaponID + "," +
-						(int)DataPlayerWeapon[i].weaponEmiiterType + "," +
+						(int)DataPlayerWeapon[i].weaponEmitterType + "," +
 						DataPlayerWeapon[i].weaponEquipmentID + "," +
 						 (int)DataPlayerWeapon[i].weaponGrade + "," +
 						 (int)DataPlayerWeapon[i].weaponBuyState;

@@ -129,7 +129,7 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
     {
         if (leftPlayerWeapon != null) //加在左侧武器装备
         {
-            leftWeaponEquipment = createWeaponEquipment(leftPlayerWeapon.weaponEmiiterType,
+            leftWeaponEquipment = createWeaponEquipment(leftPlayerWeapon.weaponEmitterType,
                                         leftPlayerWeapon.weaponEquipmentID);
             leftWeaponEquipment.transform.parent = leftPosition;
             leftWeaponEquipment.gameObject.layer = LayerMask.NameToLayer("PlayerRobot");
@@ -138,7 +138,7 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
         }
         if (topPlayerWeapon != null) //加载上部武器装备
         {
-            topWeaponEquipment = createWeaponEquipment(topPlayerWeapon.weaponEmiiterType,
+            topWeaponEquipment = createWeaponEquipment(topPlayerWeapon.weaponEmitterType,
                                                 topPlayerWeapon.weaponEquipmentID);
             topWeaponEquipment.transform.parent = topPosition;
             topWeaponEquipment.gameObject.layer = LayerMask.NameToLayer("PlayerRobot");
@@ -149,7 +149,7 @@ public class RobotLoadWeaponEquipment : MonoBehaviour
 
         if (rightPlayerWeapon != null) //加载右侧武器装备
         {
-            rightWeaponEquipment = createWeaponEquipment(rightPlayerWeapon.weaponEmiiterType,
+            rightWeaponEquipment = createWeaponEquipment(rightPlayerWeapon.weaponEmitterType,
                                                 rightPlayerWeapon.weaponEquipmentID);
             rightWeaponEquipment.transform.parent = rightPosition;
             rightWeaponEquipment.gameObject.layer = LayerMask.NameToLayer("PlayerRobot");

@@ -129,7 +129,7 @@ public class UIRobotHouse : MonoBehaviour
 		playerWeaponData = PlayerWeaponData.getPlayerWeaponData (GameData.leftWeaponNatureID);
 		if (playerWeaponData != null) {
 			leftGradePicture.spriteName = playerWeaponData.weaponGrade.ToString ();
-			weaponObject = createWeaponPicture (playerWeaponData.weaponEmiiterType, playerWeaponData.weaponEquipmentID);
+			weaponObject = createWeaponPicture (playerWeaponData.weaponEmitterType, playerWeaponData.weaponEquipmentID);
 			if (null != weaponObject) {
 				weaponObject.gameObject.layer = LayerMask.NameToLayer ("GUI");
 				Transform[] subObject = weaponObject.GetComponentsInChildren<Transform> ();
@@ -141,12 +141,12 @@ public class UIRobotHouse : MonoBehaviour
 				}
 				weaponObject.transform.parent = SingletonDontDestroy<OnGUICameraControl>.Instance.leftPosition;
 				weaponObject.transform.localEulerAngles = new Vector3 (7.4f, -110, 0);
-				if (playerWeaponData.weaponEmiiterType == WeaponEmitterType.MissileEmitter) {//导弹发射
+				if (playerWeaponData.weaponEmitterType == WeaponEmitterType.MissileEmitter) {//导弹发射
 					weaponObject.transform.localPosition = new Vector3 (0.5f, 0, 0);
 					if (playerWeaponData.weaponEquipmentID == 1 || playerWeaponData.weaponEquipmentID == 2) {		//导弹武器1,2
 						weaponObject.transform.localEulerAngles = new Vector3 (90, -90, 0);			//绘制在探出箱上的武器旋转复位
 					}
-				} else if (playerWeaponData.weaponEmiiterType == WeaponEmitterType.GunEmitter) {			   	//机枪发射
+				} else if (playerWeaponData.weaponEmitterType == WeaponEmitterType.GunEmitter) {			   	//机枪发射
 					weaponObject.transform.localPosition = new Vector3 (1, 0, 0);
 				} else if (playerWeaponData.weaponEquipmentID == 1 || playerWeaponData.weaponEquipmentID == 2) {		//武器1,2枪械位置不同需要特殊对待
 					weaponObject.transform.localPosition = new Vector3 (1.6f, 0, 0);
@@ -163,7 +163,7 @@ public class UIRobotHouse : MonoBehaviour
 		if(playerWeaponData!=null)
 		{
 			rightGradePicture.spriteName=playerWeaponData.weaponGrade.ToString();
-			weaponObject = createWeaponPicture(playerWeaponData.weaponEmiiterType,playerWeaponData.weaponEquipmentID);
+			weaponObject = createWeaponPicture(playerWeaponData.weaponEmitterType,playerWeaponData.weaponEquipmentID);
 			if (null != weaponObject) {
 				weaponObject.gameObject.layer = LayerMask.NameToLayer ("GUI");
 				Transform[] subObject = weaponObject.GetComponentsInChildren<Transform> ();
@@ -172,12 +172,12 @@ public class UIRobotHouse : MonoBehaviour
 				}
 				weaponObject.transform.parent = SingletonDontDestroy<OnGUICameraControl>.Instance.rightPosition;
 				weaponObject.transform.localEulerAngles = new Vector3 (7.4f, -110, 0);
-				if (playerWeaponData.weaponEmiiterType == WeaponEmitterType.MissileEmitter) {//导弹发射
+				if (playerWeaponData.weaponEmitterType == WeaponEmitterType.MissileEmitter) {//导弹发射
 					weaponObject.transform.localPosition = new Vector3 (0.5f, 0, 0);
 					if (playerWeaponData.weaponEquipmentID == 1 || playerWeaponData.weaponEquipmentID == 2) {		//导弹武器1,2
 						weaponObject.transform.localEulerAngles = new Vector3 (90, -90, 0);			//绘制在探出箱上的武器旋转复位
 					}
-				} else if (playerWeaponData.weaponEmiiterType == WeaponEmitterType.GunEmitter) {			   	//机枪发射
+				} else if (playerWeaponData.weaponEmitterType == WeaponEmitterType.GunEmitter) {			   	//机枪发射
 					weaponObject.transform.localPosition = new Vector3 (1, 0, 0);
 				} else if (playerWeaponData.weaponEquipmentID == 1 || playerWeaponData.weaponEquipmentID == 2) {		//武器1,2枪械位置不同需要特殊对待
 					weaponObject.transform.localPosition = new Vector3 (1.6f, 0, 0);
@@ -194,7 +194,7 @@ public class UIRobotHouse : MonoBehaviour
 			playerWeaponData = PlayerWeaponData.getPlayerWeaponData (GameData.topWeaponNatureID);
 			if (playerWeaponData != null) {
 				topGradePicture.spriteName = playerWeaponData.weaponGrade.ToString ();
-				weaponObject=createWeaponPicture(playerWeaponData.weaponEmiiterType,playerWeaponData.weaponEquipmentID);
+				weaponObject=createWeaponPicture(playerWeaponData.weaponEmitterType,playerWeaponData.weaponEquipmentID);
 				if (null != weaponObject) {
 					weaponObject.gameObject.layer = LayerMask.NameToLayer ("GUI");
 					Transform[] subObject = weaponObject.GetComponentsInChildren<Transform> ();
@@ -203,12 +203,12 @@ public class UIRobotHouse : MonoBehaviour
 					}
 					weaponObject.transform.parent = SingletonDontDestroy<OnGUICameraControl>.Instance.topPosition;
 					weaponObject.transform.localEulerAngles = new Vector3 (7.4f, -110, 0);
-					if (playerWeaponData.weaponEmiiterType == WeaponEmitterType.MissileEmitter) {//导弹发射
+					if (playerWeaponData.weaponEmitterType == WeaponEmitterType.MissileEmitter) {//导弹发射
 						weaponObject.transform.localPosition = new Vector3 (0.5f, 0, 0);
 						if (playerWeaponData.weaponEquipmentID == 1 || playerWeaponData.weaponEquipmentID == 2) {		//导弹武器1,2
 							weaponObject.transform.localEulerAngles = new Vector3 (90, -90, 0);			//绘制在探出箱上的武器旋转复位
 						}
-					} else if (playerWeaponData.weaponEmiiterType == WeaponEmitterType.GunEmitter) {			   	//机枪发射
+					} else if (playerWeaponData.weaponEmitterType == WeaponEmitterType.GunEmitter) {			   	//机枪发射
 						weaponObject.transform.localPosition = new Vector3 (1, 0, 0);
 					} else if (playerWeaponData.weaponEquipmentID == 1 || playerWeaponData.weaponEquipmentID == 2) {		//武器1,2枪械位置不同需要特殊对待
 						weaponObject.transform.localPosition = new Vector3 (1.6f, 0, 0);

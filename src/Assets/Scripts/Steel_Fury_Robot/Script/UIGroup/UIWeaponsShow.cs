@@ -102,7 +102,7 @@ public class UIWeaponsShow : MonoBehaviour
 		}
 
         currentWeaponNature = GameData.currentWeaponNature;
-		currentWeaponEmitterType = GameData.currentWeaponNature.weaponEmiiterType;
+		currentWeaponEmitterType = GameData.currentWeaponNature.weaponEmitterType;
 		GameObject go = SingletonDontDestroy<NewGameObject>.Instance.createUIPlayerInfo();
 		go.transform.parent = this.transform;
 		go.transform.localScale = Vector3.one;
