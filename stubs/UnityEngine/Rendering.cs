@@ -138,8 +138,6 @@ namespace UnityEngine
         public float farClipPlane = 100f;
         public int ignoreLayers;
         public Material material;
-
-        public float orthoGraphicSize { get { return orthographicSize; } set { orthographicSize = value; } }
     }
 
     public class Shader : Object

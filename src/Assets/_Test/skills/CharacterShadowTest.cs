@@ -231,7 +231,7 @@ public class CharacterShadowTest : MonoBehaviour
         mShadowCamera.nearClipPlane = -size;
         mShadowCamera.farClipPlane = size;
 
-        mShowProjector.orthoGraphicSize = size;
+        mShowProjector.orthographicSize = size;
         mShowProjector.nearClipPlane = -size * 0.2f;
         mShowProjector.farClipPlane = mShowProjector.nearClipPlane + castingDistance;
 
